@@ -1,0 +1,10 @@
+using DG.Tweening;
+using UnityEngine;
+using UnityEngine.AI;
+
+public class SoldierMachineActionMoveAttackMeleeData : SoldierActionData
+{
+    public SoldierMachineControl parent;
+    public Vector3 posTarget;
+    public int speedMove;
+}

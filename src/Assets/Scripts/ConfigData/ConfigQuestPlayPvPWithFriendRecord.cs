@@ -1,0 +1,13 @@
+using System;
+
+[Serializable]
+public class ConfigQuestPlayPvPWithFriendRecord
+{
+	public int id;
+
+	public string quest_name;
+
+	public string description;
+
+	public int num_play_friend;
+}

@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class ConfigReward : BNDataTable<ConfigRewardRecord>
+{
+	public List<ConfigRewardRecord> GetListConfig(int rewardID)
+	{
+		return this.records;
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class TransporterHelicopterDataStep
+{
+    public TransporterActionKey keyAction;
+    public TransporterActionData data;
+}

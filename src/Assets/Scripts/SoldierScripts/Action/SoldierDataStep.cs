@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class SoldierDataStep
+{
+    public SoldierActionData data;
+    public SoldierActionKey keyAction;
+
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class WaypointSpeed : MonoBehaviour
+{
+    public float speed = -1;
+}

@@ -1,0 +1,5 @@
+using UnityEngine.Events;
+
+public class DataEventTrigger : UnityEvent<string>
+{
+}

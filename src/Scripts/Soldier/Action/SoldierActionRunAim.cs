@@ -1,0 +1,4 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class SoldierActionRunAim : SoldierActionBase { }
