@@ -1,0 +1,38 @@
+// dotnet run --project Player [-- --data DIR]: starts the game and reads the typed commands that stand in for the
+// touch screen: click <name or path>, wait <seconds>, screen, quit (or end of input).
+using System;
+using System.Globalization;
+using UnityEngine;
+
+public static class Program
+{
+    const float AfterCommand = 0.5f;
+
+    public static int Main(string[] args)
+    {
+        string data = "PlayerData";
+        for (int i = 0; i < args.Length - 1; i++) if (args[i] == "--data") data = args[i + 1];
+        GamePlayer.Boot(data);
+        EngineLoop.Run(AfterCommand);
+        string line;
+        while (!Application.isQuitting && (line = Console.ReadLine()) != null)
+        {
+            line = line.Trim();
+            if (line == "") continue;
+            string cmd = line.Split(' ')[0], arg = line.Substring(cmd.Length).Trim();
+            switch (cmd)
+            {
+                case "quit": Application.Quit(); break;
+                case "wait": EngineLoop.Run(float.Parse(arg, CultureInfo.InvariantCulture)); break;
+                case "screen": Console.Write(GamePlayer.Screen()); break;
+                case "click":
+                    if (!GamePlayer.Click(arg)) Console.WriteLine($"No active button '{arg}' on screen");
+                    EngineLoop.Run(AfterCommand);
+                    break;
+                default: Console.WriteLine("Commands: click <name or path> | wait <seconds> | screen | quit"); break;
+            }
+        }
+        Application.Quit();
+        return 0;
+    }
+}
