@@ -1,9 +1,8 @@
-// Stand-in for Unity's rendering types (Camera, Material, Renderer): they keep the state the code sets; nothing is drawn.
-using System;
-
+// Stand-in for Unity's rendering types (Camera, Material, Renderer, Light, ...): they keep the state the code sets;
+// nothing is drawn.
 namespace UnityEngine
 {
-    public class Material : Object
+    public partial class Material : Object
     {
         public Material() { }
         public Material(Material source) { color = source.color; }
@@ -13,15 +12,20 @@ namespace UnityEngine
         public Texture mainTexture { get; set; }
     }
 
-    public class Camera : Behaviour
+    public partial class Camera : Behaviour
     {
         public float fieldOfView { get; set; } = 60f;
     }
 
-    public class Renderer : Component
+    public partial class Renderer : Component
     {
         public bool enabled { get; set; } = true;
         public Material material { get; set; } = new Material();
     }
-    public class MeshRenderer : Renderer { }
+    public partial class MeshRenderer : Renderer { }
+    public partial class SkinnedMeshRenderer : Renderer { }
+    public partial class SpriteRenderer : Renderer { }
+    public partial class LineRenderer : Renderer { }
+    public partial class Light : Behaviour { }
+    public partial class ParticleSystem : Component { }
 }
