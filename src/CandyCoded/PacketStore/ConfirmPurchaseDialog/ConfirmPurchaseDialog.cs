@@ -1,4 +1,3 @@
-using family.scripts;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

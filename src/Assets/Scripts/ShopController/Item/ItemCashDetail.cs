@@ -2,10 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using System;
-using DataControl;
-using Controller;
 using UnityEngine.Purchasing;
-using FirebaseControl;
 
 public class ItemCashDetail : MonoBehaviour
 {

@@ -2,8 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using DataControl;
-using Controller;
 using UnityEngine.Purchasing;
 using System;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using DataControl;
 
 public class ItemElementComboPacket : MonoBehaviour
 {

@@ -1,8 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using DataControl;
-using Controller;
-using FirebaseControl;
 
 public class ItemEquipDetail : MonoBehaviour
 {

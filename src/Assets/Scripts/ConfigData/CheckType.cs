@@ -1,0 +1,6 @@
+public enum CheckType
+{
+    check_none,
+    check_id,
+    check_full
+}

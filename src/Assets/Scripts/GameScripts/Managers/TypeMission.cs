@@ -1,0 +1,6 @@
+public enum TypeMission
+{
+    Campaign,
+    Coop,
+    PvP
+}

@@ -1,0 +1,9 @@
+public enum TypeContainInShop
+{
+    Packs,
+    Cash,
+    Gold,
+    Equip,
+    Support,
+    Market
+}

@@ -1,0 +1,7 @@
+namespace MyUtils
+{
+    public enum TypeAds
+    {
+        UnityADS
+    }
+}

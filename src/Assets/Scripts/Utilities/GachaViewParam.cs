@@ -1,0 +1,5 @@
+public class GachaViewParam : ViewParam
+{
+	public int idWeapon;
+	public int idMaterialType;
+}

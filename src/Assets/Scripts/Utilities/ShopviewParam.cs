@@ -1,0 +1,4 @@
+public class ShopviewParam : ViewParam
+{
+	public TypeContainInShop typeContainInShop;
+}

@@ -1,0 +1,4 @@
+public class WeaponViewParam : ViewParam
+{
+	public int idWeapon;
+}

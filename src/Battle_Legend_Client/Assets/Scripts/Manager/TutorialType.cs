@@ -1,0 +1,7 @@
+public enum TutorialType
+{
+    TutorialStepButton,
+    TutorialStepIngame,
+    TutorialStepMissionSelect,
+    TutorialStepFinish
+}

@@ -1,0 +1,6 @@
+public enum QuestState
+{
+    InProgress = 0,
+    Done,
+    Rewarded
+}

@@ -1,0 +1,10 @@
+public enum KillEnemyRewardType
+{
+    Headshot,
+    DoubleKill,
+    TripleKill,
+    UltraKill,
+    Rampageee,
+    MultiKill,
+    Cash
+}

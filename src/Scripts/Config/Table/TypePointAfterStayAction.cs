@@ -1,0 +1,7 @@
+public enum TypePointAfterStayAction
+{
+    None,
+    JumpFallOff,
+    ClimbToStand,
+    Vault
+}

@@ -1,0 +1,5 @@
+public enum TypePointAttackAction
+{
+    Fire,
+    Grenade
+}

@@ -1,0 +1,6 @@
+public enum TypePointStayAction
+{
+    None,
+    MoveAroundPoint,
+    CrouchMoveArroundPoint
+}

@@ -1,0 +1,5 @@
+public enum DataSaveType
+{
+    LOCAL,
+    FIREBASE
+}

@@ -1,0 +1,5 @@
+public enum ItemBattleType
+{
+    equip,
+    support
+}

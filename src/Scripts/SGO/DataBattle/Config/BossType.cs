@@ -1,0 +1,8 @@
+public enum BossType
+{
+    BossLaser,
+    BossMachineNormal,
+    BossMachineShield,
+    BossSpiderMachine,
+    Drone
+}

@@ -1,0 +1,5 @@
+public class EnemyAttackData
+{
+    public float timeDelay;
+    public EnemyShootType attackType;
+}

@@ -1,0 +1,6 @@
+public enum EnemyShootType
+{
+    Bullet,
+    RPG,
+    Special
+}

@@ -1,0 +1,8 @@
+public enum EnemyTypeEnum
+{
+    None,
+    Soldier,
+    SoldierMachine,
+    Transporter,
+    Boss
+}

@@ -1,0 +1,3 @@
+using EnhancedUI.EnhancedScroller;
+
+public delegate void SelectedDelegate(EnhancedScrollerCellView cellView);

@@ -1,0 +1,6 @@
+public enum FreeFightType
+{
+    attack_loop,
+    attack_melee,
+    tactic
+}

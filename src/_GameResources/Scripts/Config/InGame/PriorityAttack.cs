@@ -1,0 +1,6 @@
+public enum PriorityAttack
+{
+    Low,
+    Medium,
+    Hight
+}

@@ -1,0 +1,4 @@
+public enum SkinPropertyType
+{
+    headshot_cash
+}
