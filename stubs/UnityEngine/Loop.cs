@@ -219,6 +219,7 @@ namespace UnityEngine
         internal bool m_Done;
         internal object m_Wait;          // what the coroutine waits on
         internal float m_WaitUntil;      // for WaitForSeconds
+        internal int m_WaitFrame;        // a wait begun in this frame ends in a later one
         internal Coroutines.Phase m_Phase;
         internal Coroutine() { }
     }
@@ -287,12 +288,13 @@ namespace UnityEngine
             }
         }
 
-        static void Wait(Coroutine co, object what, Phase phase) { co.m_Wait = what; co.m_Phase = phase; }
+        static void Wait(Coroutine co, object what, Phase phase) { co.m_Wait = what; co.m_Phase = phase; co.m_WaitFrame = Time.frameCount; }
 
         static void Finish(Coroutine co) { co.m_Done = true; s_Running.Remove(co); }
 
         static bool Ready(Coroutine co)
         {
+            if (co.m_Phase != Phase.EndOfFrame && co.m_WaitFrame == Time.frameCount) return false;
             switch (co.m_Wait)
             {
                 case WaitForSeconds _: return Time.time >= co.m_WaitUntil;

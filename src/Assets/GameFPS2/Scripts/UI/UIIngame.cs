@@ -117,7 +117,7 @@ public class UIIngame : SingletonMono<UIIngame>
 		txtIdMission.text = string.Empty;
 		goNormalUIContainer.SetActive(value: false);
 		goBtnPause.SetActive(SingletonMono<TutorialManager>.instance.isDoneTutorial);
-		SingletonMono<SystemUIControl>.instance.ToggleBlockUITouch(isBlock: true);
+		SingletonMono<SystemUIControl>.instance.ToggleBlockUITouch(isActive: true);
 	}
 
 	public void Setup(PlayerControl playerControl)
@@ -145,7 +145,7 @@ public class UIIngame : SingletonMono<UIIngame>
 
 	public void OnStartUI()
 	{
-		SingletonMono<SystemUIControl>.instance.ToggleBlockUITouch(isBlock: false);
+		SingletonMono<SystemUIControl>.instance.ToggleBlockUITouch(isActive: false);
 		groupUI.DOFade(1f, 0.5f);
 		crossHair.gameObject.SetActive(currentWeapon.isCrosshair);
 	}

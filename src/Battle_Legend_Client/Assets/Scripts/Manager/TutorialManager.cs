@@ -86,9 +86,9 @@ public class TutorialManager : SingletonMono<TutorialManager>
 		LoopCheckMiniStep();
 	}
 
-	public bool CheckStepTutorial(int _step)
+	public bool CheckStepTutorial(int stepIndex)
 	{
-		if (_step == index_Step) { return true; }
+		if (stepIndex == index_Step) { return true; }
 		return false;
 	}
 

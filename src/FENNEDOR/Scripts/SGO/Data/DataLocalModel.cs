@@ -51,7 +51,7 @@ public class DataLocalModel : MonoBehaviour {
         }
     }
 
-    public void UpdateData<T>(string path, object dataNew, Action<bool> callback){
+    public void UpdateData<T>(string path, T dataNew, Action<bool> callback){
         LoadData();
 
         string[] pathBuilder = GetPath(path);

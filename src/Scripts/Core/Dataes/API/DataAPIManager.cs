@@ -116,7 +116,7 @@ public class DataAPIManager : SingletonMono<DataAPIManager>
         return dataController.GetPlayerMaterialData();
     }
 
-    public void UpdatePlayerMaterialData(string id, MaterialData materialData, Action<bool> callBack)
+    public void UpdatePlayerMaterialData(string id, MaterialData materialData, Action<bool> callBack = null)
     {
         dataController.UpdatePlayerMaterialData(id, materialData, callBack);
     }
@@ -364,7 +364,7 @@ public class DataAPIManager : SingletonMono<DataAPIManager>
         dataController.ClaimSumDailyQuestReward();
     }
 
-    public void UpdateStateQuest(QuestData questData, Action<bool> callBack)
+    public void UpdateStateQuest(QuestData questData, Action<bool> callBack = null)
     {
         dataController.UpdateStateQuest(questData, callBack);
     }

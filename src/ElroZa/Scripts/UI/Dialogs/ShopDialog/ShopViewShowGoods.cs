@@ -103,7 +103,7 @@ public class ShopViewShowGoods : MonoBehaviour
                 }
                 else
                 {
-                    GameObject objItemComboPacket = Instantiate(itemComboPacket, containerComboPacket);
+                    GameObject objItemComboPacket = Instantiate(this.itemComboPacket, containerComboPacket);
                     ItemComboPacketDetail itemComboPacket = objItemComboPacket.GetComponent<ItemComboPacketDetail>();
                     lsItemComboPacket.Add(itemComboPacket);
                 }
@@ -134,7 +134,7 @@ public class ShopViewShowGoods : MonoBehaviour
         {
             for (int i = tempListConfig.Count - lsItemGold.Count, j = 0; j < i; j++)
             {
-                GameObject objItemGold = Instantiate(itemGold, containerGold);
+                GameObject objItemGold = Instantiate(this.itemGold, containerGold);
                 ItemGoldDetail itemGold = objItemGold.GetComponent<ItemGoldDetail>();
                 lsItemGold.Add(itemGold);
             }
@@ -165,7 +165,7 @@ public class ShopViewShowGoods : MonoBehaviour
         {
             for (int i = tempListConfig.Count - lsItemCash.Count, j = 0; j < i; j++)
             {
-                GameObject objItemCash = Instantiate(itemCash, containerCash);
+                GameObject objItemCash = Instantiate(this.itemCash, containerCash);
                 ItemCashDetail itemCash = objItemCash.GetComponent<ItemCashDetail>();
                 lsItemCash.Add(itemCash);
             }
@@ -206,7 +206,7 @@ public class ShopViewShowGoods : MonoBehaviour
 
             foreach (var config in tempListConfig)
             {
-                GameObject objItemEquip = Instantiate(itemEquip, containerEquip);
+                GameObject objItemEquip = Instantiate(this.itemEquip, containerEquip);
                 ItemEquipDetail itemEquip = objItemEquip.GetComponent<ItemEquipDetail>();
                 itemEquip.Setup(config.id, this);
 
@@ -260,7 +260,7 @@ public class ShopViewShowGoods : MonoBehaviour
 
             foreach (var config in tempListConfig)
             {
-                GameObject objItemSupport = Instantiate(itemSupport, containerSupport);
+                GameObject objItemSupport = Instantiate(this.itemSupport, containerSupport);
                 ItemSupportDetail itemSupport = objItemSupport.GetComponent<ItemSupportDetail>();
                 itemSupport.Setup(config.id, this);
 
@@ -312,7 +312,7 @@ public class ShopViewShowGoods : MonoBehaviour
         {
             for (int i = materialDataList.Count - lsItemMarketSell.Count, j = 0; j < i; j++)
             {
-                GameObject itemMarketSellObj = Instantiate(itemMarketSell, containerMarketSell);
+                GameObject itemMarketSellObj = Instantiate(this.itemMarketSell, containerMarketSell);
                 ItemMarketSellDetail itemMarketSell = itemMarketSellObj.GetComponent<ItemMarketSellDetail>();
                 lsItemMarketSell.Add(itemMarketSell);
             }
