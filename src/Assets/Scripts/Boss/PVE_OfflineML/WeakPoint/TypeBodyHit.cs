@@ -1,0 +1,5 @@
+public enum TypeBodyHit
+{
+    NORMAL,
+    HEAD
+}

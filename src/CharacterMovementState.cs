@@ -1,0 +1,7 @@
+public enum CharacterMovementState
+{
+    Aim,
+    Hiding,
+    Moving_Walk,
+    Moving_Run
+}

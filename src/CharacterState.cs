@@ -1,0 +1,10 @@
+public enum CharacterState
+{
+    NORMAL,
+    COVER_LEFT,
+    COVER_RIGHT,
+    ZOOM,
+    CROUCH,
+    LEFT,
+    RIGHT
+}
