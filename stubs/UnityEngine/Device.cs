@@ -11,6 +11,7 @@ namespace UnityEngine
     {
         public static int width => 1920;
         public static int height => 1080;
+        public static float dpi => 400f;
     }
 
     public static class SystemInfo
@@ -18,6 +19,7 @@ namespace UnityEngine
         public static string deviceUniqueIdentifier { get; } = Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes("device:" + Environment.MachineName))).ToLowerInvariant();
         public static string deviceModel => "Stand-in device";
         public static string operatingSystem => RuntimeInformation.OSDescription;
+        public static int systemMemorySize => (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes / (1024 * 1024));
     }
 
     public enum KeyCode { None = 0, Escape = 27 }

@@ -1,3 +1,8 @@
+using UnityEngine;
+
 public class OpenChestData
 {
+    public int itemAmountRequire;
+    public Sprite spriteItemRequire;
+    public bool canOpen;
 }

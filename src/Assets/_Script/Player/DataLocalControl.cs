@@ -390,7 +390,7 @@ public class DataLocalControl : DataController
         return (Dictionary<string, MarketData>)dataModel.ReadData(DataPath.PLAYER_MARKET_DATA);
     }
 
-    public override void UpdateMarketData(string id, MarketData marketData, Action<bool> callBack)
+    public override void UpdateMarketData(string id, MarketData marketData, Action<bool> callBack = null)
     {
         dataModel.UpdateDataDictionary(DataPath.PLAYER_MARKET_DATA, id, marketData, callBack);
     }
@@ -404,12 +404,12 @@ public class DataLocalControl : DataController
         return (PlayerInfo)dataModel.ReadData(DataPath.PLAYER_INFO_DATA);
     }
 
-    public override void UpdatePlayerInfo(PlayerInfo playerInfo, Action<bool> callBack)
+    public override void UpdatePlayerInfo(PlayerInfo playerInfo, Action<bool> callBack = null)
     {
         dataModel.UpdateData(DataPath.PLAYER_INFO_DATA, playerInfo, callBack);
     }
 
-    public override void UpdateExp(int amountExp, Action<bool> callBack)
+    public override void UpdateExp(int amountExp, Action<bool> callBack = null)
     {
         PlayerInfo playerInfo = GetPlayerInfo();
 
@@ -447,12 +447,12 @@ public class DataLocalControl : DataController
         return (Dictionary<string, ItemData>)dataModel.ReadData(DataPath.PLAYER_ITEM_DATA);
     }
 
-    public override void UpdatePlayerItemData(string id, ItemData itemData, Action<bool> callBack)
+    public override void UpdatePlayerItemData(string id, ItemData itemData, Action<bool> callBack = null)
     {
         dataModel.UpdateDataDictionary(DataPath.PLAYER_ITEM_DATA, id, itemData, callBack);
     }
 
-    public override void UpdateAmountPlayerItemData(string id, int amount, Action<bool> callBack)
+    public override void UpdateAmountPlayerItemData(string id, int amount, Action<bool> callBack = null)
     {
         ItemData oldData = GetPlayerItemData()[id];
         oldData.amount += amount;
@@ -464,12 +464,12 @@ public class DataLocalControl : DataController
         return (Dictionary<string, ItemBattleData>)dataModel.ReadData(DataPath.PLAYER_ITEMBATTLE_DATA);
     }
 
-    public override void UpdatePlayerItemBattleData(string id, ItemBattleData itemBattleData, Action<bool> callBack)
+    public override void UpdatePlayerItemBattleData(string id, ItemBattleData itemBattleData, Action<bool> callBack = null)
     {
         dataModel.UpdateDataDictionary(DataPath.PLAYER_ITEMBATTLE_DATA, id, itemBattleData, callBack);
     }
 
-    public override void UpdateAmountPlayerItemBattleData(string id, int amount, Action<bool> callBack)
+    public override void UpdateAmountPlayerItemBattleData(string id, int amount, Action<bool> callBack = null)
     {
         ItemBattleData oldData = GetPlayerItemBattleData()[id];
         oldData.amount += amount;
@@ -486,7 +486,7 @@ public class DataLocalControl : DataController
         dataModel.UpdateDataDictionary(DataPath.PLAYER_MATERIAL_DATA, id, materialData, callBack);
     }
 
-    public override void UpdateAmountPlayerMaterialData(string id, int amount, Action<bool> callBack)
+    public override void UpdateAmountPlayerMaterialData(string id, int amount, Action<bool> callBack = null)
     {
         if (!GetPlayerMaterialData().ContainsKey(id))
         {
@@ -525,7 +525,7 @@ public class DataLocalControl : DataController
         dataModel.UpdateDataDictionary(DataPath.PLAYER_SKIN_DATA, id, skinData, callBack);
     }
 
-    public override void UpdateAmountPlayerSkinData(string id, int amount, Action<bool> callBack)
+    public override void UpdateAmountPlayerSkinData(string id, int amount, Action<bool> callBack = null)
     {
         if (!GetPlayerSkinData().ContainsKey(id))
         {
@@ -561,7 +561,7 @@ public class DataLocalControl : DataController
         return (Dictionary<string, WeaponData>)dataModel.ReadData(DataPath.PLAYER_WEAPON_AVAILABLE_DATA);
     }
 
-    public override void UpdateWeaponAvailableData(string id, WeaponData weaponData, Action<bool> callBack)
+    public override void UpdateWeaponAvailableData(string id, WeaponData weaponData, Action<bool> callBack = null)
     {
         dataModel.UpdateDataDictionary(DataPath.PLAYER_WEAPON_AVAILABLE_DATA, id, weaponData, callBack);
     }
@@ -577,12 +577,12 @@ public class DataLocalControl : DataController
         return (WeaponData)dataModel.ReadData(DataPath.PLAYER_WEAPONSLOT2_DATA);
     }
 
-    public override void UpdateWeaponDataSlot1(WeaponData weaponData, Action<bool> callBack)
+    public override void UpdateWeaponDataSlot1(WeaponData weaponData, Action<bool> callBack = null)
     {
         dataModel.UpdateData(DataPath.PLAYER_WEAPONSLOT1_DATA, weaponData, callBack);
     }
 
-    public override void UpdateWeaponDataSlot2(WeaponData weaponData, Action<bool> callBack)
+    public override void UpdateWeaponDataSlot2(WeaponData weaponData, Action<bool> callBack = null)
     {
         dataModel.UpdateData(DataPath.PLAYER_WEAPONSLOT2_DATA, weaponData, callBack);
     }
@@ -685,7 +685,7 @@ public class DataLocalControl : DataController
         return (Dictionary<string, ChestFreeTimeData>)dataModel.ReadData(DataPath.PLAYER_DATETIME_CHEST_DATA);
     }
 
-    public override void UpdateDateTimeChest(string id, ChestFreeTimeData chestFreeTimeData, Action<bool> callBack)
+    public override void UpdateDateTimeChest(string id, ChestFreeTimeData chestFreeTimeData, Action<bool> callBack = null)
     {
         dataModel.UpdateDataDictionary(DataPath.PLAYER_DATETIME_CHEST_DATA, id, chestFreeTimeData, callBack);
     }
@@ -711,7 +711,7 @@ public class DataLocalControl : DataController
         return (int)dataModel.ReadData(DataPath.PLAYER_IDCURRENTCAMPAIGN_DATA);
     }
 
-    public override void UpdateIdCurrentCampaign(int idCurrentCampaign, Action<bool> callback)
+    public override void UpdateIdCurrentCampaign(int idCurrentCampaign, Action<bool> callback = null)
     {
         dataModel.UpdateData(DataPath.PLAYER_IDCURRENTCAMPAIGN_DATA, idCurrentCampaign, callback);
     }
@@ -721,7 +721,7 @@ public class DataLocalControl : DataController
         return (Dictionary<string, CampaignData>)dataModel.ReadData(DataPath.PLAYER_CAMPAIGN_DATA);
     }
 
-    public override void UpdatePlayerCampaignData(string id, CampaignData campaignData, Action<bool> callBack)
+    public override void UpdatePlayerCampaignData(string id, CampaignData campaignData, Action<bool> callBack = null)
     {
         dataModel.UpdateDataDictionary(DataPath.PLAYER_CAMPAIGN_DATA, id, campaignData, callBack);
     }
@@ -749,7 +749,7 @@ public class DataLocalControl : DataController
         return (PlayerDailyLoginData)dataModel.ReadData(DataPath.PLAYER_DAILYLOGIN_DATA);
     }
 
-    public override void UpdatePlayerDailyLoginData(PlayerDailyLoginData playerDailyLoginData, Action<bool> callBack)
+    public override void UpdatePlayerDailyLoginData(PlayerDailyLoginData playerDailyLoginData, Action<bool> callBack = null)
     {
         dataModel.UpdateData(DataPath.PLAYER_DAILYLOGIN_DATA, playerDailyLoginData, callBack);
     }
@@ -760,7 +760,7 @@ public class DataLocalControl : DataController
         return (PlayerMainQuestData)dataModel.ReadData(DataPath.PLAYER_MAINQUEST_DATA);
     }
 
-    public override void UpdatePlayerMainQuestData(PlayerMainQuestData playerMainQuestData, Action<bool> callBack)
+    public override void UpdatePlayerMainQuestData(PlayerMainQuestData playerMainQuestData, Action<bool> callBack = null)
     {
         dataModel.UpdateData(DataPath.PLAYER_MAINQUEST_DATA, playerMainQuestData, callBack);
     }
@@ -770,7 +770,7 @@ public class DataLocalControl : DataController
         return (PlayerDailyQuestData)dataModel.ReadData(DataPath.PLAYER_DAILYQUEST_DATA);
     }
 
-    public override void UpdatePlayerDailyQuestData(PlayerDailyQuestData playerDailyQuestData, Action<bool> callBack)
+    public override void UpdatePlayerDailyQuestData(PlayerDailyQuestData playerDailyQuestData, Action<bool> callBack = null)
     {
         dataModel.UpdateData(DataPath.PLAYER_DAILYQUEST_DATA, playerDailyQuestData, callBack);
     }
@@ -780,7 +780,7 @@ public class DataLocalControl : DataController
         return (PlayerAchievementData)dataModel.ReadData(DataPath.PLAYER_ACHIEVEMENT_DATA);
     }
 
-    public override void UpdatePlayerAchievementData(PlayerAchievementData playerAchievementData, Action<bool> callBack)
+    public override void UpdatePlayerAchievementData(PlayerAchievementData playerAchievementData, Action<bool> callBack = null)
     {
         dataModel.UpdateData(DataPath.PLAYER_ACHIEVEMENT_DATA, playerAchievementData, callBack);
     }

@@ -474,7 +474,7 @@ public class DataFireBaseControl : DataController
         return (Dictionary<string, MarketData>)databaseModel.ReadData(DataPath.PLAYER_MARKET_DATA);
     }
 
-    public override void UpdateMarketData(string id, MarketData marketData, Action<bool> callBack)
+    public override void UpdateMarketData(string id, MarketData marketData, Action<bool> callBack = null)
     {
         databaseModel.UpdateDataDictionary<string, MarketData>(DataPath.PLAYER_MARKET_DATA, id, marketData, callBack);
     }
@@ -493,7 +493,7 @@ public class DataFireBaseControl : DataController
         return (PlayerInfo)databaseModel.ReadData(DataPath.PLAYER_INFO_DATA);
     }
 
-    public override void UpdatePlayerInfo(PlayerInfo playerInfo, Action<bool> callBack)
+    public override void UpdatePlayerInfo(PlayerInfo playerInfo, Action<bool> callBack = null)
     {
         databaseModel.UpdateData<PlayerInfo>(DataPath.PLAYER_INFO_DATA, playerInfo, callBack);
     }
@@ -542,7 +542,7 @@ public class DataFireBaseControl : DataController
         return (Dictionary<string, ItemData>)databaseModel.ReadData(DataPath.PLAYER_ITEM_DATA);
     }
 
-    public override void UpdatePlayerItemData(string id, ItemData itemData, Action<bool> callBack)
+    public override void UpdatePlayerItemData(string id, ItemData itemData, Action<bool> callBack = null)
     {
         databaseModel.UpdateDataDictionary<string, ItemData>(DataPath.PLAYER_ITEM_DATA, id, itemData, callBack);
     }
@@ -564,7 +564,7 @@ public class DataFireBaseControl : DataController
         return (Dictionary<string, ItemBattleData>)databaseModel.ReadData(DataPath.PLAYER_ITEMBATTLE_DATA);
     }
 
-    public override void UpdatePlayerItemBattleData(string id, ItemBattleData itemBattleData, Action<bool> callBack)
+    public override void UpdatePlayerItemBattleData(string id, ItemBattleData itemBattleData, Action<bool> callBack = null)
     {
         databaseModel.UpdateDataDictionary<string, ItemBattleData>(DataPath.PLAYER_ITEMBATTLE_DATA, id, itemBattleData, callBack);
     }
@@ -677,7 +677,7 @@ public class DataFireBaseControl : DataController
         return (Dictionary<string, WeaponData>)databaseModel.ReadData(DataPath.PLAYER_WEAPON_AVAILABLE_DATA);
     }
 
-    public override void UpdateWeaponAvailableData(string id, WeaponData weaponData, Action<bool> callBack)
+    public override void UpdateWeaponAvailableData(string id, WeaponData weaponData, Action<bool> callBack = null)
     {
         databaseModel.UpdateDataDictionary<string, WeaponData>(DataPath.PLAYER_WEAPON_AVAILABLE_DATA, id, weaponData, callBack);
     }
@@ -692,12 +692,12 @@ public class DataFireBaseControl : DataController
         return (WeaponData)databaseModel.ReadData(DataPath.PLAYER_WEAPONSLOT2_DATA);
     }
 
-    public override void UpdateWeaponDataSlot1(WeaponData weaponData, Action<bool> callBack)
+    public override void UpdateWeaponDataSlot1(WeaponData weaponData, Action<bool> callBack = null)
     {
         databaseModel.UpdateData<WeaponData>(DataPath.PLAYER_WEAPONSLOT1_DATA, weaponData, callBack);
     }
 
-    public override void UpdateWeaponDataSlot2(WeaponData weaponData, Action<bool> callBack)
+    public override void UpdateWeaponDataSlot2(WeaponData weaponData, Action<bool> callBack = null)
     {
         databaseModel.UpdateData<WeaponData>(DataPath.PLAYER_WEAPONSLOT2_DATA, weaponData, callBack);
     }
@@ -805,7 +805,7 @@ public class DataFireBaseControl : DataController
         return (Dictionary<string, ChestFreeTimeData>)databaseModel.ReadData(DataPath.PLAYER_DATETIME_CHEST_DATA);
     }
 
-    public override void UpdateDateTimeChest(string id, ChestFreeTimeData chestFreeTimeData, Action<bool> callBack)
+    public override void UpdateDateTimeChest(string id, ChestFreeTimeData chestFreeTimeData, Action<bool> callBack = null)
     {
         databaseModel.UpdateDataDictionary<string, ChestFreeTimeData>(DataPath.PLAYER_DATETIME_CHEST_DATA, id, chestFreeTimeData, callBack);
     }
@@ -838,7 +838,7 @@ public class DataFireBaseControl : DataController
         return (RefreshQuestDateTimeData)databaseModel.ReadData(DataPath.PLAYER_DATETIME_REFRESHQUEST_DATA);
     }
 
-    public override void UpdateDateTimeRefreshQuest(RefreshQuestDateTimeData campaignDateTimeData, Action<bool> callBack)
+    public override void UpdateDateTimeRefreshQuest(RefreshQuestDateTimeData campaignDateTimeData, Action<bool> callBack = null)
     {
         databaseModel.UpdateData<RefreshQuestDateTimeData>(DataPath.PLAYER_DATETIME_REFRESHQUEST_DATA, campaignDateTimeData, callBack);
     }
@@ -853,7 +853,7 @@ public class DataFireBaseControl : DataController
 
     }
 
-    public override void UpdateIdCurrentCampaign(int idCurrentCampaign, Action<bool> callback)
+    public override void UpdateIdCurrentCampaign(int idCurrentCampaign, Action<bool> callback = null)
     {
         databaseModel.UpdateData<int>(DataPath.PLAYER_IDCURRENTCAMPAIGN_DATA, idCurrentCampaign, callback);
     }
@@ -863,7 +863,7 @@ public class DataFireBaseControl : DataController
         return (Dictionary<string, CampaignData>)databaseModel.ReadData(DataPath.PLAYER_CAMPAIGN_DATA);
     }
 
-    public override void UpdatePlayerCampaignData(string id, CampaignData campaignData, Action<bool> callBack)
+    public override void UpdatePlayerCampaignData(string id, CampaignData campaignData, Action<bool> callBack = null)
     {
         databaseModel.UpdateDataDictionary<string, CampaignData>(DataPath.PLAYER_CAMPAIGN_DATA, id, campaignData, callBack);
     }
@@ -914,7 +914,7 @@ public class DataFireBaseControl : DataController
         return (PlayerDailyLoginData)databaseModel.ReadData(DataPath.PLAYER_DAILYLOGIN_DATA);
     }
 
-    public override void UpdatePlayerDailyLoginData(PlayerDailyLoginData playerDailyLoginData, Action<bool> callBack)
+    public override void UpdatePlayerDailyLoginData(PlayerDailyLoginData playerDailyLoginData, Action<bool> callBack = null)
     {
         databaseModel.UpdateData<PlayerDailyLoginData>(DataPath.PLAYER_DAILYLOGIN_DATA, playerDailyLoginData, callBack);
     }
@@ -928,7 +928,7 @@ public class DataFireBaseControl : DataController
         return (PlayerMainQuestData)databaseModel.ReadData(DataPath.PLAYER_MAINQUEST_DATA);
     }
 
-    public override void UpdatePlayerMainQuestData(PlayerMainQuestData playerMainQuestData, Action<bool> callBack)
+    public override void UpdatePlayerMainQuestData(PlayerMainQuestData playerMainQuestData, Action<bool> callBack = null)
     {
         databaseModel.UpdateData<PlayerMainQuestData>(DataPath.PLAYER_MAINQUEST_DATA, playerMainQuestData, callBack);
 
@@ -943,7 +943,7 @@ public class DataFireBaseControl : DataController
         return (PlayerDailyQuestData)databaseModel.ReadData(DataPath.PLAYER_DAILYQUEST_DATA);
     }
 
-    public override void UpdatePlayerDailyQuestData(PlayerDailyQuestData playerDailyQuestData, Action<bool> callBack)
+    public override void UpdatePlayerDailyQuestData(PlayerDailyQuestData playerDailyQuestData, Action<bool> callBack = null)
     {
         databaseModel.UpdateData<PlayerDailyQuestData>(DataPath.PLAYER_DAILYQUEST_DATA, playerDailyQuestData, callBack);
     }
@@ -957,7 +957,7 @@ public class DataFireBaseControl : DataController
         return (PlayerAchievementData)databaseModel.ReadData(DataPath.PLAYER_ACHIEVEMENT_DATA);
     }
 
-    public override void UpdatePlayerAchievementData(PlayerAchievementData playerAchievementData, Action<bool> callBack)
+    public override void UpdatePlayerAchievementData(PlayerAchievementData playerAchievementData, Action<bool> callBack = null)
     {
         databaseModel.UpdateData<PlayerAchievementData>(DataPath.PLAYER_ACHIEVEMENT_DATA, playerAchievementData, callBack);
     }
@@ -971,7 +971,7 @@ public class DataFireBaseControl : DataController
         return (PlayerTutorialData)databaseModel.ReadData(DataPath.PLAYER_TUTORIAL_DATA);
     }
 
-    public override void UpdateTutorialData(PlayerTutorialData playerTutorialData, Action<bool> callBack)
+    public override void UpdateTutorialData(PlayerTutorialData playerTutorialData, Action<bool> callBack = null)
     {
         databaseModel.UpdateData<PlayerTutorialData>(DataPath.PLAYER_TUTORIAL_DATA, playerTutorialData, callBack);
     }

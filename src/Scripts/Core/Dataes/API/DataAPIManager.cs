@@ -277,7 +277,7 @@ public class DataAPIManager : SingletonMono<DataAPIManager>
         return dataController.GetDicCampaignData();
     }
 
-    public void UpdatePlayerCampaignData(string id, CampaignData campaignData, Action<bool> callBack)
+    public void UpdatePlayerCampaignData(string id, CampaignData campaignData, Action<bool> callBack = null)
     {
         dataController.UpdatePlayerCampaignData(id, campaignData, callBack);
     }
