@@ -134,7 +134,7 @@ namespace UnityEngine
                 if (typeof(UnityEventBase).IsAssignableFrom(f.FieldType))
                 {
                     var ev = f.GetValue(target) as UnityEventBase ?? (UnityEventBase)Serialization.New(f.FieldType);
-                    AddListeners(ev, value, ctx);
+                    AddListeners(ev, value, ctx, target as Component);
                     f.SetValue(target, ev);
                 }
                 else f.SetValue(target, Convert(value, f.FieldType, ctx));
@@ -142,7 +142,7 @@ namespace UnityEngine
             }
             var p = type.GetProperty(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             if (p != null && p.CanWrite) { p.SetValue(target, Convert(value, p.PropertyType, ctx)); return; }
-            if (p != null && typeof(UnityEventBase).IsAssignableFrom(p.PropertyType)) { AddListeners((UnityEventBase)p.GetValue(target), value, ctx); return; }
+            if (p != null && typeof(UnityEventBase).IsAssignableFrom(p.PropertyType)) { AddListeners((UnityEventBase)p.GetValue(target), value, ctx, target as Component); return; }
             throw new InvalidDataException($"{ctx.file}: {type.Name} has no field {name}");
         }
 
@@ -202,7 +202,7 @@ namespace UnityEngine
             return parts.Length == 1 ? r : r.transform.Find(parts[1])?.gameObject;
         }
 
-        static void AddListeners(UnityEventBase ev, JToken value, Context ctx)
+        static void AddListeners(UnityEventBase ev, JToken value, Context ctx, Component owner)
         {
             var calls = value is JArray a ? a.Select(x => (string)x) : new[] { (string)value };
             foreach (var call in calls)
@@ -213,7 +213,8 @@ namespace UnityEngine
                 int dot = spec.LastIndexOf('.');
                 string typeName = spec.Substring(0, dot), method = spec.Substring(dot + 1);
                 var type = FindType(typeName) ?? throw new InvalidDataException($"{ctx.file}: no type {typeName}");
-                var target = ctx.roots.SelectMany(r => Walk(r.transform)).Select(g => g.GetComponent(type)).FirstOrDefault(c => c != null)
+                var target = (owner ? owner.gameObject.GetComponentInParent(type) : null)
+                    ?? ctx.roots.SelectMany(r => Walk(r.transform)).Select(g => g.GetComponent(type)).FirstOrDefault(c => c != null)
                     ?? ctx.pending.Select(p => p.c.gameObject.GetComponent(type)).FirstOrDefault(c => c != null)
                     ?? throw new InvalidDataException($"{ctx.file}: no {typeName} for the listener {call}");
                 ev.AddPersistentListener(target, method, arg);
