@@ -34,7 +34,7 @@ public class ShopViewSelection : MonoBehaviour
     }
     public void OnClickMarket()
     {
-        shopView.shopViewShowGoods.LoadItemMarket();
+        shopView.shopViewShowGoods.SetupMarket();
         SetParentImgaeSelected(5);
     }
     private void SetParentImgaeSelected(int idButton) {
