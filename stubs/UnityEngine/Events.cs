@@ -55,7 +55,7 @@ namespace UnityEngine.Events
                 methods.AddRange(t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Where(m => m.Name == call.m_MethodName));
             object[] callArgs;
             MethodInfo method;
-            if (call.m_Argument != null)
+            if (!string.IsNullOrEmpty(call.m_Argument))
             {
                 method = methods.FirstOrDefault(m => m.GetParameters().Length == 1);
                 if (method == null) { Debug.LogError($"No method {type.Name}.{call.m_MethodName}(arg)"); return; }

@@ -119,10 +119,10 @@ namespace UnityEngine
         {
             if (s_Concrete.TryGetValue(t, out var concrete)) t = concrete;
             if (t.IsAbstract) return null;
-            if (t == typeof(GameObject)) return new GameObject(name, false, null) { m_Scene = null };
+            if (t == typeof(GameObject)) return new GameObject(name, true, null) { m_Scene = null };
             if (typeof(Component).IsAssignableFrom(t))
             {
-                var go = new GameObject(name, t == typeof(RectTransform), null) { m_Scene = null };
+                var go = new GameObject(name, true, null) { m_Scene = null };
                 return typeof(Transform).IsAssignableFrom(t) ? go.transform : go.AddComponent(t);
             }
             var o = (Object)New(t);
