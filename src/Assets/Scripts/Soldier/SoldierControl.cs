@@ -23,7 +23,19 @@ public enum SoldierActionKey
     AimOutCover,
     Fire,
     Grenade,
-    LeaveCar
+    LeaveCar,
+    Sprint,
+    MoveAroundPoint,
+    MoveAttackMelee,
+    SnapToCover,
+    Vault,
+    MachineMove,
+    MachineSprint,
+    MachineFire,
+    MachineJumpFallOff,
+    MachineMoveAroundPoint,
+    MachineClimbToStand,
+    MachineMoveAttackMelee
 }
 
 [Serializable]
