@@ -2,7 +2,7 @@ using UnityEngine;
 using PathologicalGames;
 using DG.Tweening;
 
-public class BossMachineNormalWeaponRPG : WeaponEnemy
+public class BossMachineNormalWeaponRPG : WeaponEnemyRPG
 {
 	[SerializeField]
 	private Transform projectilePrefab;

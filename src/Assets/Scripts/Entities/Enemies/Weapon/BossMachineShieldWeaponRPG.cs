@@ -2,7 +2,7 @@ using System;
 using PathologicalGames;
 using UnityEngine;
 
-public class BossMachineShieldWeaponRPG : WeaponEnemy
+public class BossMachineShieldWeaponRPG : WeaponEnemyRPG
 {
     [SerializeField] private Transform projectilePrefab;
 
