@@ -6,7 +6,8 @@ public enum TransporterActionType
     Drop,
     Stop,
     Attack,
-    Action
+    Action,
+    Locomotion
 }
 
 public enum TransporterActionKey
@@ -20,6 +21,10 @@ public enum TransporterActionKey
     Flying,
     StayFlying,
     Wait,
+    Attack,
+    Drop,
+    HelicopterAttack,
+    HelicopterDrop,
 }
 
 public class TransporterActionData
