@@ -1,0 +1,46 @@
+// Stand-in for Unity's AnimationCurve and Keyframe: a curve of keys that Evaluate reads as Unity does, clamped before
+// the first and after the last key, and a cubic Hermite segment (the keys' out and in tangents) between two keys.
+using System;
+
+namespace UnityEngine
+{
+    [Serializable]
+    public struct Keyframe
+    {
+        public Keyframe(float time, float value) : this(time, value, 0f, 0f) { }
+        public Keyframe(float time, float value, float inTangent, float outTangent)
+        {
+            this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent;
+        }
+
+        public float time { get; set; }
+        public float value { get; set; }
+        public float inTangent { get; set; }
+        public float outTangent { get; set; }
+    }
+
+    [Serializable]
+    public class AnimationCurve
+    {
+        public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
+
+        public Keyframe[] keys { get; set; }
+
+        public float Evaluate(float time)
+        {
+            if (keys == null || keys.Length == 0) return 0f;
+            if (time <= keys[0].time) return keys[0].value;
+            for (int i = 1; i < keys.Length; i++)
+            {
+                Keyframe k0 = keys[i - 1], k1 = keys[i];
+                if (time > k1.time) continue;
+                float dt = k1.time - k0.time;
+                if (dt <= 0f) return k1.value;
+                float t = (time - k0.time) / dt, t2 = t * t, t3 = t2 * t;
+                return (2f * t3 - 3f * t2 + 1f) * k0.value + (t3 - 2f * t2 + t) * k0.outTangent * dt
+                     + (-2f * t3 + 3f * t2) * k1.value + (t3 - t2) * k1.inTangent * dt;
+            }
+            return keys[keys.Length - 1].value;
+        }
+    }
+}
