@@ -73,6 +73,7 @@ public class PlayerControl : SingletonMono<PlayerControl>
 	//Call when player health = 0
 	public void OnDead ()
 	{
+        isgetDamage = false;
         characterMotor.movementState = CharacterMovementState.Hiding;
         thirdCameraControl.PlayerDead(enemyMeleeTrans, CallBackDead);
         MissionManager.instance.OnPlayerDie();

@@ -70,8 +70,9 @@ public class SoundManager : SingletonMono<SoundManager>
     private bool isGrenade;
     private bool isPlayVoiceCommand;
     [SerializeField] private float volumeLow = -80f;
-    private void Awake()
+    protected override void Awake()
     {
+        base.Awake();
         SceneManager.sceneLoaded += OnScenceLoaded;
 
         if (PlayerPrefs.HasKey("SFX"))
