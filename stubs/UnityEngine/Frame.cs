@@ -17,7 +17,7 @@ namespace UnityEngine
             if (s_Hooked) return;
             s_Hooked = true;
             EngineLoop.OnUpdate += Run;
-            EngineLoop.ResetHooks += () => { s_Ticks.Clear(); s_Later.Clear(); EngineLoop.OnUpdate += Run; };
+            EngineLoop.ResetHooks += () => { s_Ticks.Clear(); s_Later.Clear(); };
         }
 
         // tick runs each frame while the component is live in a scene (active, enabled)

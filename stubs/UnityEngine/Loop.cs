@@ -131,7 +131,6 @@ namespace UnityEngine
             Invoker.Clear();
             s_Destroy.Clear();
             s_Scheduler.Clear();
-            OnUpdate = null; OnLateUpdate = null;
             Time.timeScale = 1f; Time.time = 0; Time.unscaledTime = 0; Time.frameCount = 0; s_LevelLoadTime = 0;
             SceneManager.Reset();
             Resources.ClearCache();

@@ -7,15 +7,9 @@ using Xunit;
 /// <summary>The enemy side of a battle: soldiers from the mission's waves, their hit boxes and deaths, the laser boss.</summary>
 public class BattleEnemyTests : GameTest
 {
-    // What the scene of battle 1 holds (way-points 0-5, a cover on point 1, the HUD, the player), beside the boot managers
-    // that a mission uses.
+    // What the scene of battle 1 holds (way-points 0-5, a cover on point 1, the HUD, the player); the managers a mission
+    // uses come from the boot.
     const string BattleScene = @"[
-{ ""name"": ""SoundManager"", ""components"": [ { ""type"": ""SoundManager"" } ] },
-{ ""name"": ""PartMixerManager"", ""components"": [ { ""type"": ""PartMixerManager"" } ] },
-{ ""name"": ""SystemUIControl"", ""components"": [ { ""type"": ""SystemUIControl"" } ] },
-{ ""name"": ""DataAPIManager"", ""components"": [ { ""type"": ""DataAPIManager"", ""fields"": { ""localObject"": ""DataAPIManager/Local"" } } ],
-  ""children"": [ { ""name"": ""Local"", ""active"": false, ""components"": [ { ""type"": ""DataLocalModel"" },
-      { ""type"": ""DataLocalControl"", ""fields"": { ""dataModel"": ""DataAPIManager/Local"" } } ] } ] },
 { ""name"": ""MainCamera"", ""tag"": ""MainCamera"", ""components"": [ { ""type"": ""Camera"" } ] },
 { ""name"": ""PoolInGameUI"", ""components"": [ { ""type"": ""SpawnPool"", ""fields"": { ""poolName"": ""PoolInGameUI"",
       ""_perPrefabPoolOptions"": [ { ""prefab"": ""PoolInGameUI/prefabEnemyHub"" } ] } } ],
@@ -66,9 +60,9 @@ public class BattleEnemyTests : GameTest
 
     MissionCampaignManager OpenBattle(bool withBossLaser = false)
     {
-        bool loaded = false;
-        ConfigManager.instance.Init(() => loaded = true);
-        Assert.True(EngineLoop.RunUntil(() => loaded, 5f));
+        BootToHome();
+        UnityEngine.SceneManagement.SceneManager.LoadScene("Battle_1");
+        EngineLoop.Step();
 
         Directory.CreateDirectory(dataDir);
         string file = Path.Combine(dataDir, "Battle_1.json");

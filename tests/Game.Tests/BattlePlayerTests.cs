@@ -57,9 +57,7 @@ public class BattlePlayerTests : GameTest
     // Boots to the home screen, opens the battle scene and starts the player's side: the walk-in ends in the first cover.
     private void StartBattle(System.Action beforeBattle = null)
     {
-        GamePlayer.Boot(dataDir);
-        Assert.True(EngineLoop.RunUntil(() => SingletonMono<ViewManager>.instance.CurrentView != null
-            && SingletonMono<ViewManager>.instance.CurrentView.viewIndex == ViewIndex.HomeView, 60f));
+        BootToHome();
         beforeBattle?.Invoke();
         SceneManager.LoadScene("Battle_1");
         EngineLoop.Step();

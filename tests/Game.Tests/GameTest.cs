@@ -16,6 +16,13 @@ public abstract class GameTest : IDisposable
         Application.persistentDataPath = dataDir;
     }
 
+    /// <summary>Starts the game as the Player does and runs it until the home screen shows.</summary>
+    protected void BootToHome()
+    {
+        GamePlayer.Boot(dataDir);
+        Assert.True(EngineLoop.RunUntil(() => ViewManager.instance.CurrentView is HomeView home && home.isActive, 60f));
+    }
+
     public void Dispose()
     {
         EngineLoop.Reset();

@@ -5,14 +5,6 @@ using Xunit;
 /// <summary>The meta screens, opened on the game booted to the home screen.</summary>
 public class MetaUITests : GameTest
 {
-    void BootToHome()
-    {
-        GamePlayer.Boot(dataDir);
-        for (int i = 0; i < 100 && !(ViewManager.instance.CurrentView is HomeView && ViewManager.instance.CurrentView.isActive); i++)
-            EngineLoop.Run(0.1f);
-        Assert.IsType<HomeView>(ViewManager.instance.CurrentView);
-    }
-
     [Fact]
     public void ShopViewOpensTheAskedTab()
     {

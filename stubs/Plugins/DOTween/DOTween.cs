@@ -117,7 +117,7 @@ namespace DG.Tweening
         static readonly List<Tween> s_Tweens = new List<Tween>();
         static bool s_Hooked;
 
-        static DOTween() { EngineLoop.ResetHooks += () => { s_Tweens.Clear(); s_Hooked = false; }; }
+        static DOTween() { EngineLoop.ResetHooks += () => s_Tweens.Clear(); }
 
         internal static Tweener Make(object target, float duration, Action init, Action<float, int> apply)
         {

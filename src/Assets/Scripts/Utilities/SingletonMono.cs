@@ -25,7 +25,18 @@ public class SingletonMono<T> : MonoBehaviour where T : MonoBehaviour
         }
     }
 
+    // Both Awake and OnEnable register, so that a manager whose own private Awake hides this one is still kept
     protected virtual void Awake()
+    {
+        Register();
+    }
+
+    protected virtual void OnEnable()
+    {
+        Register();
+    }
+
+    private void Register()
     {
         if (_instance == null)
         {

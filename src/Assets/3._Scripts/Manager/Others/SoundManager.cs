@@ -70,9 +70,8 @@ public class SoundManager : SingletonMono<SoundManager>
     private bool isGrenade;
     private bool isPlayVoiceCommand;
     [SerializeField] private float volumeLow = -80f;
-    protected override void Awake()
+    private void Awake()
     {
-        base.Awake();
         SceneManager.sceneLoaded += OnScenceLoaded;
 
         if (PlayerPrefs.HasKey("SFX"))
