@@ -367,6 +367,12 @@ public class DataLocalControl : DataController
             UpdatePlayerCampaignData(DataKeyUtilites.ToKey(campaignData.id), campaignData);
         }
 
+        //Tutorial
+        if (GetTutorialData().indexStep < 0)
+        {
+            UpdateTutorialData(new PlayerTutorialData() { indexStep = 0 });
+        }
+
         //Setting
         if (!PlayerPrefs.HasKey("Sensitivity"))
         {
@@ -792,25 +798,25 @@ public class DataLocalControl : DataController
             case ObjectType.item:
                 if (rewardData.itemType == ItemType.exp)
                 {
-                    UpdateExp(rewardData.amountReward);
+                    UpdateExp(rewardData.amountReward, callBack);
                 }
                 else
                 {
                     ConfigItemRecord configItemRecord = ConfigManager.configItem.records.Find(x => x.item_type == rewardData.itemType);
-                    UpdateAmountPlayerItemData(DataKeyUtilites.ToKey(configItemRecord.id), rewardData.amountReward);
+                    UpdateAmountPlayerItemData(DataKeyUtilites.ToKey(configItemRecord.id), rewardData.amountReward, callBack);
                 }
                 break;
             case ObjectType.item_battle:
-                UpdateAmountPlayerItemBattleData(DataKeyUtilites.ToKey(rewardData.objectID), rewardData.amountReward);
+                UpdateAmountPlayerItemBattleData(DataKeyUtilites.ToKey(rewardData.objectID), rewardData.amountReward, callBack);
                 break;
             case ObjectType.material:
-                UpdateAmountPlayerMaterialData(DataKeyUtilites.ToKey(rewardData.objectID), rewardData.amountReward);
+                UpdateAmountPlayerMaterialData(DataKeyUtilites.ToKey(rewardData.objectID), rewardData.amountReward, callBack);
                 break;
             case ObjectType.skin:
-                UpdateAmountPlayerSkinData(DataKeyUtilites.ToKey(rewardData.objectID), rewardData.amountReward);
+                UpdateAmountPlayerSkinData(DataKeyUtilites.ToKey(rewardData.objectID), rewardData.amountReward, callBack);
                 break;
             case ObjectType.gun:
-                UnlockWeapon(rewardData.objectID);
+                UnlockWeapon(rewardData.objectID, callBack);
                 break;
         }
 
@@ -838,19 +844,19 @@ public class DataLocalControl : DataController
         switch (objectType)
         {
             case ObjectType.item:
-                UpdateAmountPlayerItemData(DataKeyUtilites.ToKey(id), amount);
+                UpdateAmountPlayerItemData(DataKeyUtilites.ToKey(id), amount, callBack);
                 break;
             case ObjectType.item_battle:
-                UpdateAmountPlayerItemBattleData(DataKeyUtilites.ToKey(id), amount);
+                UpdateAmountPlayerItemBattleData(DataKeyUtilites.ToKey(id), amount, callBack);
                 break;
             case ObjectType.material:
-                UpdateAmountPlayerMaterialData(DataKeyUtilites.ToKey(id), amount);
+                UpdateAmountPlayerMaterialData(DataKeyUtilites.ToKey(id), amount, callBack);
                 break;
             case ObjectType.skin:
-                UpdateAmountPlayerSkinData(DataKeyUtilites.ToKey(id), amount);
+                UpdateAmountPlayerSkinData(DataKeyUtilites.ToKey(id), amount, callBack);
                 break;
             case ObjectType.gun:
-                UnlockWeapon(id);
+                UnlockWeapon(id, callBack);
                 break;
         }
     }
@@ -858,7 +864,7 @@ public class DataLocalControl : DataController
     public override void ChangeItemAmount(ItemType itemType, int amount, Action<bool> callBack)
     {
         ConfigItemRecord configItemRecord = ConfigManager.configItem.records.Find(x => x.item_type == itemType);
-        UpdateAmountPlayerItemData(DataKeyUtilites.ToKey(configItemRecord.id), amount);
+        UpdateAmountPlayerItemData(DataKeyUtilites.ToKey(configItemRecord.id), amount, callBack);
     }
 
     public override int GetItemAmount(ItemType itmType)
@@ -918,6 +924,45 @@ public class DataLocalControl : DataController
         PlayerDailyQuestData playerDailyQuestData = GetPlayerDailyQuestData();
         playerDailyQuestData.isClaimSumQuest = true;
         UpdatePlayerDailyQuestData(playerDailyQuestData);
+    }
+
+    public override PlayerTutorialData GetTutorialData()
+    {
+        return (PlayerTutorialData)dataModel.ReadData(DataPath.PLAYER_TUTORIAL_DATA);
+    }
+
+    public override void UpdateTutorialData(PlayerTutorialData playerTutorialData, Action<bool> callBack = null)
+    {
+        dataModel.UpdateData(DataPath.PLAYER_TUTORIAL_DATA, playerTutorialData, callBack);
+    }
+
+    public override Dictionary<string, PacketData> GetPacketData()
+    {
+        return (Dictionary<string, PacketData>)dataModel.ReadData(DataPath.PLAYER_PACKET_DATA);
+    }
+
+    public override void UpdatePacketData(string id, PacketData packetData, Action<bool> callBack)
+    {
+        dataModel.UpdateDataDictionary(DataPath.PLAYER_PACKET_DATA, id, packetData, callBack);
+    }
+
+    public override RefreshQuestDateTimeData GetDateTimeRefreshQuest()
+    {
+        return (RefreshQuestDateTimeData)dataModel.ReadData(DataPath.PLAYER_DATETIME_REFRESHQUEST_DATA);
+    }
+
+    public override void UpdateDateTimeRefreshQuest(RefreshQuestDateTimeData refreshQuestDateTimeData, Action<bool> callBack)
+    {
+        dataModel.UpdateData(DataPath.PLAYER_DATETIME_REFRESHQUEST_DATA, refreshQuestDateTimeData, callBack);
+    }
+
+    public override void CollectRewardObjectData(List<RewardData> listRewardData, Action<bool> callBack)
+    {
+        foreach (RewardData rewardData in listRewardData)
+        {
+            CollectReward(rewardData, null);
+        }
+        callBack?.Invoke(true);
     }
 
     public override void UpdateStateQuest(QuestData questData, Action<bool> callBack)
