@@ -57,4 +57,42 @@ public class MetaUITests : GameTest
         Assert.Equal(5, view.weaponSelect.idWeapon);
         Assert.Equal("Sniper", view.txtNameWeapon.text);
     }
+
+    [Fact]
+    public void TheStoreAnswersAPurchaseUnpaidAndOnlyAnApprovedOneBringsTheCash()
+    {
+        BootToHome();
+        var data = SingletonMono<DataAPIManager>.instance;
+        ViewManager.instance.SwitchView(ViewIndex.ShopView, new ShopviewParam { typeContainInShop = TypeContainInShop.Cash });
+        EngineLoop.Run(1f);
+        var pack = ((ShopView)ViewManager.instance.CurrentView).shopViewShowGoods.containerCash.GetComponentsInChildren<ItemCashDetail>()[0];
+        int cash = data.GetItemAmount(ItemType.cash);
+
+        pack.btnBuy.Press();
+        EngineLoop.Run(3f);
+        Assert.Equal(cash, data.GetItemAmount(ItemType.cash));
+
+        UnityEngine.Purchasing.UnityPurchasing.ApproveNextPurchaseForTest();
+        pack.btnBuy.Press();
+        EngineLoop.Run(3f);
+        Assert.Equal(cash + ConfigManager.configPurchase.GetRecord(1).buy_num_bonus, data.GetItemAmount(ItemType.cash));
+    }
+
+    [Fact]
+    public void OpeningAChestSpendsItsKeyAndCountsForTheOpenChestQuest()
+    {
+        BootToHome();
+        var data = SingletonMono<DataAPIManager>.instance;
+        data.UpdateAmountPlayerItemData("K_5", 1, null);
+        var quest = MainQuestController.instance.listQuestData.Find(q => q.questType == QuestType.QuestOpenChest);
+        int progress = quest.progress;
+        ViewManager.instance.SwitchView(ViewIndex.GachaView);
+        EngineLoop.Run(0.5f);
+
+        ViewManager.instance.CurrentView.transform.Find("GroupChest/SilverChest/BtnOpenChest").GetComponent<UnityEngine.UI.Button>().Press();
+        EngineLoop.Run(3f);
+
+        Assert.Equal(0, data.GetPlayerItemData()["K_5"].amount);
+        Assert.Equal(progress + 1, quest.progress);
+    }
 }
