@@ -1,0 +1,202 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using Object = UnityEngine.Object;
+
+/// <summary>The waves that bring a transporter or a boss, and the end of a won mission: the mission is played from the
+/// game's own PlayBattle, whose battle scene is built (as the engine scene holds it) when the engine opens it.</summary>
+public class BattleWaveTests : GameTest
+{
+    // A position, a point of the soldiers' paths (as in BattleEnemyTests) and a scene path (PathMovement + PathManager
+    // with a WaypointSpeed on each node), in the prefab format.
+    static string At(float x, float y, float z) => FormattableString.Invariant(
+        $$"""{"type": "Transform", "fields": {"localPosition": {"x": {{x}}, "y": {{y}}, "z": {{z}} } } }""");
+
+    static string Point(int i, string fields = "", string children = "") =>
+        $$"""{"name": "P{{i}}", "components": [{{At(i % 2 == 0 ? -4 * i : 4 * i, 0, 20 - 2 * i)}}, {"type": "PointPickup", "fields": {"id": {{i}}{{fields}} } }], "children": [{{children}}]}""";
+
+    static string ScenePath(string name, int id, params (float x, float y, float z)[] nodes) =>
+        $$"""{"name": "{{name}}", "components": [{"type": "PathManager", "fields": {"waypoints": [{{string.Join(", ", nodes.Select((n, i) => $"\"SceneConfig/MissionConfig/{name}/W{i}\""))}}] } },""" +
+        $$"""{"type": "PathMovement", "fields": {"id": {{id}}, "pathContainer": "SceneConfig/MissionConfig/{{name}}" } }], "children": [""" +
+        string.Join(", ", nodes.Select((n, i) => $$"""{"name": "W{{i}}", "components": [{{At(n.x, n.y, n.z)}}, {"type": "WaypointSpeed"}]}""")) + "]}";
+
+    const string CoverField = ", \"cover\": \"SceneConfig/MissionConfig/P1/Cover\"";
+    const string CoverChild = """{"name": "Cover", "components": [{"type": "Cover", "fields": {"crouch": true, "transAnchor": "SceneConfig/MissionConfig/P1/Cover/Anchor"}}], "children": [{"name": "Anchor"}]}""";
+    const string MoveAroundField = ", \"listTransPosMoveArround\": [\"SceneConfig/MissionConfig/P3/A\", \"SceneConfig/MissionConfig/P3/B\"]";
+    const string MoveAroundChildren = """{"name": "A"}, {"name": "B"}""";
+
+    // The battle scene: the ground (layer 13), the player rig on its two covers, the HUD and the pools, and the
+    // MissionConfig with the soldiers' points 0-6, the transporter paths 1-2 and the boss paths 1-3 of the data.
+    static readonly string Scene = $$$"""
+    [ {"name": "Ground", "layer": 13, "components": [{"type": "BoxCollider", "fields": {"center": {"x": 0, "y": -0.1, "z": 0}, "size": {"x": 400, "y": 0.2, "z": 400} } }]},
+      {"name": "SceneConfig", "components": [{"type": "SceneConfig", "fields": {"transStart": "Start", "misisonConfig": "SceneConfig/MissionConfig",
+          "listPlayerMovementData": [{"listPlayerMovement": ["Covers/Cover1", "Covers/Cover2"], "startCover": 1}]}}],
+       "children": [{"name": "MissionConfig", "components": [{"type": "MissionConfig", "fields": {
+          "listPointPickUpsPath": [{{{string.Join(", ", Enumerable.Range(0, 7).Select(i => $"\"SceneConfig/MissionConfig/P{i}\""))}}}],
+          "listPathTransporter": ["SceneConfig/MissionConfig/T1", "SceneConfig/MissionConfig/T2"],
+          "listPath": ["SceneConfig/MissionConfig/B1", "SceneConfig/MissionConfig/B2", "SceneConfig/MissionConfig/B3"]}}],
+        "children": [{{{Point(0)}}}, {{{Point(1, CoverField, CoverChild)}}},
+          {{{Point(2)}}}, {{{Point(3, MoveAroundField, MoveAroundChildren)}}},
+          {{{Point(4, ", \"transAction\": \"SceneConfig/MissionConfig/P4\"")}}}, {{{Point(5)}}}, {{{Point(6)}}},
+          {{{ScenePath("T1", 1, (30, 12, 40), (15, 12, 30), (5, 10, 20), (-20, 12, 30), (-40, 12, 50))}}},
+          {{{ScenePath("T2", 2, (-40, 12, 50), (0, 12, 40), (40, 12, 50))}}},
+          {{{ScenePath("B1", 1, (0, 0, 50), (0, 0, 42), (0, 0, 35))}}},
+          {{{ScenePath("B2", 2, (-8, 0, 35), (0, 0, 30), (8, 0, 35))}}},
+          {{{ScenePath("B3", 3, (8, 0, 35), (0, 0, 38), (-8, 0, 35))}}} ]}]},
+      {"name": "Start", "components": [{{{At(0, 0, -10)}}}]},
+      {"name": "Covers", "children": [
+        {"name": "Cover1", "components": [{"type": "PlayerCover", "fields": {"isPlayerCover": true, "hideState": "CROUCH", "aimState": "NORMAL", "transForward": "Covers/Cover1/Stand"}}],
+         "children": [{"name": "Stand", "components": [{{{At(0, 0, -1)}}}]}]},
+        {"name": "Cover2", "components": [{{{At(5, 0, 0)}}}, {"type": "PlayerCover", "fields": {"isPlayerCover": true, "hideState": "CROUCH", "aimState": "NORMAL", "transForward": "Covers/Cover2/Stand"}}],
+         "children": [{"name": "Stand", "components": [{{{At(0, 0, -1)}}}]}]} ]},
+      {"name": "Player", "components": [{"type": "NavMeshAgent"}, {"type": "PlayerHealth"},
+        {"type": "CharacterMotor", "fields": {"thirdPersonCamera": "Player/Camera"}},
+        {"type": "WeaponControl", "fields": {"weaponRoot": "Player/Camera/Hands/Tilt/Breath/Sway/Weapons"}},
+        {"type": "PlayerControl", "fields": {"playerHealth": "Player", "characterMotor": "Player", "thirdCameraControl": "Player/Camera", "weaponControl": "Player", "anchorPosShootEnemy": "Player/Head"}},
+        {"type": "PlayerStartAction", "fields": {"m_Agent": "Player", "thirdPersonCamera": "Player/Camera"}}],
+       "children": [
+        {"name": "Head", "components": [{{{At(0, 1.7f, 0)}}}]},
+        {"name": "Camera", "tag": "MainCamera", "components": [{"type": "Camera"}, {"type": "PostProcessLayer"},
+          {"type": "ThirdPersonCamera", "fields": {"characterMotor": "Player", "Target": "Player", "_camera": "Player/Camera", "weaponControl": "Player"}}],
+         "children": [{"name": "Hands", "components": [{"type": "PlayerStateAnimControl", "fields": {"weaponControl": "Player", "characterMotor": "Player"}}],
+           "children": [{"name": "Tilt", "components": [{"type": "WeaponTilt"}], "children": [{"name": "Breath", "components": [{"type": "WeaponBreathEffect"}],
+             "children": [{"name": "Sway", "components": [{"type": "Animation"}, {"type": "WeaponMoveAnim", "fields": {"weaponRoot": "Player/Camera/Hands/Tilt/Breath/Sway/Weapons"}}],
+               "children": [{"name": "Weapons"}]}]}]}]}]} ]},
+      {"name": "InputManager", "components": [{"type": "InputManager"}]},
+      {"name": "InGameManager", "components": [{"type": "InGameManager"}]},
+      {"name": "PoolBulletPlayer", "components": [{"type": "SpawnPool", "fields": {"poolName": "PoolBulletPlayer"}}]},
+      {"name": "PoolBulletEnemy", "components": [{"type": "SpawnPool", "fields": {"poolName": "PoolBulletEnemy"}}]},
+      {"name": "PoolInGameUI", "components": [{"type": "SpawnPool", "fields": {"poolName": "PoolInGameUI",
+          "_perPrefabPoolOptions": [{"prefab": "PoolInGameUI/prefabEnemyHub"}, {"prefab": "PoolInGameUI/prefabEnemyTransporterHub"}, {"prefab": "PoolInGameUI/prefabRewardKillEnemy"}]}}],
+       "children": [
+        {"name": "prefabEnemyHub", "active": false, "components": [{"type": "EnemyNormalHub", "fields": {"groupHub": "PoolInGameUI/prefabEnemyHub/Group"}}], "children": [{"name": "Group"}]},
+        {"name": "prefabEnemyTransporterHub", "active": false, "components": [{"type": "EnemyNormalHub", "fields": {"groupHub": "PoolInGameUI/prefabEnemyTransporterHub/Group"}}], "children": [{"name": "Group"}]},
+        {"name": "prefabRewardKillEnemy", "active": false, "components": [{"type": "CanvasGroup"}, {"type": "PrefabRewardKillEnemy", "fields": {"arrayText": ["HEADSHOT", "DOUBLE KILL", "TRIPLE KILL", "ULTRA KILL", "RAMPAGE", "MULTI KILL", "CASH"]}}]} ]},
+      {"name": "UIIngame", "components": [{"type": "Canvas"}, {"type": "UIIngame", "fields": {
+          "crossHairs": ["UIIngame/CrossHairs/Auto", "UIIngame/CrossHairs/Hand", "UIIngame/CrossHairs/Shotgun", "UIIngame/CrossHairs/Machine", "UIIngame/CrossHairs/Sniper"],
+          "sniperCrossHair": "UIIngame/SniperCrossHair", "goNormalUIContainer": "UIIngame/Normal", "rectContainEquippedItemButton": "UIIngame/Normal/Items"}}],
+       "children": [
+        {"name": "CrossHairs", "children": [{"name": "Auto", "components": [{"type": "CrossHairControl"}]}, {"name": "Hand", "components": [{"type": "CrossHairControl"}]},
+          {"name": "Shotgun", "components": [{"type": "CrossHairControl"}]}, {"name": "Machine", "components": [{"type": "CrossHairControl"}]},
+          {"name": "Sniper", "components": [{"type": "CrossHairControl"}]}]},
+        {"name": "SniperCrossHair", "components": [{"type": "CrossHairSniperControl"}]}, {"name": "Normal", "children": [{"name": "Items"}]}]} ]
+    """;
+
+    // Boots to the home screen and plays that mission of campaign 1 as its Play button does; the engine opens the battle
+    // scene, and the game sets up the mission, walks the player to the first cover and starts the first wave.
+    MissionCampaignManager PlayMission(int idMission)
+    {
+        BootToHome();
+        Directory.CreateDirectory(dataDir);
+        string file = Path.Combine(dataDir, "BattleScene.json");
+        File.WriteAllText(file, Scene);
+        SceneManager.sceneLoaded += (scene, mode) => PrefabLoader.BuildScene(file);
+        SingletonMono<GameManager>.instance.PlayBattle(1, idMission, new List<ItemBattleData>());
+        Assert.True(EngineLoop.RunUntil(() => MissionManager.instance != null && MissionManager.instance.currentEnemyNumber > 0, 10f));
+        return (MissionCampaignManager)MissionManager.instance;
+    }
+
+    // A deadly shot on the body hit box of that enemy (what the player's bullet does to the box it meets).
+    static void Shoot(EnemyControl enemy, int damage = 5000)
+    {
+        EnemyOnDamage box = enemy.GetComponentsInChildren<EnemyOnDamage>().First(b => b.typeBodyHit == TypeBodyHit.NORMAL);
+        box.ApplyDamage(Vector3.forward, box.transform.position, damage, 2);
+    }
+
+    static List<SoldierControl> LivingSoldiers() => Object.FindObjectsOfType<SoldierControl>().Where(s => s.isAlive).ToList();
+
+    // The first wave's soldiers come out, and the player shoots them all down: the next wave starts.
+    static void ClearFirstWave(int soldiers)
+    {
+        Assert.True(EngineLoop.RunUntil(() => LivingSoldiers().Count == soldiers, 10f));
+        LivingSoldiers().ForEach(s => Shoot(s));
+    }
+
+    static T Comes<T>() where T : Object
+    {
+        Assert.True(EngineLoop.RunUntil(() => Object.FindObjectOfType<T>() != null, 10f));
+        return Object.FindObjectOfType<T>();
+    }
+
+    static Vector3 Node(string path, int index) => GameObject.Find("SceneConfig/MissionConfig/" + path + "/W" + index).transform.position;
+
+    [Fact]
+    public void MissionOnesSecondWaveBringsTheHelicopterWhichDropsItsSoldiersAtItsDropNode()
+    {
+        PlayMission(1);
+        ClearFirstWave(3);
+        var helicopter = Comes<TransporterHelicopterControl>();
+
+        // its passenger (drop list "3;3": the first round, wave 3 of battle 1) sits in it while it flies path 1
+        var passenger = helicopter.GetComponentInChildren<SoldierRifleControl>();
+        Assert.True(passenger.isInHelicopter);
+        Assert.True(EngineLoop.RunUntil(() => passenger.transform.parent == null, 15f));
+
+        // it stopped on node 2 of path 1 (point_attack 2) and let the soldier jump down onto the ground
+        Assert.True(Vector3.Distance(Node("T1", 2), helicopter.transform.position) < 0.5f);
+        Assert.True(EngineLoop.RunUntil(() => passenger.currentLocomotionAction.keyAction == SoldierActionKey.Move, 5f));
+        Assert.True(passenger.transform.position.y < 0.5f);
+        Assert.True(passenger.isAlive);
+    }
+
+    [Fact]
+    public void TheBossMachineOfMissionTwoWalksItsEntryPathThenFiresAtThePlayer()
+    {
+        PlayMission(2);
+        ClearFirstWave(3);
+        var boss = Comes<BossMachineNormalControl>();
+        int hitsByBoss = 0;
+        SingletonMono<PlayerControl>.instance.playerHealth.onHealthChangeEvent += (hp, max, shooter) => hitsByBoss += shooter != null && shooter.IsChildOf(boss.transform) ? 1 : 0;
+
+        // boss path 1 (the entry): it threatens at its end, then takes a loop path (2 or 3) and fires at its attack node
+        Assert.True(EngineLoop.RunUntil(() => boss.CurrentState == boss.threatenState, 20f));
+        Assert.True(Vector3.Distance(Node("B1", 2), boss.transform.position) < 0.5f);
+        Assert.True(EngineLoop.RunUntil(() => !boss.isStart && boss.weaponEnemyNormal.isAttacking, 30f));
+        Assert.Same(boss.fireState, boss.CurrentState);
+        Assert.True(EngineLoop.RunUntil(() => hitsByBoss > 0, 3f));
+    }
+
+    [Fact]
+    public void TheDroneOfMissionThreeComesAndIsShotDownForAKill()
+    {
+        var mission = PlayMission(3);
+        ClearFirstWave(2);
+        var drone = Comes<DroneControl>();
+        int enemies = mission.currentEnemyNumber;
+
+        // on its entry path (boss path 1) no shot hurts it
+        Shoot(drone);
+        Assert.Equal(drone.maxHP, drone.currentHP);
+        Assert.True(EngineLoop.RunUntil(() => !drone.isStart, 20f));
+
+        Shoot(drone);
+        Assert.False(drone.isAlive);
+        Assert.Equal(enemies - 1, mission.currentEnemyNumber);
+        var kill = mission.collectDataIngame.listQuestActionKillEnemyData.Last();
+        Assert.Equal((EnemyTypeEnum.Boss, 2), (kill.enemyType, kill.idEnemy));
+        EngineLoop.Run(1.5f);
+        Assert.False(drone);
+    }
+
+    [Fact]
+    public void WhenTheLastWavesEnemiesAllDieTheWinDialogRecordsTheWinAndPaysTheFirstWinRewards()
+    {
+        PlayMission(1);
+        var data = SingletonMono<DataAPIManager>.instance;
+        int cash = data.GetItemAmount(ItemType.cash);
+        ClearFirstWave(3);
+
+        // the last wave: the helicopter (its passenger dies with it) and two soldiers
+        Shoot(Comes<TransporterHelicopterControl>());
+        Assert.True(EngineLoop.RunUntil(() => LivingSoldiers().Count == 2, 10f));
+        LivingSoldiers().ForEach(s => Shoot(s));
+        Assert.True(EngineLoop.RunUntil(() => Object.FindObjectOfType<WinDialog>() != null, 30f));
+
+        Assert.True(data.GetDicCampaignData()[DataKeyUtilites.ToKey(1)].dicMissionData.ContainsKey(DataKeyUtilites.ToKey(1)));
+        Assert.Equal(cash + 500, data.GetItemAmount(ItemType.cash)); // mission 1's rewardList: 500 cash, ...
+    }
+}
