@@ -14,6 +14,7 @@ public abstract class GameTest : IDisposable
     {
         EngineLoop.Reset();
         Application.persistentDataPath = dataDir;
+        Purchaser.m_StoreController = null;  // a static of the game's that a new start of the program begins without
     }
 
     /// <summary>Starts the game as the Player does and runs it until the home screen shows.</summary>
