@@ -14,22 +14,21 @@ public class CoreTests : GameTest
         Assert.Null(table.GetRecord(999));
     }
 
-    class TestManager : SingletonMono<TestManager> { }
-
     [Fact]
     public void SingletonSurvivesSceneLoadAndASecondCopyGoesAway()
     {
+        // SystemUIControl declares its own private Awake, which hides SingletonMono's
         SceneManager.buildScenes.AddRange(new[] { "BootScene", "Buffer" });
         SceneManager.CreateStartScene("BootScene");
-        var first = TestManager.instance;
-        var copy = new GameObject("Copy").AddComponent<TestManager>();
+        var first = new GameObject("SystemUI").AddComponent<SystemUIControl>();
+        var copy = new GameObject("Copy").AddComponent<SystemUIControl>();
 
         SceneManager.LoadScene("Buffer");
         EngineLoop.Step();
 
         Assert.True(first);
         Assert.False(copy);
-        Assert.Same(first, TestManager.instance);
+        Assert.Same(first, SystemUIControl.instance);
         Assert.Equal("Buffer", SceneManager.GetActiveScene().name);
     }
 }
