@@ -28,9 +28,6 @@ namespace UnityEngine.Events
 
         internal void AddPersistentListener(Object target, string method, string arg)
             => m_PersistentCalls.Add(new PersistentCall { m_Target = target, m_MethodName = method, m_Argument = arg });
-        public int GetPersistentEventCount() => m_PersistentCalls.Count;
-        public string GetPersistentMethodName(int index) => m_PersistentCalls[index].m_MethodName;
-        public Object GetPersistentTarget(int index) => m_PersistentCalls[index].m_Target;
         public void RemoveAllListeners() => (m_Runtime ??= new List<Delegate>()).Clear();
 
         protected void AddDelegate(Delegate d) { if (d != null) (m_Runtime ??= new List<Delegate>()).Add(d); }

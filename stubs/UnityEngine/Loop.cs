@@ -17,14 +17,9 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1f;
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
-        public static float smoothDeltaTime => deltaTime;
         public static float fixedDeltaTime { get; set; } = EngineLoop.FrameTime;
-        public static float fixedUnscaledDeltaTime => EngineLoop.FrameTime;
         public static float time { get; internal set; }
-        public static float fixedTime => time;
         public static float unscaledTime { get; internal set; }
-        public static float realtimeSinceStartup => unscaledTime;
-        public static float timeSinceLevelLoad => time - EngineLoop.s_LevelLoadTime;
         public static int frameCount { get; internal set; }
     }
 
@@ -182,13 +177,6 @@ namespace UnityEngine
         internal readonly float m_Seconds;
         public WaitForSeconds(float seconds) { m_Seconds = seconds; }
     }
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        readonly float m_Until;
-        public float waitTime { get; set; }
-        public WaitForSecondsRealtime(float time) { waitTime = time; m_Until = Time.unscaledTime + time; }
-        public override bool keepWaiting => Time.unscaledTime < m_Until;
-    }
     public abstract class CustomYieldInstruction : IEnumerator
     {
         public abstract bool keepWaiting { get; }
@@ -201,12 +189,6 @@ namespace UnityEngine
         readonly Func<bool> m_Predicate;
         public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
         public override bool keepWaiting => !m_Predicate();
-    }
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-        public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting => m_Predicate();
     }
 
     public sealed class Coroutine : YieldInstruction
@@ -230,7 +212,6 @@ namespace UnityEngine
         public bool isDone => m_IsDone;
         public float progress => m_Progress;
         public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
         public event Action<AsyncOperation> completed;
         internal void Complete() { m_IsDone = true; m_Progress = 1f; completed?.Invoke(this); }
     }

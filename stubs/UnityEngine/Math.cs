@@ -33,8 +33,6 @@ namespace UnityEngine
         public static float Exp(float p) => (float)Math.Exp(p);
         public static float Log(float f) => (float)Math.Log(f);
         public static float Log(float f, float p) => (float)Math.Log(f, p);
-        public static float Log10(float f) => (float)Math.Log10(f);
-        public static float Ceil(float f) => (float)Math.Ceiling(f);
         public static float Floor(float f) => (float)Math.Floor(f);
         public static float Round(float f) => (float)Math.Round(f, MidpointRounding.ToEven);
         public static int CeilToInt(float f) => (int)Math.Ceiling(f);
@@ -55,25 +53,12 @@ namespace UnityEngine
         public static float InverseLerp(float a, float b, float value) => a != b ? Clamp01((value - a) / (b - a)) : 0f;
         public static float MoveTowards(float current, float target, float maxDelta)
             => Abs(target - current) <= maxDelta ? target : current + Sign(target - current) * maxDelta;
-        public static float MoveTowardsAngle(float current, float target, float maxDelta)
-        {
-            float delta = DeltaAngle(current, target);
-            if (-maxDelta < delta && delta < maxDelta) return target;
-            return MoveTowards(current, current + delta, maxDelta);
-        }
         public static float Repeat(float t, float length) => Clamp(t - Floor(t / length) * length, 0f, length);
-        public static float PingPong(float t, float length) { t = Repeat(t, length * 2f); return length - Abs(t - length); }
         public static float DeltaAngle(float current, float target)
         {
             float delta = Repeat(target - current, 360f);
             if (delta > 180f) delta -= 360f;
             return delta;
-        }
-        public static float SmoothStep(float from, float to, float t)
-        {
-            t = Clamp01(t);
-            t = -2f * t * t * t + 3f * t * t;
-            return to * t + from * (1f - t);
         }
         public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime)
             => SmoothDamp(current, target, ref currentVelocity, smoothTime, Infinity, Time.deltaTime);
@@ -100,8 +85,6 @@ namespace UnityEngine
             }
             return output;
         }
-        public static bool Approximately(float a, float b)
-            => Abs(b - a) < Max(0.000001f * Max(Abs(a), Abs(b)), Epsilon * 8f);
     }
 
     [Serializable]
@@ -135,8 +118,6 @@ namespace UnityEngine
             float denom = Mathf.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
             return denom < 1e-15f ? 0f : Mathf.Acos(Mathf.Clamp(Dot(from, to) / denom, -1f, 1f)) * Mathf.Rad2Deg;
         }
-        public static float SignedAngle(Vector2 from, Vector2 to) => Angle(from, to) * Mathf.Sign(from.x * to.y - from.y * to.x);
-        public static Vector2 ClampMagnitude(Vector2 v, float max) => v.sqrMagnitude > max * max ? v.normalized * max : v;
         public static Vector2 Scale(Vector2 a, Vector2 b) => new Vector2(a.x * b.x, a.y * b.y);
         public static Vector2 Min(Vector2 a, Vector2 b) => new Vector2(Mathf.Min(a.x, b.x), Mathf.Min(a.y, b.y));
         public static Vector2 Max(Vector2 a, Vector2 b) => new Vector2(Mathf.Max(a.x, b.x), Mathf.Max(a.y, b.y));
@@ -158,14 +139,6 @@ namespace UnityEngine
     }
 
     [Serializable]
-    public struct Vector2Int
-    {
-        public int x, y;
-        public Vector2Int(int x, int y) { this.x = x; this.y = y; }
-        public override string ToString() => $"({x}, {y})";
-    }
-
-    [Serializable]
     public struct Vector3 : IEquatable<Vector3>
     {
         public float x, y, z;
@@ -179,7 +152,6 @@ namespace UnityEngine
         public static Vector3 right => new Vector3(1, 0, 0);
         public static Vector3 forward => new Vector3(0, 0, 1);
         public static Vector3 back => new Vector3(0, 0, -1);
-        public static Vector3 positiveInfinity => new Vector3(float.PositiveInfinity, float.PositiveInfinity, float.PositiveInfinity);
         public float this[int i]
         {
             get => i == 0 ? x : i == 1 ? y : z;
@@ -191,7 +163,6 @@ namespace UnityEngine
         public void Normalize() { this = Normalize(this); }
         public void Set(float newX, float newY, float newZ) { x = newX; y = newY; z = newZ; }
         public static Vector3 Normalize(Vector3 v) { float m = v.magnitude; return m > 1e-5f ? v / m : zero; }
-        public static float Magnitude(Vector3 v) => v.magnitude;
         public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
         public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
         public static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
@@ -240,19 +211,11 @@ namespace UnityEngine
             float denom = Mathf.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
             return denom < 1e-15f ? 0f : Mathf.Acos(Mathf.Clamp(Dot(from, to) / denom, -1f, 1f)) * Mathf.Rad2Deg;
         }
-        public static float SignedAngle(Vector3 from, Vector3 to, Vector3 axis)
-        {
-            float a = Angle(from, to);
-            return Dot(axis, Cross(from, to)) < 0f ? -a : a;
-        }
         public static Vector3 Project(Vector3 v, Vector3 onNormal)
         {
             float sq = Dot(onNormal, onNormal);
             return sq < Mathf.Epsilon ? zero : onNormal * Dot(v, onNormal) / sq;
         }
-        public static Vector3 ProjectOnPlane(Vector3 v, Vector3 planeNormal) => v - Project(v, planeNormal);
-        public static Vector3 Reflect(Vector3 dir, Vector3 normal) => -2f * Dot(normal, dir) * normal + dir;
-        public static Vector3 ClampMagnitude(Vector3 v, float max) => v.sqrMagnitude > max * max ? v.normalized * max : v;
         public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
         public void Scale(Vector3 s) { x *= s.x; y *= s.y; z *= s.z; }
         public static Vector3 Min(Vector3 a, Vector3 b) => new Vector3(Mathf.Min(a.x, b.x), Mathf.Min(a.y, b.y), Mathf.Min(a.z, b.z));
@@ -434,16 +397,9 @@ namespace UnityEngine
         public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
         public Color(float r, float g, float b) : this(r, g, b, 1f) { }
         public static Color white => new Color(1, 1, 1, 1);
-        public static Color black => new Color(0, 0, 0, 1);
         public static Color red => new Color(1, 0, 0, 1);
-        public static Color green => new Color(0, 1, 0, 1);
-        public static Color blue => new Color(0, 0, 1, 1);
-        public static Color yellow => new Color(1, 0.92156863f, 0.015686275f, 1);
         public static Color gray => new Color(0.5f, 0.5f, 0.5f, 1);
-        public static Color grey => gray;
         public static Color clear => new Color(0, 0, 0, 0);
-        public static Color cyan => new Color(0, 1, 1, 1);
-        public static Color magenta => new Color(1, 0, 1, 1);
         public static Color Lerp(Color a, Color b, float t)
         {
             t = Mathf.Clamp01(t);
@@ -487,7 +443,6 @@ namespace UnityEngine
         public float yMax => y + height;
         public bool Contains(Vector2 p) => p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax;
         public bool Contains(Vector3 p) => Contains((Vector2)p);
-        public bool Overlaps(Rect o) => o.xMax > xMin && o.xMin < xMax && o.yMax > yMin && o.yMin < yMax;
     }
 
     [Serializable]
@@ -502,7 +457,6 @@ namespace UnityEngine
         public void Encapsulate(Vector3 p) { Vector3 mn = Vector3.Min(min, p), mx = Vector3.Max(max, p); center = (mn + mx) * 0.5f; extents = (mx - mn) * 0.5f; }
         public Vector3 ClosestPoint(Vector3 p) => Vector3.Min(Vector3.Max(p, min), max);
         public float SqrDistance(Vector3 p) => (ClosestPoint(p) - p).sqrMagnitude;
-        public bool Intersects(Bounds b) => min.x <= b.max.x && max.x >= b.min.x && min.y <= b.max.y && max.y >= b.min.y && min.z <= b.max.z && max.z >= b.min.z;
         /// <summary>Slab test: the distance along the ray to the first point in the box, if the ray meets it.</summary>
         public bool IntersectRay(Ray ray, out float distance)
         {

@@ -28,7 +28,7 @@ namespace UnityEngine
         static readonly Type[] s_Art =
         {
             typeof(Sprite), typeof(Texture), typeof(Texture2D), typeof(AudioClip), typeof(Material), typeof(Mesh),
-            typeof(AnimationClip), typeof(RuntimeAnimatorController), typeof(Font), typeof(Shader), typeof(PhysicMaterial),
+            typeof(AnimationClip), typeof(RuntimeAnimatorController), typeof(Shader),
         };
 
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
@@ -50,18 +50,7 @@ namespace UnityEngine
                 var o = Cached(path + ".json", () => LoadData(file + ".json", Path.GetFileName(path)));
                 return type.IsInstanceOfType(o) ? o : null;
             }
-            if (type == typeof(TextAsset) && File.Exists(file + ".txt"))
-                return Cached(path + ".txt", () => new TextAsset(File.ReadAllText(file + ".txt")) { name = Path.GetFileName(path) });
             return null;
-        }
-
-        public static ResourceRequest LoadAsync(string path) => LoadAsync(path, typeof(Object));
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object => LoadAsync(path, typeof(T));
-        public static ResourceRequest LoadAsync(string path, Type type)
-        {
-            var r = new ResourceRequest { m_Asset = Load(path, type) };
-            r.Complete();
-            return r;
         }
 
         public static T[] LoadAll<T>(string path) where T : Object
@@ -73,8 +62,6 @@ namespace UnityEngine
                 .Distinct().Select(n => Load<T>(path.TrimEnd('/') + "/" + n)).Where(o => o != null).ToArray();
         }
 
-        public static void UnloadUnusedAssets() { }
-        public static void UnloadAsset(Object assetToUnload) { }
 
         static Object Cached(string key, Func<Object> make)
         {
@@ -97,9 +84,4 @@ namespace UnityEngine
         }
     }
 
-    public class ResourceRequest : AsyncOperation
-    {
-        internal Object m_Asset;
-        public Object asset => m_Asset;
-    }
 }

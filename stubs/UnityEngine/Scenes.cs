@@ -22,7 +22,6 @@ namespace UnityEngine
 namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode { Single, Additive }
-    public enum UnloadSceneOptions { None, UnloadAllEmbeddedSceneObjects }
 
     public struct Scene
     {
@@ -32,8 +31,6 @@ namespace UnityEngine.SceneManagement
         public string path => m_Data == null ? null : "Assets/Scenes/" + m_Data.name + ".unity";
         public int buildIndex => m_Data?.buildIndex ?? -1;
         public int handle => m_Data?.handle ?? 0;
-        public bool isLoaded => m_Data != null && m_Data.loaded;
-        public int rootCount => GetRootGameObjects().Length;
         public bool IsValid() => m_Data != null;
         public GameObject[] GetRootGameObjects()
         {
@@ -68,8 +65,6 @@ namespace UnityEngine.SceneManagement
             }
         }
 
-        public static int sceneCount => s_Loaded.Count;
-        public static int sceneCountInBuildSettings => buildScenes.Count;
         public static Scene GetActiveScene() => new Scene(ActiveSceneData);
         public static bool SetActiveScene(Scene scene)
         {
@@ -79,8 +74,6 @@ namespace UnityEngine.SceneManagement
             return true;
         }
         public static Scene GetSceneByName(string name) => new Scene(s_Loaded.FirstOrDefault(s => s.name == name));
-        public static Scene GetSceneByBuildIndex(int index) => new Scene(s_Loaded.FirstOrDefault(s => s.buildIndex == index));
-        public static Scene GetSceneAt(int index) => new Scene(s_Loaded[index]);
 
         static SceneData Make(string name) => new SceneData(name, buildScenes.IndexOf(name));
         static SceneData Make(int index)
@@ -105,7 +98,6 @@ namespace UnityEngine.SceneManagement
         }
 
         public static AsyncOperation UnloadSceneAsync(string sceneName) => UnloadSceneAsync(GetSceneByName(sceneName));
-        public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex) => UnloadSceneAsync(GetSceneByBuildIndex(sceneBuildIndex));
         public static AsyncOperation UnloadSceneAsync(Scene scene)
         {
             var op = new AsyncOperation();

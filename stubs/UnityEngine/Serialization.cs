@@ -272,13 +272,5 @@ namespace UnityEngine
         public static string ToJson(object obj) => ToJson(obj, false);
         public static string ToJson(object obj, bool prettyPrint)
             => obj == null ? "" : JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, s_Write);
-        public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
-        public static object FromJson(string json, Type type)
-        {
-            var obj = JsonConvert.DeserializeObject(json, type, Settings);
-            Serialization.FillUnityDefaults(obj);
-            return obj;
-        }
-        public static void FromJsonOverwrite(string json, object objectToOverwrite) => JsonConvert.PopulateObject(json, objectToOverwrite, Settings);
     }
 }
