@@ -1,0 +1,34 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>Sound and settings: the boot scene's music and button sounds, and the settings kept across starts.</summary>
+public class SoundSettingTests : GameTest
+{
+    [Fact]
+    public void TheMenuMusicPlaysAtHomeAndTheMutedBgmStaysSilentAfterARestart()
+    {
+        BootToHome();
+        var music = SoundManager.instance.partMixerMenu.GetComponent<AudioSource>();
+        Assert.True(music.isPlaying);
+        Assert.Equal(1f, music.volume);
+
+        var setting = OpenSetting();
+        setting.toggleBGM.Press();
+        setting.OnClickAccept();
+        Assert.Equal(0f, music.volume);
+
+        BootToHome();
+        music = SoundManager.instance.partMixerMenu.GetComponent<AudioSource>();
+        Assert.True(music.isPlaying);
+        Assert.Equal(0f, music.volume);
+    }
+
+    static SettingDialog OpenSetting()
+    {
+        SystemUIControl.instance.topBarControl.ShowSetting();
+        EngineLoop.Run(0.5f);
+        Assert.True(DialogManager.instance.GetCurrentDialog(DialogIndex.SettingDialog, out var dialog));
+        return (SettingDialog)dialog;
+    }
+}
