@@ -24,6 +24,18 @@ public class SoundSettingTests : GameTest
         Assert.Equal(0f, music.volume);
     }
 
+    [Fact]
+    public void AHomeButtonPlaysTheButtonSound()
+    {
+        BootToHome();
+        var sfx = SoundManager.instance.sfxAudioSource;
+        Assert.True(EngineLoop.RunUntil(() => !sfx.isPlaying, 2f));
+
+        ViewManager.instance.CurrentView.transform.Find("BtnHomeWeapon").GetComponent<Button>().Press();
+
+        Assert.True(sfx.isPlaying);
+    }
+
     static SettingDialog OpenSetting()
     {
         SystemUIControl.instance.topBarControl.ShowSetting();
