@@ -36,6 +36,20 @@ public class SoundSettingTests : GameTest
         Assert.True(sfx.isPlaying);
     }
 
+    [Fact]
+    public void TheChosenLanguageIsShownAgainAtTheNextStart()
+    {
+        BootToHome();
+        var setting = OpenSetting();
+        setting.OnClickRightLanguage();
+        setting.OnClickAccept();
+
+        BootToHome();
+
+        setting = OpenSetting();
+        Assert.Same(setting.lsSprite[1], setting.imageFlag.sprite);
+    }
+
     static SettingDialog OpenSetting()
     {
         SystemUIControl.instance.topBarControl.ShowSetting();

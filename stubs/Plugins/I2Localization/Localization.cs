@@ -1,5 +1,5 @@
 // Stand-in for I2 Localization (I2.Loc): no language source ships, so a term translates to itself; the current
-// language is kept.
+// language is kept in PlayerPrefs, so it lasts across starts.
 using UnityEngine;
 
 namespace I2.Loc
@@ -11,8 +11,11 @@ namespace I2.Loc
 
     public static class LocalizationManager
     {
-        const string DefaultLanguage = "English";
-        static LocalizationManager() { EngineLoop.ResetHooks += () => CurrentLanguage = DefaultLanguage; }
-        public static string CurrentLanguage { get; set; } = DefaultLanguage;
+        const string DefaultLanguage = "English", LanguageKey = "I2 CurrentLanguage";
+        public static string CurrentLanguage
+        {
+            get => PlayerPrefs.GetString(LanguageKey, DefaultLanguage);
+            set => PlayerPrefs.SetString(LanguageKey, value);
+        }
     }
 }
