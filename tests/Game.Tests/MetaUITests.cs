@@ -39,6 +39,59 @@ public class MetaUITests : GameTest
         var selected = view.weaponSelect.GetComponentsInChildren<WeaponCellView>().Where(c => c.data.Selected);
         Assert.Equal(3, Assert.Single(selected).data.idWeapon);
         Assert.True(view.weaponDetail.btnBuy.gameObject.activeSelf);
+
+        // the stats are written to the detail panel's own objects
+        EngineLoop.Run(0.6f);
+        var detail = view.weaponDetail;
+        var gun = ConfigManager.configWeapon.GetRecord(3);
+        var stats = new[] { detail.txtNumRateOfFire, detail.txtNumClipSize, detail.txtNumReloadSpeed, detail.txtNumCritical, detail.txtNumRange };
+        Assert.All(stats, t => Assert.True(t.transform.IsChildOf(detail.transform) && t.gameObject.activeInHierarchy));
+        Assert.Equal(new[] { gun.progressRateOfFire + "", gun.clipSizeBullet + "", gun.replaceBulletTime + "s", gun.progressCritical + "", gun.range + "" },
+            stats.Select(t => t.text));
+        var bars = ((RectTransform)detail.progressBarDamage.transform.parent).rect.width / 60f;
+        Assert.Equal(gun.progressDamage * bars, detail.progressBarDamage.rectTransform.sizeDelta.x, 2);
+        Assert.Equal(gun.progressAccuracy * bars, detail.progressBarAccuracy.rectTransform.sizeDelta.x, 2);
+    }
+
+    [Fact]
+    public void AGunBoughtWithGoldShowsNoBuyOrUnlockButton()
+    {
+        BootToHome();
+        var data = SingletonMono<DataAPIManager>.instance;
+        int gold = data.GetItemAmount(ItemType.gold);
+        ViewManager.instance.SwitchView(ViewIndex.WeaponView, new WeaponViewParam { idWeapon = 3 });
+        EngineLoop.Run(0.1f);
+        var detail = ((WeaponView)ViewManager.instance.CurrentView).weaponDetail;
+        Assert.True(detail.btnUnlock.activeInHierarchy);
+
+        detail.btnBuy.Press();
+        EngineLoop.Run(0.5f);
+
+        Assert.Equal(gold - ConfigManager.configWeapon.GetRecord(3).costGoldBuy, data.GetItemAmount(ItemType.gold));
+        Assert.True(data.GetWeaponAvailableData().ContainsKey(3.ToKey()));
+        Assert.False(detail.btnBuy.gameObject.activeInHierarchy);
+        Assert.False(detail.btnUnlock.activeInHierarchy);
+    }
+
+    [Fact]
+    public void AnUpgradeGatedByTheUserLevelCannotBePressed()
+    {
+        BootToHome();
+        var data = SingletonMono<DataAPIManager>.instance;
+        var pistol = data.GetWeaponAvailableData()[1.ToKey()];
+        pistol.level = 4; // level 5 waits for user level 3 (ConfigWeaponUnlockLevel)
+        foreach (int kit in new[] { 1, 2, 3 }) data.ChangeObjectDataAmount(ObjectType.material, kit, 1, null); // the hand gun's three kits
+        int cash = data.GetItemAmount(ItemType.cash);
+        ViewManager.instance.SwitchView(ViewIndex.WeaponView, new WeaponViewParam { idWeapon = 1 });
+        EngineLoop.Run(0.1f);
+        var detail = ((WeaponView)ViewManager.instance.CurrentView).weaponDetail;
+        Assert.Equal("UPGRADE USER LEVEL 3 TO CONTINUE UPGRADE!", detail.txtUpgradeUserLevelToUnlock.text);
+
+        detail.btnUpgradeGun.Press();
+        EngineLoop.Run(0.5f);
+
+        Assert.Equal(4, pistol.level);
+        Assert.Equal(cash, data.GetItemAmount(ItemType.cash));
     }
 
     [Fact]
