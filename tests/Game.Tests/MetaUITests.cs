@@ -131,6 +131,34 @@ public class MetaUITests : GameTest
         Assert.Equal(cash + ConfigManager.configPurchase.GetRecord(1).buy_num_bonus, data.GetItemAmount(ItemType.cash));
     }
 
+    ItemMarketDetail[] OpenMarket()
+    {
+        ViewManager.instance.SwitchView(ViewIndex.ShopView); // on its first tab, then the market's tab
+        EngineLoop.Run(0.5f);
+        var shop = (ShopView)ViewManager.instance.CurrentView;
+        shop.GetComponentInChildren<ShopViewSelection>().OnClickMarket();
+        EngineLoop.Run(0.5f);
+        return shop.shopViewShowGoods.containerMarket.GetComponentsInChildren<ItemMarketDetail>();
+    }
+
+    [Fact]
+    public void TheMarketListsEachOfferOnceAndKeepsThemUntilItsResetTime()
+    {
+        BootToHome();
+        var market = OpenMarket();
+        Assert.Equal(SingletonMono<DataAPIManager>.instance.GetListMarketData().Count, market.Length);
+        Assert.NotEmpty(market);
+
+        market[0].btnBuy.GetComponent<UnityEngine.UI.Button>().Press();
+        EngineLoop.Run(0.5f);
+        var left = OpenMarket().Select(x => x.txtNameItem.text + x.txtAmount.text).ToList();
+        Assert.Equal(market.Length - 1, left.Count);
+
+        Purchaser.m_StoreController = null;
+        BootToHome(); // a second start, before the reset time
+        Assert.Equal(left, OpenMarket().Select(x => x.txtNameItem.text + x.txtAmount.text));
+    }
+
     [Fact]
     public void OpeningAChestSpendsItsKeyAndCountsForTheOpenChestQuest()
     {

@@ -22,6 +22,8 @@ public class ShopView : BaseView
     {
         base.Setup(param);
         ShopviewParam shopviewParam = param as ShopviewParam;
+        // the market keeps its offers until the saved reset time: set up before its Update counts down
+        shopViewShowGoods.SetupMarket();
         switch (shopviewParam != null ? shopviewParam.typeContainInShop : TypeContainInShop.Packs)
         {
             case TypeContainInShop.Packs:
