@@ -160,6 +160,52 @@ public class MetaUITests : GameTest
     }
 
     [Fact]
+    public void AChestsTapToViewListsItsRowsWithAPriceAndItOpensWithGold()
+    {
+        BootToHome();
+        var data = SingletonMono<DataAPIManager>.instance;
+        int gold = data.GetItemAmount(ItemType.gold);
+        ViewManager.instance.SwitchView(ViewIndex.GachaView);
+        EngineLoop.Run(0.5f);
+        var gacha = (GachaView)ViewManager.instance.CurrentView;
+        gacha.listGachaViewChestObject[0].OnClickTapToViewChest(); // the bronze panel first
+        gacha.gachaViewPossibleRewardControl.OnClickBack();
+        gacha.listGachaViewChestObject[2].OnClickTapToViewChest();
+        EngineLoop.Run(0.5f);
+
+        var chest = ConfigManager.configChest.GetRecord(3);
+        var groups = chest.GetListChestSlot().SelectMany(slot => ConfigManager.configChestGroupReward.GetListConfig(
+            ConfigManager.configChestSlot.GetRecord(slot).group_reward_id)).Select(g => g.random_detail_group_id).ToList();
+        var panel = gacha.groupPossibleReward.transform;
+        Assert.Equal(ConfigManager.configRandomNormal.records.Count(r => groups.Contains(r.random_detail_group_id)),
+            panel.GetComponentsInChildren<PrefabPossibleReward>().Length);
+        Assert.Equal(chest.ItemOpendData()[1].rewardAmount.ToString(), panel.Find("BtnOpenChest/TxtChestPrice").GetComponent<UnityEngine.UI.Text>().text);
+
+        gacha.gachaViewPossibleRewardControl.OnClickOpenChest();
+        EngineLoop.Run(3f);
+        Assert.Equal(gold - chest.ItemOpendData()[1].rewardAmount, data.GetItemAmount(ItemType.gold));
+        Assert.True(gacha.groupResultReward.activeSelf);
+    }
+
+    [Fact]
+    public void EveryRewardOfTheChestsRandomRowsIsCreditedToTheSave()
+    {
+        BootToHome();
+        var data = SingletonMono<DataAPIManager>.instance;
+        var rewards = ConfigManager.configRandomNormal.records.Select(r => RewardController.instance.GetRewardData(r))
+            .Concat(ConfigManager.configRandomByUserLV.records.Select(r => RewardController.instance.GetRewardData(r)))
+            .Concat(ConfigManager.configRandomByUserLVColl.records.Select(r => RewardController.instance.GetRewardData(r)));
+        string Save() => Newtonsoft.Json.JsonConvert.SerializeObject(new object[] { data.GetPlayerInfo(), data.GetPlayerItemData(),
+            data.GetPlayerItemBattleData(), data.GetPlayerMaterialData(), data.GetPlayerSkinData(), data.GetWeaponAvailableData() });
+        foreach (var reward in rewards)
+        {
+            string before = Save();
+            data.CollectReward(reward, null);
+            Assert.True(before != Save(), reward.objectType + " " + reward.objectID);
+        }
+    }
+
+    [Fact]
     public void OpeningAChestSpendsItsKeyAndCountsForTheOpenChestQuest()
     {
         BootToHome();
