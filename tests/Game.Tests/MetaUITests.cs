@@ -39,6 +39,59 @@ public class MetaUITests : GameTest
         var selected = view.weaponSelect.GetComponentsInChildren<WeaponCellView>().Where(c => c.data.Selected);
         Assert.Equal(3, Assert.Single(selected).data.idWeapon);
         Assert.True(view.weaponDetail.btnBuy.gameObject.activeSelf);
+
+        // the stats are written to the detail panel's own objects
+        EngineLoop.Run(0.6f);
+        var detail = view.weaponDetail;
+        var gun = ConfigManager.configWeapon.GetRecord(3);
+        var stats = new[] { detail.txtNumRateOfFire, detail.txtNumClipSize, detail.txtNumReloadSpeed, detail.txtNumCritical, detail.txtNumRange };
+        Assert.All(stats, t => Assert.True(t.transform.IsChildOf(detail.transform) && t.gameObject.activeInHierarchy));
+        Assert.Equal(new[] { gun.progressRateOfFire + "", gun.clipSizeBullet + "", gun.replaceBulletTime + "s", gun.progressCritical + "", gun.range + "" },
+            stats.Select(t => t.text));
+        var bars = ((RectTransform)detail.progressBarDamage.transform.parent).rect.width / 60f;
+        Assert.Equal(gun.progressDamage * bars, detail.progressBarDamage.rectTransform.sizeDelta.x, 2);
+        Assert.Equal(gun.progressAccuracy * bars, detail.progressBarAccuracy.rectTransform.sizeDelta.x, 2);
+    }
+
+    [Fact]
+    public void AGunBoughtWithGoldShowsNoBuyOrUnlockButton()
+    {
+        BootToHome();
+        var data = SingletonMono<DataAPIManager>.instance;
+        int gold = data.GetItemAmount(ItemType.gold);
+        ViewManager.instance.SwitchView(ViewIndex.WeaponView, new WeaponViewParam { idWeapon = 3 });
+        EngineLoop.Run(0.1f);
+        var detail = ((WeaponView)ViewManager.instance.CurrentView).weaponDetail;
+        Assert.True(detail.btnUnlock.activeInHierarchy);
+
+        detail.btnBuy.Press();
+        EngineLoop.Run(0.5f);
+
+        Assert.Equal(gold - ConfigManager.configWeapon.GetRecord(3).costGoldBuy, data.GetItemAmount(ItemType.gold));
+        Assert.True(data.GetWeaponAvailableData().ContainsKey(3.ToKey()));
+        Assert.False(detail.btnBuy.gameObject.activeInHierarchy);
+        Assert.False(detail.btnUnlock.activeInHierarchy);
+    }
+
+    [Fact]
+    public void AnUpgradeGatedByTheUserLevelCannotBePressed()
+    {
+        BootToHome();
+        var data = SingletonMono<DataAPIManager>.instance;
+        var pistol = data.GetWeaponAvailableData()[1.ToKey()];
+        pistol.level = 4; // level 5 waits for user level 3 (ConfigWeaponUnlockLevel)
+        foreach (int kit in new[] { 1, 2, 3 }) data.ChangeObjectDataAmount(ObjectType.material, kit, 1, null); // the hand gun's three kits
+        int cash = data.GetItemAmount(ItemType.cash);
+        ViewManager.instance.SwitchView(ViewIndex.WeaponView, new WeaponViewParam { idWeapon = 1 });
+        EngineLoop.Run(0.1f);
+        var detail = ((WeaponView)ViewManager.instance.CurrentView).weaponDetail;
+        Assert.Equal("UPGRADE USER LEVEL 3 TO CONTINUE UPGRADE!", detail.txtUpgradeUserLevelToUnlock.text);
+
+        detail.btnUpgradeGun.Press();
+        EngineLoop.Run(0.5f);
+
+        Assert.Equal(4, pistol.level);
+        Assert.Equal(cash, data.GetItemAmount(ItemType.cash));
     }
 
     [Fact]
@@ -76,6 +129,80 @@ public class MetaUITests : GameTest
         pack.btnBuy.Press();
         EngineLoop.Run(3f);
         Assert.Equal(cash + ConfigManager.configPurchase.GetRecord(1).buy_num_bonus, data.GetItemAmount(ItemType.cash));
+    }
+
+    ItemMarketDetail[] OpenMarket()
+    {
+        ViewManager.instance.SwitchView(ViewIndex.ShopView); // on its first tab, then the market's tab
+        EngineLoop.Run(0.5f);
+        var shop = (ShopView)ViewManager.instance.CurrentView;
+        shop.GetComponentInChildren<ShopViewSelection>().OnClickMarket();
+        EngineLoop.Run(0.5f);
+        return shop.shopViewShowGoods.containerMarket.GetComponentsInChildren<ItemMarketDetail>();
+    }
+
+    [Fact]
+    public void TheMarketListsEachOfferOnceAndKeepsThemUntilItsResetTime()
+    {
+        BootToHome();
+        var market = OpenMarket();
+        Assert.Equal(SingletonMono<DataAPIManager>.instance.GetListMarketData().Count, market.Length);
+        Assert.NotEmpty(market);
+
+        market[0].btnBuy.GetComponent<UnityEngine.UI.Button>().Press();
+        EngineLoop.Run(0.5f);
+        var left = OpenMarket().Select(x => x.txtNameItem.text + x.txtAmount.text).ToList();
+        Assert.Equal(market.Length - 1, left.Count);
+
+        Purchaser.m_StoreController = null;
+        BootToHome(); // a second start, before the reset time
+        Assert.Equal(left, OpenMarket().Select(x => x.txtNameItem.text + x.txtAmount.text));
+    }
+
+    [Fact]
+    public void AChestsTapToViewListsItsRowsWithAPriceAndItOpensWithGold()
+    {
+        BootToHome();
+        var data = SingletonMono<DataAPIManager>.instance;
+        int gold = data.GetItemAmount(ItemType.gold);
+        ViewManager.instance.SwitchView(ViewIndex.GachaView);
+        EngineLoop.Run(0.5f);
+        var gacha = (GachaView)ViewManager.instance.CurrentView;
+        gacha.listGachaViewChestObject[0].OnClickTapToViewChest(); // the bronze panel first
+        gacha.gachaViewPossibleRewardControl.OnClickBack();
+        gacha.listGachaViewChestObject[2].OnClickTapToViewChest();
+        EngineLoop.Run(0.5f);
+
+        var chest = ConfigManager.configChest.GetRecord(3);
+        var groups = chest.GetListChestSlot().SelectMany(slot => ConfigManager.configChestGroupReward.GetListConfig(
+            ConfigManager.configChestSlot.GetRecord(slot).group_reward_id)).Select(g => g.random_detail_group_id).ToList();
+        var panel = gacha.groupPossibleReward.transform;
+        Assert.Equal(ConfigManager.configRandomNormal.records.Count(r => groups.Contains(r.random_detail_group_id)),
+            panel.GetComponentsInChildren<PrefabPossibleReward>().Length);
+        Assert.Equal(chest.ItemOpendData()[1].rewardAmount.ToString(), panel.Find("BtnOpenChest/TxtChestPrice").GetComponent<UnityEngine.UI.Text>().text);
+
+        gacha.gachaViewPossibleRewardControl.OnClickOpenChest();
+        EngineLoop.Run(3f);
+        Assert.Equal(gold - chest.ItemOpendData()[1].rewardAmount, data.GetItemAmount(ItemType.gold));
+        Assert.True(gacha.groupResultReward.activeSelf);
+    }
+
+    [Fact]
+    public void EveryRewardOfTheChestsRandomRowsIsCreditedToTheSave()
+    {
+        BootToHome();
+        var data = SingletonMono<DataAPIManager>.instance;
+        var rewards = ConfigManager.configRandomNormal.records.Select(r => RewardController.instance.GetRewardData(r))
+            .Concat(ConfigManager.configRandomByUserLV.records.Select(r => RewardController.instance.GetRewardData(r)))
+            .Concat(ConfigManager.configRandomByUserLVColl.records.Select(r => RewardController.instance.GetRewardData(r)));
+        string Save() => Newtonsoft.Json.JsonConvert.SerializeObject(new object[] { data.GetPlayerInfo(), data.GetPlayerItemData(),
+            data.GetPlayerItemBattleData(), data.GetPlayerMaterialData(), data.GetPlayerSkinData(), data.GetWeaponAvailableData() });
+        foreach (var reward in rewards)
+        {
+            string before = Save();
+            data.CollectReward(reward, null);
+            Assert.True(before != Save(), reward.objectType + " " + reward.objectID);
+        }
     }
 
     [Fact]
