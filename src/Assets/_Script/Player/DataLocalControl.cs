@@ -299,6 +299,7 @@ public class DataLocalControl : DataController
                 {
                     id = configPerSlot[0].id,
                     progress = -1,
+                    slotId = i,
                     isLoop = false
                 });
             }
