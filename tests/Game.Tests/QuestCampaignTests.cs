@@ -36,6 +36,43 @@ public class QuestCampaignTests : GameTest
     }
 
     [Fact]
+    public void TheAchievementViewListsTheAchievementsAndAClaimedTierPaysOnceAndGivesTheNextTier()
+    {
+        BootToHome();
+        for (int i = 0; i < 50; i++)
+            QuestController.instance.LogQuest(new QuestActionKillEnemyData { questActionType = QuestActionType.KillEnemy });
+        int gold = Data.GetItemAmount(ItemType.gold);
+        var home = (HomeView)ViewManager.instance.CurrentView;
+        ViewManager.instance.SwitchView(ViewIndex.QuestView);  // QuestView's achievement tab lists the same tiers
+        EngineLoop.Run(0.5f);
+        var questView = (QuestView)ViewManager.instance.CurrentView;
+        questView.OnClickSelectAchievementTab();
+        home.OnAchievementDialog();
+        EngineLoop.Run(0.5f);
+        Assert.IsType<AchievementView>(ViewManager.instance.CurrentView);
+        Assert.Equal(ConfigManager.configAchievement.GetListAchievementGroupID().Count, Rows<PrefabAchievementUI>().Length);
+
+        Rows<PrefabAchievementUI>().Single(r => r.questData.questType == QuestType.QuestKillEnemy).OnRewardQuest();
+        EngineLoop.Run(2f);
+
+        Assert.Equal(gold + 100, Data.GetItemAmount(ItemType.gold));
+        var next = Rows<PrefabAchievementUI>().Single(r => r.questData.questType == QuestType.QuestKillEnemy);
+        Assert.Equal(2, next.questData.questDifficultLevel);
+        Assert.Equal(QuestState.InProgress, next.questData.questState);
+        ViewManager.instance.SwitchView(ViewIndex.QuestView);
+        EngineLoop.Run(0.5f);
+        questView.OnClickSelectAchievementTab();
+        Assert.Same(next.questData, Rows<PrefabAchievementUI>().Single(r => r.questData.questType == QuestType.QuestKillEnemy).questData);
+
+        BootToHome();
+
+        var kill = AchievementController.instance.listQuestData.Single(q => q.questType == QuestType.QuestKillEnemy);
+        Assert.Equal(4, kill.questDetailID);
+        Assert.Equal(QuestState.InProgress, kill.questState);
+        Assert.Equal(gold + 100, Data.GetItemAmount(ItemType.gold));
+    }
+
+    [Fact]
     public void ClaimingEveryDailyQuestFillsTheTotalWhoseRewardIsClaimedOnce()
     {
         BootToHome();

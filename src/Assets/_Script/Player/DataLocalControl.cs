@@ -994,10 +994,15 @@ public class DataLocalControl : DataController
         PlayerAchievementData playerAchievementData = GetPlayerAchievementData();
         for (int i = 0; i < playerAchievementData.listAchievementData.Count; i++)
         {
-            ConfigAchievementRecord config = ConfigManager.configAchievement.GetRecord(playerAchievementData.listAchievementData[i].id);
-            if (config.questDetailID == questData.questDetailID && config.questType == questData.questType)
+            ConfigAchievementRecord config = ConfigManager.configAchievement.records.Find(x => x.questDetailID == questData.questDetailID && x.questType == questData.questType);
+            if (config != null && config.achievementGroupDetail == playerAchievementData.listAchievementData[i].achievementGroupDetailID)
             {
+                playerAchievementData.listAchievementData[i].id = config.id;
                 playerAchievementData.listAchievementData[i].progress = questData.progress;
+                if (!questData.isDoneAchievement)
+                {
+                    playerAchievementData.listAchievementData[i].currentIndexDifficult = questData.questDifficultLevel;
+                }
                 UpdatePlayerAchievementData(playerAchievementData, callBack);
             }
         }

@@ -53,6 +53,14 @@ public class PrefabAchievementUI : MonoBehaviour
 
     public void SetProgress()
     {
+        if (questData.questState == QuestState.Rewarded)
+        {
+            // claimed from the other achievement list (QuestView's tab or AchievementView): show the tier that followed
+            QuestData next = SingletonMono<AchievementController>.instance.listQuestData.Find(x => x.questState != QuestState.Rewarded && GroupOf(x) == GroupOf(questData));
+            if (next != null) Setup(next, achievementTab);
+            else gameObject.SetActive(false);
+            return;
+        }
         int processTemp = Mathf.Clamp(questData.progress, 0, questData.questCondition);
         txtQuestDescription.text = questData.questDescription + " (" + processTemp + "/" + questData.questCondition + ")";
         if (processTemp > 0)
@@ -77,6 +85,11 @@ public class PrefabAchievementUI : MonoBehaviour
                     break;
                 }
         }
+    }
+
+    static int GroupOf(QuestData data)
+    {
+        return ConfigManager.configAchievement.records.Find(x => x.questDetailID == data.questDetailID && x.questType == data.questType).achievementGroupDetail;
     }
 
     public void OnRewardQuest()
