@@ -103,4 +103,27 @@ public class QuestCampaignTests : GameTest
         Assert.Empty(DailyQuestController.instance.listQuestData.Where(q => q.questState != QuestState.Rewarded));
         Assert.True(Data.GetPlayerDailyQuestData().isClaimSumQuest);
     }
+
+    [Fact]
+    public void SwitchingGunsInTheLoadoutSwapsThemWithNoLoadingLeft()
+    {
+        BootToHome();
+        Data.UnlockWeapon(3);
+        Data.EquipWeapon(3);
+        ViewManager.instance.SwitchView(ViewIndex.OfflineView);
+        EngineLoop.Run(0.5f);
+        var view = (OfflineView)ViewManager.instance.CurrentView;
+        view.listPrefabCampaign[0].GetComponentInChildren<NodeMission>().OnSelectNodeMission();
+        EngineLoop.Run(1f);
+
+        view.missionInfoController.btnChangeGun.Press();
+        EngineLoop.Run(0.5f);
+
+        Assert.False(SystemUIControl.instance.goLoading.activeSelf);
+        Assert.Equal(3, Data.GetWeaponDataSlot1().id);
+        Assert.Equal(1, Data.GetWeaponDataSlot2().id);
+        var sprites = SystemUIControl.instance.dicSpriteUI;
+        Assert.Same(sprites[ConfigManager.configWeapon.GetRecord(3).prefabName], view.missionInfoController.listWeaponBattle[0].imgWeapon.sprite);
+        Assert.Same(sprites[ConfigManager.configWeapon.GetRecord(1).prefabName], view.missionInfoController.listWeaponBattle[1].imgWeapon.sprite);
+    }
 }

@@ -683,7 +683,7 @@ public class DataLocalControl : DataController
         WeaponData weaponDataSlot2 = GetWeaponDataSlot2();
 
         UpdateWeaponDataSlot1(weaponDataSlot2);
-        UpdateWeaponDataSlot2(weaponDataSlot1);
+        UpdateWeaponDataSlot2(weaponDataSlot1, callback);
     }
 
     //Time Claim Chest   
