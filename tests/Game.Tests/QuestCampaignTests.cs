@@ -105,6 +105,35 @@ public class QuestCampaignTests : GameTest
     }
 
     [Fact]
+    public void TheCampaignChestOpensOnlyWhenEveryMissionIsWonPaysOnceAndMovesTheMapToTheNextCampaign()
+    {
+        BootToHome();
+        Data.WinMission(1, 1, 3);
+        Data.WinMission(1, 2, 3);
+        int cash = Data.GetItemAmount(ItemType.cash);
+        ViewManager.instance.SwitchView(ViewIndex.OfflineView);
+        EngineLoop.Run(0.5f);
+        var view = (OfflineView)ViewManager.instance.CurrentView;
+        var page1 = view.listPrefabCampaign[0];
+        Assert.False(page1.btnClaim.interactable);
+
+        Data.WinMission(1, 3, 3);
+        view.SetCampaign(1);
+        Assert.True(page1.btnClaim.interactable);
+        page1.btnClaim.Press();
+        EngineLoop.Run(2f);
+
+        Assert.Equal(cash + 1000, Data.GetItemAmount(ItemType.cash));
+        Assert.Equal(2, Data.GetIdCurrentCampaign());
+        var page2 = view.listPrefabCampaign[1];
+        Assert.True(page2.isActiveAndEnabled);
+        Assert.Equal(2, page2.configMapMission.id);
+        Assert.False(page2.btnClaim.interactable);
+        view.OnClickPrevious();
+        Assert.False(page1.btnClaim.interactable);
+    }
+
+    [Fact]
     public void SwitchingGunsInTheLoadoutSwapsThemWithNoLoadingLeft()
     {
         BootToHome();

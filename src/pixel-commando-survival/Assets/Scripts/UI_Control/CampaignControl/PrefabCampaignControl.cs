@@ -160,6 +160,19 @@ public class PrefabCampaignControl : MonoBehaviour
             listCampaignDateTimeData = SingletonMono<DataAPIManager>.instance.GetDateTimeCampaign();
             SetupGetAllCampaignReward();
         }
+
+        if (configMapMission.id < idCurrentCampaign)
+        {
+            StatusDoneCampaign();
+        }
+        else if (configMapMission.id == idCurrentCampaign)
+        {
+            StatusCurrentCampaign();
+        }
+        else
+        {
+            StatusNextCampaign();
+        }
     }
 
     private void SetupGetAllCampaignReward()
