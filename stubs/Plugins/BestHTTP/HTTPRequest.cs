@@ -1,11 +1,11 @@
 // Stand-in for BestHTTP: an HTTPRequest sends real HTTP through .NET's HttpClient and calls back on the frame loop
 // with the response, or, when the request fails (connection refused, timeout), with a null response, its State an
-// error state and its Exception set.
+// error state and its Exception set. A frame waits, up to a short limit, for the requests in flight (simulated time
+// runs ahead of the real round trip, which a device's real frames would take), so a reply reaches the game first.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
 using System.Text;
-using System.Threading;
 using System.Threading.Tasks;
 using UnityEngine;
 
@@ -25,8 +25,13 @@ namespace BestHTTP
     public class HTTPRequest
     {
         static readonly HttpClient s_Client = new HttpClient(new SocketsHttpHandler { ConnectTimeout = TimeSpan.FromSeconds(20) }) { Timeout = TimeSpan.FromSeconds(60) };
-        static int s_Generation;   // requests sent before an engine reset don't call back
-        static HTTPRequest() { EngineLoop.ResetHooks += () => Interlocked.Increment(ref s_Generation); }
+        const int WaitLimitMs = 3000;   // the longest a frame waits for a reply, from the request's send
+        static readonly List<(HTTPRequest request, Task<HTTPResponse> fetch, DateTime sent)> s_InFlight = new List<(HTTPRequest, Task<HTTPResponse>, DateTime)>();
+        static HTTPRequest()
+        {
+            EngineLoop.ResetHooks += () => { lock (s_InFlight) s_InFlight.Clear(); };   // requests sent before a reset don't call back
+            EngineLoop.OnUpdate += Deliver;
+        }
 
         readonly Uri m_Uri;
         readonly HTTPMethods m_Method;
@@ -41,7 +46,6 @@ namespace BestHTTP
 
         public HTTPRequest Send()
         {
-            int generation = s_Generation;
             State = HTTPRequestStates.Processing;
             var message = new HttpRequestMessage(new HttpMethod(m_Method.ToString().ToUpperInvariant()), m_Uri);
             foreach (var h in m_Headers)
@@ -50,9 +54,25 @@ namespace BestHTTP
                 message.Content ??= new ByteArrayContent(new byte[0]);
                 message.Content.Headers.TryAddWithoutValidation(h.Key, h.Value);
             }
-            Task.Run(() => Fetch(message)).ContinueWith(t => { if (generation == s_Generation) Finish(t); },
-                CancellationToken.None, TaskContinuationOptions.None, EngineLoop.Scheduler);
+            lock (s_InFlight) s_InFlight.Add((this, Task.Run(() => Fetch(message)), DateTime.UtcNow));
             return this;
+        }
+
+        // On the frame loop: waits for the replies in flight, up to the limit, then calls back for those that came.
+        static void Deliver()
+        {
+            List<(HTTPRequest request, Task<HTTPResponse> fetch, DateTime sent)> done;
+            lock (s_InFlight)
+            {
+                foreach (var r in s_InFlight)
+                {
+                    int left = WaitLimitMs - (int)(DateTime.UtcNow - r.sent).TotalMilliseconds;
+                    if (left > 0) ((IAsyncResult)r.fetch).AsyncWaitHandle.WaitOne(left);
+                }
+                done = s_InFlight.FindAll(r => r.fetch.IsCompleted);
+                foreach (var r in done) s_InFlight.Remove(r);
+            }
+            foreach (var r in done) r.request.Finish(r.fetch);
         }
 
         static async Task<HTTPResponse> Fetch(HttpRequestMessage message)
