@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -14,15 +15,29 @@ public static class GamePlayer
     /// <summary>The scenes of the build settings, by build index.</summary>
     public static readonly string[] BuildScenes = { "Loading", "BootScene", "Buffer" };
 
-    /// <summary>Starts the game with its save data in dataDir: a fresh engine, then the boot scene.</summary>
-    public static void Boot(string dataDir)
+    static DataSaveType s_SaveType;
+
+    /// <summary>Starts the game with its save data in dataDir: a fresh engine, then the boot scene, whose
+    /// DataAPIManager saves as saveType says (the scene's setting; the Player's --save firebase).</summary>
+    public static void Boot(string dataDir, DataSaveType saveType = DataSaveType.LOCAL)
     {
         EngineLoop.Reset();
+        s_SaveType = saveType;
         Application.persistentDataPath = Path.GetFullPath(dataDir);
         SceneManager.buildScenes.AddRange(BuildScenes);
         SceneManager.CreateStartScene("BootScene");
         var scene = Path.Combine(AppContext.BaseDirectory, "BootScene.json");
-        if (File.Exists(scene)) PrefabLoader.BuildScene(scene);
+        if (File.Exists(scene)) BuildBootScene(scene);
+    }
+
+    static void BuildBootScene(string scene)
+    {
+        if (s_SaveType == DataSaveType.LOCAL) { PrefabLoader.BuildScene(scene); return; }
+        var roots = JArray.Parse(File.ReadAllText(scene));
+        roots.SelectToken("[?(@.name == 'DataAPIManager')].components[?(@.type == 'DataAPIManager')].fields")["dataSaveType"] = s_SaveType.ToString();
+        string copy = Path.GetTempFileName();
+        try { File.WriteAllText(copy, roots.ToString()); PrefabLoader.BuildScene(copy); }
+        finally { File.Delete(copy); }
     }
 
     /// <summary>Presses the active, interactable Button or Toggle of that object (a name or the end of a path);

@@ -1,5 +1,5 @@
-// dotnet run --project Player [-- --data DIR]: starts the game and reads the typed commands that stand in for the
-// touch screen: click <name or path>, wait <seconds>, screen, quit (or end of input).
+// dotnet run --project Player [-- --data DIR] [--save firebase]: starts the game and reads the typed commands that
+// stand in for the touch screen: click <name or path>, wait <seconds>, screen, quit (or end of input).
 using System;
 using System.Globalization;
 using UnityEngine;
@@ -11,8 +11,13 @@ public static class Program
     public static int Main(string[] args)
     {
         string data = "PlayerData";
-        for (int i = 0; i < args.Length - 1; i++) if (args[i] == "--data") data = args[i + 1];
-        GamePlayer.Boot(data);
+        var save = DataSaveType.LOCAL;
+        for (int i = 0; i < args.Length - 1; i++)
+        {
+            if (args[i] == "--data") data = args[i + 1];
+            if (args[i] == "--save") save = Enum.Parse<DataSaveType>(args[i + 1], true);
+        }
+        GamePlayer.Boot(data, save);
         EngineLoop.Run(AfterCommand);
         string line;
         while (!Application.isQuitting && (line = Console.ReadLine()) != null)

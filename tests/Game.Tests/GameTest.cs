@@ -18,9 +18,9 @@ public abstract class GameTest : IDisposable
     }
 
     /// <summary>Starts the game as the Player does and runs it until the home screen shows.</summary>
-    protected void BootToHome()
+    protected void BootToHome(DataSaveType save = DataSaveType.LOCAL)
     {
-        GamePlayer.Boot(dataDir);
+        GamePlayer.Boot(dataDir, save);
         Assert.True(EngineLoop.RunUntil(() => ViewManager.instance.CurrentView is HomeView home && home.isActive, 60f));
     }
 

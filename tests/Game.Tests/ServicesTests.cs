@@ -4,10 +4,11 @@ using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
+using Firebase.Database;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The online services: the cloud functions' server time.</summary>
+/// <summary>The online services: the cloud functions' server time and the Firebase save mode.</summary>
 public class ServicesTests : GameTest
 {
     [Fact]
@@ -46,5 +47,38 @@ public class ServicesTests : GameTest
             Assert.Equal(new DateTime(2031, 3, 6), DateTime.Parse(SingletonMono<DataAPIManager>.instance.GetPlayerDailyLoginData().lastDayLogin).Date);
         }
         finally { Environment.SetEnvironmentVariable("GAME_CLOUD_URL", null); }
+    }
+
+    [Fact]
+    public void AFirebasePlayerBootsAndComesBackToTheSameData()
+    {
+        BootToHome(DataSaveType.FIREBASE);
+        string user = SingletonMono<FireBaseAuthentication>.instance.userID;
+        SingletonMono<DataAPIManager>.instance.UpdateAmountPlayerItemData("K_2", -77, null);
+        EngineLoop.Run(0.5f);
+        int gold = SingletonMono<DataAPIManager>.instance.GetPlayerItemData()["K_2"].amount;
+        Assert.Equal(ConfigManager.configDefault.goldDefault - 77, gold);
+
+        BootToHome(DataSaveType.FIREBASE);
+
+        Assert.Equal(user, SingletonMono<FireBaseAuthentication>.instance.userID);
+        Assert.Equal(gold, SingletonMono<DataAPIManager>.instance.GetPlayerItemData()["K_2"].amount);
+        Assert.Equal(gold.ToString("N0"), SystemUIControl.instance.topBarControl.txtCurrentGold.text);
+        Assert.False(DialogManager.instance.GetCurrentDialog(DialogIndex.DailyLoginDialog, out _));
+    }
+
+    [Fact]
+    public void AnotherDevicesLoginShowsTheNoticeWhoseOkQuits()
+    {
+        BootToHome(DataSaveType.FIREBASE);
+        string user = SingletonMono<FireBaseAuthentication>.instance.userID;
+
+        FirebaseDatabase.DefaultInstance.GetReference("userData").Child(user).Child(DataPath.PLAYER_INFO_DATA_DEVICE)
+            .SetRawJsonValueAsync("\"another-device-0123456789\"");
+        EngineLoop.Run(0.5f);
+
+        Assert.True(DialogManager.instance.GetCurrentDialog(DialogIndex.NotifyAccountLoginDialog, out var dialog));
+        dialog.transform.Find("BtnOk").GetComponent<UnityEngine.UI.Button>().Press();
+        Assert.True(Application.isQuitting);
     }
 }

@@ -1,6 +1,7 @@
-// Stand-in for the Firebase Realtime Database: one in-memory JSON tree per process (cleared when the engine is reset)
-// with real reads and writes, applied in call order on the frame loop; ValueChanged is raised on the loop once when
-// subscribed and whenever the value at that path changes. As in Firebase, nulls and empty objects are not stored.
+// Stand-in for the Firebase Realtime Database: one JSON tree, kept in the file FirebaseDatabase.json under
+// Application.persistentDataPath (read again after the engine is reset), with real reads and writes, applied in call
+// order on the frame loop; ValueChanged is raised on the loop once when subscribed and whenever the value at that path
+// changes. As in Firebase, nulls and empty objects are not stored.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -55,8 +56,19 @@ namespace Firebase.Database
     {
         sealed class Listener { public DatabaseReference Ref; public EventHandler<ValueChangedEventArgs> Handler; public string Last; public bool Sent, Removed; }
         static JToken s_Root;
+        static bool s_Loaded;
         static readonly List<Listener> s_Listeners = new List<Listener>();
-        static DatabaseTree() { EngineLoop.ResetHooks += () => { s_Root = null; s_Listeners.ForEach(l => l.Removed = true); s_Listeners.Clear(); }; }
+        static DatabaseTree() { EngineLoop.ResetHooks += () => { s_Root = null; s_Loaded = false; s_Listeners.ForEach(l => l.Removed = true); s_Listeners.Clear(); }; }
+
+        static string File_ => Path.Combine(Application.persistentDataPath, "FirebaseDatabase.json");
+        static JToken Root
+        {
+            get
+            {
+                if (!s_Loaded) { s_Loaded = true; s_Root = File.Exists(File_) ? Clean(Parse(File.ReadAllText(File_))) : null; }
+                return s_Root;
+            }
+        }
 
         internal static string[] Split(string path) => (path ?? "").Split('/', StringSplitOptions.RemoveEmptyEntries);
 
@@ -68,7 +80,7 @@ namespace Firebase.Database
 
         internal static JToken Get(string[] path)
         {
-            var node = s_Root;
+            var node = Root;
             foreach (var key in path)
                 node = node is JObject o ? o[key] : node is JArray a && int.TryParse(key, out int i) && i >= 0 && i < a.Count ? a[i] : null;
             return node == null || node.Type == JTokenType.Null ? null : node;
@@ -76,7 +88,9 @@ namespace Firebase.Database
 
         internal static void Set(string[] path, JToken value)
         {
-            s_Root = With(s_Root, path, 0, Clean(value));
+            s_Root = With(Root, path, 0, Clean(value));
+            Directory.CreateDirectory(Application.persistentDataPath);
+            File.WriteAllText(File_, s_Root?.ToString(Formatting.None) ?? "null");
             foreach (var l in s_Listeners.ToArray())
                 if (l.Sent && Get(l.Ref.m_Path)?.ToString(Formatting.None) != l.Last) Send(l);
         }
