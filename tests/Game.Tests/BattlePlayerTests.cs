@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -129,5 +130,19 @@ public class BattlePlayerTests : GameTest
         Assert.Equal((amount - 1).ToString(), grenade.txtAmount.text);
         Assert.Equal(1, MissionManager.instance.collectDataIngame.countUseItemGrenade);
         Assert.True(explosion.z > player.transform.position.z);
+    }
+
+    [Fact]
+    public void TheChosenSupportItemsRaiseTheGunsDamageFireRateAndCriticalRateByTheirValues()
+    {
+        // the loadout's Damage Buff (+20%), Double Critical (x2) and Rapid Fire (+20%), taken into this match
+        StartBattle(() => SingletonMono<GameManager>.instance.currentMatchData.listItemSupport = new[] { 3, 5, 6 }
+            .Select(id => SingletonMono<DataAPIManager>.instance.GetPlayerItemBattleData()[DataKeyUtilites.ToKey(id)]).ToList());
+        WeaponAbstract gun = player.weaponControl.currentWeapon;
+        ConfigWeaponRecord pistol = ConfigManager.configWeapon.GetRecord(gun.idWeapon); // a new player's pistol, first level
+
+        Assert.Equal(Mathf.CeilToInt(pistol.damage * 1.2f), gun.damage);
+        Assert.Equal(pistol.rateOfFire / 1.2f, gun.actualROF, 4);
+        Assert.Equal(pistol.criticalRate * 2f, gun.criticalRate);
     }
 }

@@ -32,6 +32,7 @@ public abstract class WeaponAbstract : MonoBehaviour
     public int idWeapon;
     public int damage;
     public float range;
+    public float criticalRate;
     public LayerMask layerMaskShot = -1;
     public float actualROF;
     public float fireTimer;
@@ -95,6 +96,30 @@ public abstract class WeaponAbstract : MonoBehaviour
         countBulletCurent = clipSizeBullet;
         totalBullet = configWeapon.total_bullet;
         reloadTime = reloadTimeUI = configWeapon.replaceBulletTime;
+        criticalRate = configWeapon.criticalRate * weaponLevelData.criticalUI / configWeapon.progressCritical;
+        ApplyItemSupport();
+    }
+
+    // The support items chosen for the match act on the gun by their value: Damage Buff and Rapid Fire add that percent
+    // to the damage and the rate of fire, Double Critical multiplies the critical rate.
+    private void ApplyItemSupport()
+    {
+        foreach (ItemBattleData item in SingletonMono<GameManager>.instance.currentMatchData.listItemSupport)
+        {
+            int value = ConfigManager.configItemBattle.GetRecord(item.id).value;
+            switch (item.itemFunctionType)
+            {
+                case ItemFunctionType.damage_buff:
+                    damage = Mathf.CeilToInt(damage * (1f + value / 100f));
+                    break;
+                case ItemFunctionType.rate_of_fire_buff:
+                    actualROF /= 1f + value / 100f;
+                    break;
+                case ItemFunctionType.double_critical:
+                    criticalRate *= value;
+                    break;
+            }
+        }
     }
 
     // Each frame while the gun is in hand (WeaponControl): the fire timer runs, aim and recoil recover.
