@@ -30,18 +30,21 @@ public class BattleWaveTests : GameTest
     const string MoveAroundChildren = """{"name": "A"}, {"name": "B"}""";
 
     // The battle scene: the ground (layer 13), the player rig on its two covers, the HUD and the pools, and the
-    // MissionConfig with the soldiers' points 0-6, the transporter paths 1-2 and the boss paths 1-3 of the data.
+    // MissionConfig with the soldiers' points 0-6, the free-fight points, the transporter paths 1-2 and the boss paths 1-3.
     static readonly string Scene = $$$"""
     [ {"name": "Ground", "layer": 13, "components": [{"type": "BoxCollider", "fields": {"center": {"x": 0, "y": -0.1, "z": 0}, "size": {"x": 400, "y": 0.2, "z": 400} } }]},
       {"name": "SceneConfig", "components": [{"type": "SceneConfig", "fields": {"transStart": "Start", "misisonConfig": "SceneConfig/MissionConfig",
           "listPlayerMovementData": [{"listPlayerMovement": ["Covers/Cover1", "Covers/Cover2"], "startCover": 1}]}}],
        "children": [{"name": "MissionConfig", "components": [{"type": "MissionConfig", "fields": {
           "listPointPickUpsPath": [{{{string.Join(", ", Enumerable.Range(0, 7).Select(i => $"\"SceneConfig/MissionConfig/P{i}\""))}}}],
+          "listPointPickUpsFreeFight": ["SceneConfig/MissionConfig/F0", "SceneConfig/MissionConfig/F1"],
           "listPathTransporter": ["SceneConfig/MissionConfig/T1", "SceneConfig/MissionConfig/T2"],
           "listPath": ["SceneConfig/MissionConfig/B1", "SceneConfig/MissionConfig/B2", "SceneConfig/MissionConfig/B3"]}}],
         "children": [{{{Point(0)}}}, {{{Point(1, CoverField, CoverChild)}}},
           {{{Point(2)}}}, {{{Point(3, MoveAroundField, MoveAroundChildren)}}},
           {{{Point(4, ", \"transAction\": \"SceneConfig/MissionConfig/P4\"")}}}, {{{Point(5)}}}, {{{Point(6)}}},
+          {"name": "F0", "components": [{{{At(-6, 0, 14)}}}, {"type": "PointPickup", "fields": {"id": 20}}]},
+          {"name": "F1", "components": [{{{At(6, 0, 12)}}}, {"type": "PointPickup", "fields": {"id": 21}}]},
           {{{ScenePath("T1", 1, (30, 12, 40), (15, 12, 30), (5, 10, 20), (-20, 12, 30), (-40, 12, 50))}}},
           {{{ScenePath("T2", 2, (-40, 12, 50), (0, 12, 40), (40, 12, 50))}}},
           {{{ScenePath("B1", 1, (0, 0, 50), (0, 0, 42), (0, 0, 35))}}},
@@ -94,6 +97,7 @@ public class BattleWaveTests : GameTest
         PlayMission(1);
         ClearFirstWave(3);
         var helicopter = Comes<TransporterHelicopterControl>();
+        int errors = Debug.s_Exceptions.Count;
 
         // its passenger (drop list "3;3": the first round, wave 3 of battle 1) sits in it while it flies path 1
         var passenger = helicopter.GetComponentInChildren<SoldierRifleControl>();
@@ -105,6 +109,10 @@ public class BattleWaveTests : GameTest
         Assert.True(EngineLoop.RunUntil(() => passenger.currentLocomotionAction.keyAction == SoldierActionKey.Move, 5f));
         Assert.True(passenger.transform.position.y < 0.5f);
         Assert.True(passenger.isAlive);
+
+        // its attack there ("2,Bullet;3,RPG") over, it flies on along path 1
+        Assert.True(EngineLoop.RunUntil(() => Vector3.Distance(Node("T1", 3), helicopter.transform.position) < 0.5f, 20f));
+        Assert.Equal(errors, Debug.s_Exceptions.Count);
     }
 
     [Fact]
@@ -162,5 +170,20 @@ public class BattleWaveTests : GameTest
 
         Assert.True(data.GetDicCampaignData()[DataKeyUtilites.ToKey(1)].dicMissionData.ContainsKey(DataKeyUtilites.ToKey(1)));
         Assert.Equal(cash + 500, data.GetItemAmount(ItemType.cash)); // mission 1's rewardList: 500 cash, ...
+    }
+
+    [Fact]
+    public void ARifleSoldierThatEndsItsPathInFreeFightGoesOnToTheScenesFreeFightPoints()
+    {
+        var mission = PlayMission(1);
+        int errors = Debug.s_Exceptions.Count;
+        var end = new GameObject("End").AddComponent<PointPickup>();
+
+        // a soldier of the tactic kind whose path is the one point where it stands (as a transporter's drop makes it)
+        var soldier = (SoldierRifleControl)mission.CreateSoldier(1, 1, 1, FreeFightType.tactic, new List<PointPickup> { end }, 0);
+
+        var freeFight = SceneConfig.instance.misisonConfig.listPointPickUpsFreeFight;
+        Assert.True(EngineLoop.RunUntil(() => soldier.isModeFreeFight && freeFight.Contains(soldier.currentPointPickup), 2f));
+        Assert.Equal(errors, Debug.s_Exceptions.Count);
     }
 }

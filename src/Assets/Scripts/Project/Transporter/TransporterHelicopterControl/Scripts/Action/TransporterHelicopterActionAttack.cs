@@ -66,7 +66,7 @@ public class TransporterHelicopterActionAttack : TransporterActionBase
         {
             if (data.parent.isDoneDropSoldier)
             {
-                data.parent.transporterHumveeControl.humveeControl.Resume();
+                data.parent.transporterHelicopterControl.helicopterControl.Resume();
                 if (callback != null)
                 {
                     callback(null);
