@@ -214,4 +214,21 @@ public class BattleEnemyTests : GameTest
         Assert.Equal(1000 - 200, boss.currentHP);
         Assert.Same(boss.throwBeHitState, boss.CurrentState);
     }
+
+    [Fact]
+    public void TheLaserBossOpensItsInfoDialogAfterItsFirstSecondsAndItHoldsTheGameTillClosed()
+    {
+        OpenBattle(withBossLaser: true);
+        SetUpBossLaser(shoot: true);
+        static bool Open() => Object.FindObjectOfType<BossLaserInfoDialog>()?.gameObject.activeSelf == true;
+
+        EngineLoop.Run(5f);
+        Assert.False(Open());
+        Assert.True(EngineLoop.RunUntil(() => Open() && Object.FindObjectOfType<BossLaserInfoDialog>().btnOffDialog.activeSelf, 5f));
+        Assert.Equal(0f, Time.timeScale);
+
+        Assert.True(GamePlayer.Click("BtnOffDialog"));
+        Assert.Equal(1f, Time.timeScale);
+        Assert.True(EngineLoop.RunUntil(() => !Open(), 2f));
+    }
 }

@@ -30,7 +30,7 @@ public class BattleWaveTests : GameTest
     const string MoveAroundChildren = """{"name": "A"}, {"name": "B"}""";
 
     // The battle scene: the ground (layer 13), the player rig on its two covers, the HUD and the pools, and the
-    // MissionConfig with the soldiers' points 0-6, the free-fight points, the transporter paths 1-2 and the boss paths 1-3.
+    // MissionConfig with the soldiers' points 0-6, the free-fight points, the transporter paths 1-3 and the boss paths 1-3.
     static readonly string Scene = $$$"""
     [ {"name": "Ground", "layer": 13, "components": [{"type": "BoxCollider", "fields": {"center": {"x": 0, "y": -0.1, "z": 0}, "size": {"x": 400, "y": 0.2, "z": 400} } }]},
       {"name": "SceneConfig", "components": [{"type": "SceneConfig", "fields": {"transStart": "Start", "misisonConfig": "SceneConfig/MissionConfig",
@@ -38,7 +38,7 @@ public class BattleWaveTests : GameTest
        "children": [{"name": "MissionConfig", "components": [{"type": "MissionConfig", "fields": {
           "listPointPickUpsPath": [{{{string.Join(", ", Enumerable.Range(0, 7).Select(i => $"\"SceneConfig/MissionConfig/P{i}\""))}}}],
           "listPointPickUpsFreeFight": ["SceneConfig/MissionConfig/F0", "SceneConfig/MissionConfig/F1"],
-          "listPathTransporter": ["SceneConfig/MissionConfig/T1", "SceneConfig/MissionConfig/T2"],
+          "listPathTransporter": ["SceneConfig/MissionConfig/T1", "SceneConfig/MissionConfig/T2", "SceneConfig/MissionConfig/T3"],
           "listPath": ["SceneConfig/MissionConfig/B1", "SceneConfig/MissionConfig/B2", "SceneConfig/MissionConfig/B3"]}}],
         "children": [{{{Point(0)}}}, {{{Point(1, CoverField, CoverChild)}}},
           {{{Point(2)}}}, {{{Point(3, MoveAroundField, MoveAroundChildren)}}},
@@ -47,6 +47,7 @@ public class BattleWaveTests : GameTest
           {"name": "F1", "components": [{{{At(6, 0, 12)}}}, {"type": "PointPickup", "fields": {"id": 21}}]},
           {{{ScenePath("T1", 1, (30, 12, 40), (15, 12, 30), (5, 10, 20), (-20, 12, 30), (-40, 12, 50))}}},
           {{{ScenePath("T2", 2, (-40, 12, 50), (0, 12, 40), (40, 12, 50))}}},
+          {{{ScenePath("T3", 3, (20, 0, 30), (10, 0, 25), (-20, 0, 30))}}},
           {{{ScenePath("B1", 1, (0, 0, 50), (0, 0, 42), (0, 0, 35))}}},
           {{{ScenePath("B2", 2, (-8, 0, 35), (0, 0, 30), (8, 0, 35))}}},
           {{{ScenePath("B3", 3, (8, 0, 35), (0, 0, 38), (-8, 0, 35))}}} ]}]},
@@ -87,6 +88,37 @@ public class BattleWaveTests : GameTest
     {
         Assert.True(EngineLoop.RunUntil(() => Object.FindObjectOfType<T>() != null, 10f));
         return Object.FindObjectOfType<T>();
+    }
+
+    // The second wave: its boss comes, and the player shoots it down (as soon as it takes damage) with the wave's soldiers.
+    static void ClearBossWave<T>(int soldiers) where T : EnemyControl
+    {
+        var boss = Comes<T>();
+        Assert.True(EngineLoop.RunUntil(() => LivingSoldiers().Count == soldiers, 10f));
+        Assert.True(EngineLoop.RunUntil(() => { Shoot(boss); return !boss.isAlive; }, 30f));
+        LivingSoldiers().ForEach(s => Shoot(s));
+    }
+
+    // A boss's info dialog opens after its first seconds and holds the game until the player closes it.
+    static void ReadBossInfo<T>() where T : BaseDialog
+    {
+        Assert.True(EngineLoop.RunUntil(() => Object.FindObjectOfType<T>()?.gameObject.activeSelf == true, 10f));
+        Assert.Equal(0f, Time.timeScale);
+        Assert.True(EngineLoop.RunUntil(() => GamePlayer.Click("BtnOffDialog"), 5f));
+        Assert.Equal(1f, Time.timeScale);
+    }
+
+    // The boss fights: the player's health drops; then a deadly shot (once the boss takes damage) kills it, and after its
+    // death it counts as the mission's kill of that boss.
+    static void FightAndKill(MissionCampaignManager mission, EnemyControl boss, int idBoss)
+    {
+        var health = SingletonMono<PlayerControl>.instance.playerHealth;
+        int hp = health.CurrentHealth, enemies = mission.currentEnemyNumber;
+        Assert.True(EngineLoop.RunUntil(() => health.CurrentHealth < hp, 40f));
+        Assert.True(EngineLoop.RunUntil(() => { Shoot(boss); return !boss.isAlive; }, 30f));
+        Assert.True(EngineLoop.RunUntil(() => mission.currentEnemyNumber == enemies - 1, 10f));
+        var kill = mission.collectDataIngame.listQuestActionKillEnemyData.Last();
+        Assert.Equal((EnemyTypeEnum.Boss, idBoss), (kill.enemyType, kill.idEnemy));
     }
 
     static Vector3 Node(string path, int index) => GameObject.Find("SceneConfig/MissionConfig/" + path + "/W" + index).transform.position;
@@ -170,6 +202,43 @@ public class BattleWaveTests : GameTest
 
         Assert.True(data.GetDicCampaignData()[DataKeyUtilites.ToKey(1)].dicMissionData.ContainsKey(DataKeyUtilites.ToKey(1)));
         Assert.Equal(cash + 500, data.GetItemAmount(ItemType.cash)); // mission 1's rewardList: 500 cash, ...
+    }
+
+    [Fact]
+    public void MissionTwosLastWaveBringsTheHumveeAndTheShieldBossWhichFightsShowsItsInfoAndDiesForAKill()
+    {
+        var mission = PlayMission(2);
+        int errors = Debug.s_Exceptions.Count;
+        ClearFirstWave(3);
+        ClearBossWave<BossMachineNormalControl>(2);
+
+        // the Humvee (transport 2) on transporter path 3: its wheels get no torque, so it stays at its first node, and
+        // fires at the player from there (path 3's "1,Bullet")
+        var humvee = Comes<TransporterHumveeControl>();
+        int hitsByHumvee = 0;
+        SingletonMono<PlayerControl>.instance.playerHealth.onHealthChangeEvent += (hp, max, shooter) => hitsByHumvee += shooter != null && shooter.IsChildOf(humvee.transform) ? 1 : 0;
+        Assert.True(EngineLoop.RunUntil(() => hitsByHumvee > 0, 10f));
+        Assert.True(Vector3.Distance(Node("T3", 0), humvee.transform.position) < 0.5f);
+        Shoot(humvee); // down, so that the player's wounds below come from the boss alone
+
+        var boss = Comes<BossMachineShieldControl>();
+        ReadBossInfo<BossMachineShieldInfoDialog>();
+        FightAndKill(mission, boss, 3);
+        Assert.Equal(errors, Debug.s_Exceptions.Count);
+    }
+
+    [Fact]
+    public void MissionThreesLastWaveBringsTheSpiderBossWhichFightsShowsItsInfoAndDiesForAKill()
+    {
+        var mission = PlayMission(3);
+        int errors = Debug.s_Exceptions.Count;
+        ClearFirstWave(2);
+        ClearBossWave<DroneControl>(1);
+
+        var boss = Comes<BossSpiderMachineControl>();
+        ReadBossInfo<BossSpiderMachineInfoDialog>();
+        FightAndKill(mission, boss, 4);
+        Assert.Equal(errors, Debug.s_Exceptions.Count);
     }
 
     [Fact]
