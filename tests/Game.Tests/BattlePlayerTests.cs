@@ -145,4 +145,66 @@ public class BattlePlayerTests : GameTest
         Assert.Equal(pistol.rateOfFire / 1.2f, gun.actualROF, 4);
         Assert.Equal(pistol.criticalRate * 2f, gun.criticalRate);
     }
+
+    [Fact]
+    public void TheGunButtonSwitchesToTheSecondGunAndTheSnipersZoomShowsItsScope()
+    {
+        // the player has the sniper (weapon 5) in the second slot
+        StartBattle(() =>
+        {
+            SingletonMono<DataAPIManager>.instance.UnlockWeapon(5);
+            SingletonMono<DataAPIManager>.instance.EquipWeapon(5);
+        });
+        UIIngame ui = SingletonMono<UIIngame>.instance;
+        WeaponAbstract pistol = player.weaponControl.currentWeapon;
+
+        ui.OnChangeGun();
+        WeaponAbstract sniper = player.weaponControl.currentWeapon;
+        Assert.Equal(5, sniper.idWeapon);
+        Assert.False(pistol.gameObject.activeSelf);
+        Assert.True(sniper.gameObject.activeSelf);
+        GameObject crossHair = GameObject.Find("UIIngame/CrossHairs/Sniper");
+        Assert.True(crossHair.activeSelf);
+
+        ui.OnZoom();
+        Assert.True(sniper.isZoom);
+        Assert.True(player.thirdCameraControl.state.isZoom);
+        Assert.True(ui.sniperCrossHair.gameObject.activeSelf);
+        Assert.False(crossHair.activeSelf);
+    }
+
+    [Fact]
+    public void TheCoverButtonsCrouchThePlayerAndWalkItToTheNextCover()
+    {
+        StartBattle();
+        UIIngame ui = SingletonMono<UIIngame>.instance;
+        Transform cover2 = GameObject.Find("Covers/Cover2").transform;
+
+        ui.OnToggleCover();
+        Assert.Equal(CharacterMovementState.Hiding, player.characterMotor.MovementState);
+        ui.OnToggleCover();
+        Assert.Equal(CharacterMovementState.Aim, player.characterMotor.MovementState);
+
+        ui.OnChangePlayerCover(true);
+        Assert.Equal(CharacterMovementState.Moving_Walk, player.characterMotor.MovementState);
+        Assert.True(EngineLoop.RunUntil(() => player.characterMotor.MovementState == CharacterMovementState.Aim, 10f));
+        Assert.Same(cover2, player.characterMotor.GetCurrentCoverPosition());
+        Assert.True(Vector3.Distance(cover2.Find("Stand").position, player.transform.position) < 0.01f);
+    }
+
+    [Fact]
+    public void PauseStopsTheGameTimeAndResumeRestartsIt()
+    {
+        StartBattle();
+        SingletonMono<UIIngame>.instance.OnPauseDialog();
+        float time = Time.time;
+        EngineLoop.Run(2f);
+        Assert.Equal(0f, Time.timeScale);
+        Assert.Equal(time, Time.time);
+
+        Assert.True(GamePlayer.Click("BtnResume"));
+        EngineLoop.Run(1f);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.True(Time.time > time + 0.5f);
+    }
 }

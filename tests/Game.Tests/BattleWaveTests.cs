@@ -54,16 +54,23 @@ public class BattleWaveTests : GameTest
       {{{BattleScene.PlayerSide}}} ]
     """;
 
-    // Boots to the home screen and plays that mission of campaign 1 as its Play button does; the engine opens the battle
-    // scene, and the game sets up the mission, walks the player to the first cover and starts the first wave.
-    MissionCampaignManager PlayMission(int idMission)
+    // Boots to the home screen and plays that mission of campaign 1 as its Play button does (with one of each of those
+    // support items bought and chosen); the engine opens the battle scene, and the game sets up the mission, walks the
+    // player to the first cover and starts the first wave.
+    MissionCampaignManager PlayMission(int idMission, params int[] supportItems)
     {
         BootToHome();
+        var data = SingletonMono<DataAPIManager>.instance;
+        var support = supportItems.Select(id =>
+        {
+            data.ChangeObjectDataAmount(ObjectType.item_battle, id, 1, isOk => { });
+            return data.GetPlayerItemBattleData()[DataKeyUtilites.ToKey(id)];
+        }).ToList();
         Directory.CreateDirectory(dataDir);
         string file = Path.Combine(dataDir, "BattleScene.json");
         File.WriteAllText(file, Scene);
         SceneManager.sceneLoaded += (scene, mode) => PrefabLoader.BuildScene(file);
-        SingletonMono<GameManager>.instance.PlayBattle(1, idMission, new List<ItemBattleData>());
+        SingletonMono<GameManager>.instance.PlayBattle(1, idMission, support);
         Assert.True(EngineLoop.RunUntil(() => MissionManager.instance != null && MissionManager.instance.currentEnemyNumber > 0, 10f));
         return (MissionCampaignManager)MissionManager.instance;
     }
@@ -239,6 +246,28 @@ public class BattleWaveTests : GameTest
         ReadBossInfo<BossSpiderMachineInfoDialog>();
         FightAndKill(mission, boss, 4);
         Assert.Equal(errors, Debug.s_Exceptions.Count);
+    }
+
+    [Fact]
+    public void ThePlayersDeathOpensLoseDialogWhichPaysTheHeadshotsDoubledAndChargesTheSupportItem()
+    {
+        // the player takes a Double Cash (item 4) into mission 2 (in mission 1 the tutorial keeps the player alive)
+        var mission = PlayMission(2, 4);
+        var data = SingletonMono<DataAPIManager>.instance;
+        int cash = data.GetItemAmount(ItemType.cash);
+        // a headshot kill with the pistol in hand (weapon 1)
+        Assert.True(EngineLoop.RunUntil(() => LivingSoldiers().Count > 0, 10f));
+        var head = LivingSoldiers()[0].GetComponentsInChildren<EnemyOnDamage>().First(b => b.typeBodyHit == TypeBodyHit.HEAD);
+        head.ApplyDamage(Vector3.forward, head.transform.position, 5000, 1);
+
+        // deadly hits: the first one after the walk-in to the first cover kills the player
+        var player = SingletonMono<PlayerControl>.instance;
+        Assert.True(EngineLoop.RunUntil(() => { player.OnTakeDamage(100000); return !player.gameObject.activeSelf; }, 10f));
+        Assert.True(EngineLoop.RunUntil(() => Object.FindObjectOfType<LoseDialog>()?.gameObject.activeSelf == true, 5f));
+
+        Assert.Equal(1, mission.GetNumHeadshot);
+        Assert.Equal(cash + 2 * ConfigManager.configDefault.headShotReward, data.GetItemAmount(ItemType.cash));
+        Assert.Equal(0, data.GetPlayerItemBattleData()[DataKeyUtilites.ToKey(4)].amount);
     }
 
     [Fact]
