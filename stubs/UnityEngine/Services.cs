@@ -79,8 +79,9 @@ namespace UnityEngine.Purchasing
             Frame.NextFrame(() => listener.OnInitialized(store, store));
         }
 
-        // Test-only: the next InitiatePurchase is approved (ProcessPurchase) instead of declined. Nothing in src or the Player calls it.
-        public static void ApproveNextPurchaseForTest() => s_ApproveNext = true;
+        // Test-only (internal, seen by the test project alone): the next InitiatePurchase is approved (ProcessPurchase)
+        // instead of declined.
+        internal static void ApproveNextPurchaseForTest() => s_ApproveNext = true;
 
         sealed class Store : IStoreController, IExtensionProvider
         {

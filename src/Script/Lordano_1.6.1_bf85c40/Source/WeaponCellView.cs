@@ -7,8 +7,6 @@ using EnhancedUI.EnhancedScroller;
 /// </summary>
 public class WeaponCellView : EnhancedScrollerCellView
 {
-    int dataIndex;
-
     public Image imgWeapon;
     public WeaponCellData data;
 

@@ -10,8 +10,6 @@ public class Purchaser : MonoBehaviour, IStoreListener
 
     public static IStoreController m_StoreController;
 
-    private static IExtensionProvider m_StoreExtensionProvider;
-
     private Action<bool> callbackBuy;
 
     private void Awake()
@@ -57,7 +55,6 @@ public class Purchaser : MonoBehaviour, IStoreListener
     public void OnInitialized(IStoreController controller, IExtensionProvider extensions)
     {
         m_StoreController = controller;
-        m_StoreExtensionProvider = extensions;
     }
 
     public void OnInitializeFailed(InitializationFailureReason error)

@@ -21,9 +21,4 @@ public class InGameManager : SingletonMono<InGameManager>
     {
         playerGrenadeExplodeEvent?.Invoke(position, radius, damage);
     }
-
-    public void ExplosionObjectMap(Vector3 position, float radius, int damage)
-    {
-        explosionObjectMapEvent?.Invoke(position, radius, damage);
-    }
 }
