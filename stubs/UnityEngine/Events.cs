@@ -33,10 +33,13 @@ namespace UnityEngine.Events
         protected void AddDelegate(Delegate d) { if (d != null) (m_Runtime ??= new List<Delegate>()).Add(d); }
         protected void RemoveDelegate(Delegate d) => (m_Runtime ??= new List<Delegate>()).Remove(d);
 
+        // Runs the listeners that were there when the invoke began (not one that a listener adds meanwhile)
         protected void InvokeAll(object[] args)
         {
-            foreach (var call in m_PersistentCalls.ToArray()) InvokePersistent(call, args);
-            foreach (var d in (m_Runtime ??= new List<Delegate>()).ToArray())
+            var calls = m_PersistentCalls.ToArray();
+            var runtime = (m_Runtime ??= new List<Delegate>()).ToArray();
+            foreach (var call in calls) InvokePersistent(call, args);
+            foreach (var d in runtime)
             {
                 try { d.DynamicInvoke(args); }
                 catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }

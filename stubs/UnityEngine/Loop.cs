@@ -133,7 +133,7 @@ namespace UnityEngine
             Application.s_Quit = false;
             Application.ResetEvents();
             Debug.Reset();
-            Random.InitState(12345);
+            Random.InitState(System.Random.Shared.Next());
             ResetHooks?.Invoke();
         }
 

@@ -126,9 +126,10 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>Seeded differently at each start, as the engine does; a test that needs a fixed draw calls InitState.</summary>
     public static class Random
     {
-        static System.Random s_Rng = new System.Random(12345);
+        static System.Random s_Rng = new System.Random();
         public static void InitState(int seed) { s_Rng = new System.Random(seed); }
         public static int Range(int minInclusive, int maxExclusive) => maxExclusive <= minInclusive ? minInclusive : s_Rng.Next(minInclusive, maxExclusive);
         public static float Range(float minInclusive, float maxInclusive) => minInclusive + (float)s_Rng.NextDouble() * (maxInclusive - minInclusive);
