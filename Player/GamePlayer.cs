@@ -1,5 +1,6 @@
-// The start of the game, doing Unity's part: it opens the boot scene (its objects are built from BootScene.json, as
-// the engine scene holds them), runs the frame loop, and stands in for the touch screen (click, screen).
+// The start of the game, doing Unity's part: it opens the Loading scene, whose GameProgessControl loads the boot scene
+// (the objects of both are built from LoadingScene.json and BootScene.json each time they load, as the engine scenes
+// hold them), runs the frame loop, and stands in for the touch screen (click, set, screen).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -14,15 +15,16 @@ public static class GamePlayer
     /// <summary>The scenes of the build settings, by build index.</summary>
     public static readonly string[] BuildScenes = { "Loading", "BootScene", "Buffer" };
 
-    /// <summary>Starts the game with its save data in dataDir: a fresh engine, then the boot scene.</summary>
+    /// <summary>Starts the game with its save data in dataDir: a fresh engine, then the Loading scene (build index 0).</summary>
     public static void Boot(string dataDir)
     {
         EngineLoop.Reset();
         Application.persistentDataPath = Path.GetFullPath(dataDir);
         SceneManager.buildScenes.AddRange(BuildScenes);
-        SceneManager.CreateStartScene("BootScene");
-        var scene = Path.Combine(AppContext.BaseDirectory, "BootScene.json");
-        if (File.Exists(scene)) PrefabLoader.BuildScene(scene);
+        SceneManager.sceneFiles["Loading"] = Path.Combine(AppContext.BaseDirectory, "LoadingScene.json");
+        SceneManager.sceneFiles["BootScene"] = Path.Combine(AppContext.BaseDirectory, "BootScene.json");
+        SceneManager.CreateStartScene("Loading");
+        PrefabLoader.BuildScene(SceneManager.sceneFiles["Loading"]);
     }
 
     /// <summary>Presses the active, interactable Button or Toggle of that object (a name or the end of a path);

@@ -64,7 +64,8 @@ namespace UnityEngine
         }
 
         /// <summary>Builds the root objects of a scene file (a JSON array of objects in the prefab format) into the
-        /// active scene, then wakes them as Unity does when a scene opens.</summary>
+        /// active scene, then wakes them as Unity does when a scene opens. A root object marked "keep": true is kept
+        /// across scene loads (DontDestroyOnLoad), as the engine scene keeps it.</summary>
         public static List<GameObject> BuildScene(string file)
         {
             var ctx = new Context { scene = true, file = file };
@@ -72,7 +73,12 @@ namespace UnityEngine
             Lifecycle.Suspend();
             try
             {
-                foreach (JObject r in roots) ctx.roots.Add(Build(r, null, ctx, asset: false));
+                foreach (JObject r in roots)
+                {
+                    var go = Build(r, null, ctx, asset: false);
+                    if ((bool?)r["keep"] == true) Object.DontDestroyOnLoad(go);
+                    ctx.roots.Add(go);
+                }
                 Finish(ctx);
             }
             finally { Lifecycle.Resume(); }

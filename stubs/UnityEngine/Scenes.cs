@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.SceneManagement: scenes are named containers of root objects. Engine scenes are not
 // written, so loading a scene (by name or build index) replaces the scene's root objects (those not kept by
-// DontDestroyOnLoad) with an empty scene of that name, then raises sceneLoaded.
+// DontDestroyOnLoad) with a scene of that name, empty or built from the scene file the Player gives for it, then
+// raises sceneLoaded.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -47,6 +48,9 @@ namespace UnityEngine.SceneManagement
     {
         /// <summary>The scenes of the build settings, by build index (the Player sets them).</summary>
         public static readonly List<string> buildScenes = new List<string>();
+        /// <summary>The scene file (prefab format, see PrefabLoader.BuildScene) that a scene is built from each time it
+        /// loads, by scene name; a scene without one loads empty.</summary>
+        public static readonly Dictionary<string, string> sceneFiles = new Dictionary<string, string>();
         static readonly List<SceneData> s_Loaded = new List<SceneData>();
         static SceneData s_Active;
         static readonly List<(SceneData scene, LoadSceneMode mode, AsyncOperation op)> s_Pending = new List<(SceneData, LoadSceneMode, AsyncOperation)>();
@@ -140,6 +144,7 @@ namespace UnityEngine.SceneManagement
                 var old = s_Active;
                 if (p.mode == LoadSceneMode.Single || s_Active == null) s_Active = p.scene;
                 EngineLoop.s_LevelLoadTime = Time.time;
+                if (sceneFiles.TryGetValue(p.scene.name, out var file)) PrefabLoader.BuildScene(file);
                 if (old != s_Active) activeSceneChanged?.Invoke(new Scene(old), new Scene(s_Active));
                 Debug.Log($"Scene loaded: {p.scene.name}");
                 var handlers = sceneLoaded;
@@ -158,6 +163,7 @@ namespace UnityEngine.SceneManagement
             s_Loaded.Clear();
             s_Active = null;
             buildScenes.Clear();
+            sceneFiles.Clear();
             sceneLoaded = null; sceneUnloaded = null; activeSceneChanged = null;
         }
     }

@@ -31,7 +31,7 @@ public class BattleWaveTests : GameTest
 
     // The battle scene: the ground (layer 13), the player rig on its two covers, the HUD and the pools, and the
     // MissionConfig with the soldiers' points 0-6, the transporter paths 1-2 and the boss paths 1-3 of the data.
-    static readonly string Scene = $$$"""
+    internal static readonly string Scene = $$$"""
     [ {"name": "Ground", "layer": 13, "components": [{"type": "BoxCollider", "fields": {"center": {"x": 0, "y": -0.1, "z": 0}, "size": {"x": 400, "y": 0.2, "z": 400} } }]},
       {"name": "SceneConfig", "components": [{"type": "SceneConfig", "fields": {"transStart": "Start", "misisonConfig": "SceneConfig/MissionConfig",
           "listPlayerMovementData": [{"listPlayerMovement": ["Covers/Cover1", "Covers/Cover2"], "startCover": 1}]}}],
@@ -65,13 +65,13 @@ public class BattleWaveTests : GameTest
     }
 
     // A deadly shot on the body hit box of that enemy (what the player's bullet does to the box it meets).
-    static void Shoot(EnemyControl enemy, int damage = 5000)
+    internal static void Shoot(EnemyControl enemy, int damage = 5000)
     {
         EnemyOnDamage box = enemy.GetComponentsInChildren<EnemyOnDamage>().First(b => b.typeBodyHit == TypeBodyHit.NORMAL);
         box.ApplyDamage(Vector3.forward, box.transform.position, damage, 2);
     }
 
-    static List<SoldierControl> LivingSoldiers() => Object.FindObjectsOfType<SoldierControl>().Where(s => s.isAlive).ToList();
+    internal static List<SoldierControl> LivingSoldiers() => Object.FindObjectsOfType<SoldierControl>().Where(s => s.isAlive).ToList();
 
     // The first wave's soldiers come out, and the player shoots them all down: the next wave starts.
     static void ClearFirstWave(int soldiers)

@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// A manager that exists once: the object in the scene, else a new GameObject made on first use.
-/// It is kept across scene loads, and a second copy destroys itself.
+/// An object placed in a scene belongs to that scene (the next scene's replaces it once it is gone); one made on first
+/// use is kept across scene loads. A second live copy destroys itself.
 /// </summary>
 public class SingletonMono<T> : MonoBehaviour where T : MonoBehaviour
 {
@@ -18,14 +19,14 @@ public class SingletonMono<T> : MonoBehaviour where T : MonoBehaviour
                 if (_instance == null)
                 {
                     _instance = new GameObject(typeof(T).Name).AddComponent<T>();
+                    DontDestroyOnLoad(_instance.gameObject);
                 }
-                DontDestroyOnLoad(_instance.gameObject);
             }
             return _instance;
         }
     }
 
-    // Both Awake and OnEnable register, so that a manager whose own private Awake hides this one is still kept
+    // Both Awake and OnEnable register, so that a manager whose own private Awake hides this one still registers
     protected virtual void Awake()
     {
         Register();
@@ -41,7 +42,6 @@ public class SingletonMono<T> : MonoBehaviour where T : MonoBehaviour
         if (_instance == null)
         {
             _instance = this as T;
-            DontDestroyOnLoad(gameObject);
         }
         else if (_instance != this)
         {
