@@ -28,22 +28,34 @@ public static class GamePlayer
     }
 
     /// <summary>Presses the active, interactable Button or Toggle of that object (a name or the end of a path);
-    /// when several match, the one on the topmost canvas.</summary>
+    /// "name#N" presses the Nth of the same-named ones in hierarchy order, else the one on the topmost canvas.</summary>
     public static bool Click(string nameOrPath)
     {
-        var hits = new List<(Selectable s, int order)>();
-        foreach (var s in UnityEngine.Object.FindObjectsOfType<Selectable>())
-        {
-            if (!(s is Button) && !(s is Toggle) || !s.IsInteractable()) continue;
-            string path = PathOf(s.transform);
-            if (s.name == nameOrPath || path == nameOrPath || path.EndsWith("/" + nameOrPath))
-                hits.Add((s, CanvasOrder(s.transform)));
-        }
-        if (hits.Count == 0) return false;
-        var top = hits.OrderByDescending(h => h.order).First().s;
+        int n = 0, hash = nameOrPath.LastIndexOf('#');
+        if (hash > 0 && int.TryParse(nameOrPath.Substring(hash + 1), out n)) nameOrPath = nameOrPath.Substring(0, hash);
+        var hits = Find<Selectable>(nameOrPath).Where(s => (s is Button || s is Toggle) && s.IsInteractable()).ToList();
+        if (n > 0 ? hits.Count < n : hits.Count == 0) return false;
+        var top = n > 0 ? hits[n - 1] : hits.OrderByDescending(s => CanvasOrder(s.transform)).First();
         if (top is Button b) b.Press(); else ((Toggle)top).Press();
         return true;
     }
+
+    /// <summary>Sets the value of the active, interactable Slider of that object, which fires its onValueChanged.</summary>
+    public static bool Set(string nameOrPath, float value)
+    {
+        var slider = Find<Slider>(nameOrPath).FirstOrDefault(s => s.IsInteractable());
+        if (slider == null) return false;
+        slider.value = value;
+        return true;
+    }
+
+    // The enabled components of that type on the active objects of that name or path, in hierarchy order
+    static IEnumerable<T> Find<T>(string nameOrPath) where T : Behaviour =>
+        UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null).SelectMany(InOrder)
+            .Where(t => t.gameObject.activeInHierarchy && (t.name == nameOrPath || PathOf(t) == nameOrPath || PathOf(t).EndsWith("/" + nameOrPath)))
+            .Select(t => t.GetComponent<T>()).Where(c => c && c.enabled);
+
+    static IEnumerable<Transform> InOrder(Transform t) => new[] { t }.Concat(t.Cast<Transform>().SelectMany(InOrder));
 
     static int CanvasOrder(Transform t)
     {

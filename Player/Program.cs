@@ -1,7 +1,9 @@
 // dotnet run --project Player [-- --data DIR]: starts the game and reads the typed commands that stand in for the
-// touch screen: click <name or path>, wait <seconds>, screen, quit (or end of input).
+// touch screen and the device: click <name or path>[#N], set <name or path> <value>, back, pause <seconds>,
+// wait <seconds>, screen, quit (or end of input).
 using System;
 using System.Globalization;
+using System.Threading;
 using UnityEngine;
 
 public static class Program
@@ -29,7 +31,20 @@ public static class Program
                     if (!GamePlayer.Click(arg)) Console.WriteLine($"No active button '{arg}' on screen");
                     EngineLoop.Run(AfterCommand);
                     break;
-                default: Console.WriteLine("Commands: click <name or path> | wait <seconds> | screen | quit"); break;
+                case "set":
+                    int space = arg.LastIndexOf(' ');
+                    if (space < 0 || !GamePlayer.Set(arg.Substring(0, space), float.Parse(arg.Substring(space + 1), CultureInfo.InvariantCulture)))
+                        Console.WriteLine($"No active slider '{arg}' on screen");
+                    EngineLoop.Run(AfterCommand);
+                    break;
+                case "back": Input.PressBack(); EngineLoop.Run(AfterCommand); break;
+                case "pause":
+                    Application.SendPause(true);
+                    Thread.Sleep(TimeSpan.FromSeconds(double.Parse(arg, CultureInfo.InvariantCulture)));
+                    Application.SendPause(false);
+                    EngineLoop.Run(AfterCommand);
+                    break;
+                default: Console.WriteLine("Commands: click <name or path>[#N] | set <name or path> <value> | back | pause <seconds> | wait <seconds> | screen | quit"); break;
             }
         }
         Application.Quit();

@@ -1,5 +1,5 @@
-// Stand-in for the device: a fixed landscape 1920x1080 screen, the system info, no input device (nothing is ever
-// pressed), the screen/UI point conversions with plain math, and the pointer events of UnityEngine.EventSystems.
+// Stand-in for the device: a fixed landscape 1920x1080 screen, the system info, no input device but the back key (the
+// Player's `back`), the screen/UI point conversions with plain math, and the pointer events of UnityEngine.EventSystems.
 using System;
 using System.Runtime.InteropServices;
 using System.Security.Cryptography;
@@ -28,7 +28,11 @@ namespace UnityEngine
     {
         public static bool multiTouchEnabled { get; set; } = true;
         public static float GetAxis(string axisName) => 0f;
-        public static bool GetKeyDown(KeyCode key) => false;
+        static int s_BackFrame = -1;
+        static Input() { EngineLoop.ResetHooks += () => s_BackFrame = -1; }
+        /// <summary>The device's back key is pressed: GetKeyDown(KeyCode.Escape) is true during the next frame.</summary>
+        public static void PressBack() => s_BackFrame = Time.frameCount + 1;
+        public static bool GetKeyDown(KeyCode key) => key == KeyCode.Escape && Time.frameCount == s_BackFrame;
     }
 
     public static class ColorUtility

@@ -91,6 +91,7 @@ namespace UnityEngine
         public static void OpenURL(string url) => Debug.Log("OpenURL " + url);
 
         /// <summary>The OS paused or resumed the app: OnApplicationPause(bool) to every script.</summary>
+        public static void SendPause(bool paused) => Lifecycle.Broadcast("OnApplicationPause", paused, typeof(bool));
     }
 
     public static class PlayerPrefs

@@ -6,6 +6,40 @@ using UnityEngine.SceneManagement;
 using Xunit;
 using Object = UnityEngine.Object;
 
+/// <summary>The start through the Loading scene and the device's part: the back key and the app's pause.</summary>
+public class ScenePlayerTests : GameTest
+{
+    [Fact]
+    public void AfterFiveMinutesAwayTheGameRestartsAndReachesTheHomeViewAgainWithTheSameSave()
+    {
+        BootToHome();
+        var gold = SingletonMono<DataAPIManager>.instance.GetPlayerItemData()["K_2"].amount;
+        var loaded = new List<string>();
+        SceneManager.sceneLoaded += (scene, mode) => loaded.Add(scene.name);
+
+        Application.SendPause(true);
+        PlayerPrefs.SetString("TimePause", GameTimestampManager.instance.GetCurrentTime().AddMinutes(-5).ToString());
+        Application.SendPause(false);
+
+        Assert.True(EngineLoop.RunUntil(() => loaded.Count == 2 && ViewManager.instance.CurrentView is HomeView home && home.isActive, 60f));
+        Assert.Equal(new[] { "BootScene", "Buffer" }, loaded);
+        Assert.Equal(gold, SingletonMono<DataAPIManager>.instance.GetPlayerItemData()["K_2"].amount);
+    }
+
+    [Fact]
+    public void TheBackKeyOnTheHomeViewOpensQuitDialog()
+    {
+        BootToHome();
+        DialogManager.instance.HideAllDialog();
+        EngineLoop.Run(1f);
+
+        Input.PressBack();
+        EngineLoop.Run(1f);
+
+        Assert.True(DialogManager.instance.GetCurrentDialog(DialogIndex.QuitDialog, out _));
+    }
+}
+
 /// <summary>A second battle after the first: retry after a loss, replay after a win.</summary>
 public class SecondBattleTests : GameTest
 {
