@@ -1,5 +1,6 @@
-// The start of the game, doing Unity's part: it opens the boot scene (its objects are built from BootScene.json, as
-// the engine scene holds them), runs the frame loop, and stands in for the touch screen (click, screen).
+// The start of the game, doing Unity's part: it opens the Loading scene, whose GameProgessControl loads the boot scene
+// (the objects of both are built from LoadingScene.json and BootScene.json each time they load, as the engine scenes
+// hold them), runs the frame loop, and stands in for the touch screen (click, set, screen).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -15,48 +16,59 @@ public static class GamePlayer
     /// <summary>The scenes of the build settings, by build index.</summary>
     public static readonly string[] BuildScenes = { "Loading", "BootScene", "Buffer" };
 
-    static DataSaveType s_SaveType;
-
-    /// <summary>Starts the game with its save data in dataDir: a fresh engine, then the boot scene, whose
-    /// DataAPIManager saves as saveType says (the scene's setting; the Player's --save firebase).</summary>
+    /// <summary>Starts the game with its save data in dataDir: a fresh engine, then the Loading scene (build index 0).
+    /// The boot scene's DataAPIManager saves as saveType says (the scene's setting; the Player's --save firebase).</summary>
     public static void Boot(string dataDir, DataSaveType saveType = DataSaveType.LOCAL)
     {
         EngineLoop.Reset();
-        s_SaveType = saveType;
         Application.persistentDataPath = Path.GetFullPath(dataDir);
         SceneManager.buildScenes.AddRange(BuildScenes);
-        SceneManager.CreateStartScene("BootScene");
-        var scene = Path.Combine(AppContext.BaseDirectory, "BootScene.json");
-        if (File.Exists(scene)) BuildBootScene(scene);
+        SceneManager.sceneFiles["Loading"] = Path.Combine(AppContext.BaseDirectory, "LoadingScene.json");
+        SceneManager.sceneFiles["BootScene"] = BootSceneFile(saveType);
+        SceneManager.CreateStartScene("Loading");
+        PrefabLoader.BuildScene(SceneManager.sceneFiles["Loading"]);
     }
 
-    static void BuildBootScene(string scene)
+    static string BootSceneFile(DataSaveType saveType)
     {
-        if (s_SaveType == DataSaveType.LOCAL) { PrefabLoader.BuildScene(scene); return; }
+        string scene = Path.Combine(AppContext.BaseDirectory, "BootScene.json");
+        if (saveType == DataSaveType.LOCAL) return scene;
         var roots = JArray.Parse(File.ReadAllText(scene));
-        roots.SelectToken("[?(@.name == 'DataAPIManager')].components[?(@.type == 'DataAPIManager')].fields")["dataSaveType"] = s_SaveType.ToString();
-        string copy = Path.GetTempFileName();
-        try { File.WriteAllText(copy, roots.ToString()); PrefabLoader.BuildScene(copy); }
-        finally { File.Delete(copy); }
+        roots.SelectToken("[?(@.name == 'DataAPIManager')].components[?(@.type == 'DataAPIManager')].fields")["dataSaveType"] = saveType.ToString();
+        string copy = Path.Combine(Path.GetTempPath(), "BootScene." + saveType + ".json");
+        File.WriteAllText(copy, roots.ToString());
+        return copy;
     }
 
     /// <summary>Presses the active, interactable Button or Toggle of that object (a name or the end of a path);
-    /// when several match, the one on the topmost canvas.</summary>
+    /// "name#N" presses the Nth of the same-named ones in hierarchy order, else the one on the topmost canvas.</summary>
     public static bool Click(string nameOrPath)
     {
-        var hits = new List<(Selectable s, int order)>();
-        foreach (var s in UnityEngine.Object.FindObjectsOfType<Selectable>())
-        {
-            if (!(s is Button) && !(s is Toggle) || !s.IsInteractable()) continue;
-            string path = PathOf(s.transform);
-            if (s.name == nameOrPath || path == nameOrPath || path.EndsWith("/" + nameOrPath))
-                hits.Add((s, CanvasOrder(s.transform)));
-        }
-        if (hits.Count == 0) return false;
-        var top = hits.OrderByDescending(h => h.order).First().s;
+        int n = 0, hash = nameOrPath.LastIndexOf('#');
+        if (hash > 0 && int.TryParse(nameOrPath.Substring(hash + 1), out n)) nameOrPath = nameOrPath.Substring(0, hash);
+        var hits = Find<Selectable>(nameOrPath).Where(s => (s is Button || s is Toggle) && s.IsInteractable()).ToList();
+        if (n > 0 ? hits.Count < n : hits.Count == 0) return false;
+        var top = n > 0 ? hits[n - 1] : hits.OrderByDescending(s => CanvasOrder(s.transform)).First();
         if (top is Button b) b.Press(); else ((Toggle)top).Press();
         return true;
     }
+
+    /// <summary>Sets the value of the active, interactable Slider of that object, which fires its onValueChanged.</summary>
+    public static bool Set(string nameOrPath, float value)
+    {
+        var slider = Find<Slider>(nameOrPath).FirstOrDefault(s => s.IsInteractable());
+        if (slider == null) return false;
+        slider.value = value;
+        return true;
+    }
+
+    // The enabled components of that type on the active objects of that name or path, in hierarchy order
+    static IEnumerable<T> Find<T>(string nameOrPath) where T : Behaviour =>
+        UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null).SelectMany(InOrder)
+            .Where(t => t.gameObject.activeInHierarchy && (t.name == nameOrPath || PathOf(t) == nameOrPath || PathOf(t).EndsWith("/" + nameOrPath)))
+            .Select(t => t.GetComponent<T>()).Where(c => c && c.enabled);
+
+    static IEnumerable<Transform> InOrder(Transform t) => new[] { t }.Concat(t.Cast<Transform>().SelectMany(InOrder));
 
     static int CanvasOrder(Transform t)
     {

@@ -21,7 +21,8 @@ public abstract class GameTest : IDisposable
     protected void BootToHome(DataSaveType save = DataSaveType.LOCAL)
     {
         GamePlayer.Boot(dataDir, save);
-        Assert.True(EngineLoop.RunUntil(() => ViewManager.instance.CurrentView is HomeView home && home.isActive, 60f));
+        // (the scene's ViewManager: asking ViewManager.instance before the boot scene loads would make one of its own)
+        Assert.True(EngineLoop.RunUntil(() => UnityEngine.Object.FindObjectOfType<ViewManager>()?.CurrentView is HomeView home && home.isActive, 60f));
     }
 
     public void Dispose()
