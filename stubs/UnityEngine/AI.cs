@@ -19,7 +19,6 @@ namespace UnityEngine.AI
         public NavMeshAgent() { Frame.Track(this, Tick); }
 
         public float speed { get => m_Speed; set => m_Speed = value; }
-        public float stoppingDistance { get => m_StoppingDistance; set => m_StoppingDistance = value; }
         public bool autoBraking { get => m_AutoBraking; set => m_AutoBraking = value; }
         public bool updateRotation { get => m_UpdateRotation; set => m_UpdateRotation = value; }
         public bool updatePosition

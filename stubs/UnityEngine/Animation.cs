@@ -20,8 +20,6 @@ namespace UnityEngine
         public void SetTrigger(int id) => m_Params[id] = true;
         public void SetTrigger(string name) => SetTrigger(StringToHash(name));
         public float GetFloat(int id) => m_Params.TryGetValue(id, out var v) && v is float f ? f : 0f;
-        public int GetInteger(int id) => m_Params.TryGetValue(id, out var v) && v is int i ? i : 0;
-        public bool GetBool(int id) => m_Params.TryGetValue(id, out var v) && v is bool b && b;
     }
 
     public struct AnimatorStateInfo { }

@@ -208,8 +208,7 @@ namespace UnityEngine
             var c = Lifecycle.Create(type);
             Attach(c);
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                    if (t != null && GetComponent(t) == null && !t.IsAbstract) AddComponent(t);
+                if (GetComponent(req.m_Type0) == null && !req.m_Type0.IsAbstract) AddComponent(req.m_Type0);
             Serialization.FillUnityDefaults(c);
             if (!Lifecycle.Suspended && !IsAsset && activeInHierarchy) Lifecycle.Awaken(c);
             return c;

@@ -115,12 +115,14 @@ namespace UnityEngine
             foreach (var (c, fields) in ctx.pending)
             {
                 foreach (var req in c.GetType().GetCustomAttributes(typeof(RequireComponent), true).Cast<RequireComponent>())
-                    foreach (var t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                        if (t != null && !t.IsAbstract && c.gameObject.GetComponent(t) == null && !typeof(Transform).IsAssignableFrom(t))
-                        {
-                            var extra = Lifecycle.Create(t); c.gameObject.Attach(extra);
-                            Serialization.FillUnityDefaults(extra); Serialization.FillPlaceholders(extra);
-                        }
+                {
+                    var t = req.m_Type0;
+                    if (!t.IsAbstract && c.gameObject.GetComponent(t) == null && !typeof(Transform).IsAssignableFrom(t))
+                    {
+                        var extra = Lifecycle.Create(t); c.gameObject.Attach(extra);
+                        Serialization.FillUnityDefaults(extra); Serialization.FillPlaceholders(extra);
+                    }
+                }
                 if (fields == null) continue;
                 foreach (var prop in fields.Properties()) SetMember(c, prop.Name, prop.Value, ctx);
             }

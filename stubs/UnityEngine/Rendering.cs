@@ -14,7 +14,6 @@ namespace UnityEngine
         public Material(Shader shader) { this.shader = shader; }
         public Shader shader { get; set; }
         public Color color { get; set; } = Color.white;
-        public Texture mainTexture { get; set; }
         public void SetTextureOffset(string name, Vector2 value) { }
     }
 

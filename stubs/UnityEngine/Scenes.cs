@@ -33,11 +33,6 @@ namespace UnityEngine.SceneManagement
         public int buildIndex => m_Data?.buildIndex ?? -1;
         public int handle => m_Data?.handle ?? 0;
         public bool IsValid() => m_Data != null;
-        public GameObject[] GetRootGameObjects()
-        {
-            var d = m_Data;
-            return GameObject.s_All.Where(g => g && g.transform.parent == null && g.m_Scene == d && d != null).ToArray();
-        }
         public static bool operator ==(Scene a, Scene b) => a.m_Data == b.m_Data;
         public static bool operator !=(Scene a, Scene b) => a.m_Data != b.m_Data;
         public override bool Equals(object o) => o is Scene s && s == this;

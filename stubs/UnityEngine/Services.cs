@@ -106,7 +106,6 @@ namespace UnityEngine.Advertisements
 
     public static class Advertisement
     {
-        public static bool isInitialized => true;
         public static void Initialize(string gameId, bool testMode = false) { }
         public static bool IsReady(string placementId = null) => true;
         public static void Show(string placementId = null, ShowOptions showOptions = null)

@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.Linq;
 using System.Threading.Tasks;
 using UnityEngine;
 
@@ -10,12 +9,8 @@ namespace Firebase.RemoteConfig
 {
     public sealed class ConfigValue
     {
-        static readonly string[] s_True = { "1", "true", "t", "yes", "y", "on" };
         internal ConfigValue(string value) { StringValue = value; }
         public string StringValue { get; }
-        public bool BooleanValue => s_True.Contains(StringValue.ToLowerInvariant());
-        public long LongValue => long.TryParse(StringValue, NumberStyles.Integer, CultureInfo.InvariantCulture, out long v) ? v : 0;
-        public double DoubleValue => double.TryParse(StringValue, NumberStyles.Float, CultureInfo.InvariantCulture, out double v) ? v : 0;
     }
 
     public sealed class FirebaseRemoteConfig
