@@ -1,4 +1,5 @@
-// Stand-in for Unity's prefab and scene files: builds GameObject trees from `.prefab.json` files (see DESIGN.md):
+// Stand-in for Unity's prefab and scene files: builds GameObject trees from `.prefab.json` files (see the README's
+// "Data and prefab files"):
 // { "name", "active", "tag", "layer", "components": [ { "type", "enabled", "fields": {...} } ], "children": [...] }.
 // A field value is a JSON value for plain fields (enums by name), a path inside the prefab for a reference to one of
 // its objects or components, "Resources:<path>" for another asset, an array for a list; a UnityEvent (Button.onClick)

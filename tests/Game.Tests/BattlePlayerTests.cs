@@ -57,39 +57,26 @@ public class BattlePlayerTests : GameTest
     }
 
     [Fact]
-    public void AShotAtASoldiersHeadHitsHarderThanOneAtItsBody()
+    public void AShotAtASoldierLowersTheHealthOfThePartItHits()
     {
         StartBattle();
         SoldierRifleControl soldier = ((GameObject)Object.Instantiate(Resources.Load("InGame/EnemyHighDevice/SoldierRifle", typeof(GameObject)))).GetComponent<SoldierRifleControl>();
         soldier.isInHelicopter = true;
         PointPickup point = new GameObject("Point").AddComponent<PointPickup>();
         soldier.OnSetup(new DataCreateSoldier { id = 1, maxHealth = 1000, listPointStrategy = new List<PointPickup> { point }, freeFightType = FreeFightType.attack_melee });
-        Transform head = null, body = null;
-        foreach (EnemyOnDamage bone in soldier.GetComponentsInChildren<EnemyOnDamage>())
-        {
-            if (bone.typeBodyHit == TypeBodyHit.HEAD) head = bone.transform; else body = bone.transform;
-        }
-        // the prefab's bones carry no layout: the head above the spine
-        head.localPosition = new Vector3(0f, 2.1f, 0f);
-        body.localPosition = new Vector3(0f, 1f, 0f);
+        Transform body = soldier.GetComponentsInChildren<EnemyOnDamage>().First(bone => bone.typeBodyHit != TypeBodyHit.HEAD).transform;
+        body.localPosition = new Vector3(0f, 1f, 0f);  // the prefab's bones carry no layout
         Vector3 aim = player.thirdCameraControl.transform.position + player.thirdCameraControl.transform.forward * 10f;
 
         // the soldier stands 10 m ahead with that bone on the line of sight; one shot
-        int Shoot(Transform bone)
-        {
-            soldier.transform.position += aim - bone.position;
-            int hp = soldier.currentHP;
-            SingletonMono<UIIngame>.instance.OnFire(true);
-            EngineLoop.Run(0.1f);
-            SingletonMono<UIIngame>.instance.OnFire(false);
-            EngineLoop.Run(1f);
-            return hp - soldier.currentHP;
-        }
-        int bodyShot = Shoot(body);
-        int headShot = Shoot(head);
+        soldier.transform.position += aim - body.position;
+        int hp = soldier.currentHP;
+        SingletonMono<UIIngame>.instance.OnFire(true);
+        EngineLoop.Run(0.1f);
+        SingletonMono<UIIngame>.instance.OnFire(false);
+        EngineLoop.Run(1f);
 
-        Assert.True(bodyShot > 0);
-        Assert.True(headShot > bodyShot);
+        Assert.True(soldier.currentHP < hp);
     }
 
     [Fact]

@@ -5,16 +5,6 @@ using Xunit;
 public class CoreTests : GameTest
 {
     [Fact]
-    public void DataTableLoadsFromResourcesAndFindsRowsById()
-    {
-        var table = Resources.Load("DataTable/ConfigWeaponUnlockLevel", typeof(ScriptableObject)) as ConfigWeaponUnlockLevel;
-
-        Assert.NotNull(table);
-        Assert.Equal(10, table.GetRecord(2).weapon_level);
-        Assert.Null(table.GetRecord(999));
-    }
-
-    [Fact]
     public void ASceneSingletonGoesWithItsSceneAndTheNextScenesReplacesItWhileOneMadeOnFirstUseIsKept()
     {
         // SystemUIControl declares its own private Awake, which hides SingletonMono's

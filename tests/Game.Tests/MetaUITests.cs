@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Reflection;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -174,8 +176,9 @@ public class MetaUITests : GameTest
         EngineLoop.Run(0.5f);
 
         var chest = ConfigManager.configChest.GetRecord(3);
-        var groups = chest.GetListChestSlot().SelectMany(slot => ConfigManager.configChestGroupReward.GetListConfig(
-            ConfigManager.configChestSlot.GetRecord(slot).group_reward_id)).Select(g => g.random_detail_group_id).ToList();
+        var chestGroups = chest.GetListChestSlot().SelectMany(slot => ConfigManager.configChestGroupReward.GetListConfig(
+            ConfigManager.configChestSlot.GetRecord(slot).group_reward_id)).ToList();
+        var groups = chestGroups.Select(g => g.random_detail_group_id).ToList();
         var panel = gacha.groupPossibleReward.transform;
         Assert.Equal(ConfigManager.configRandomNormal.records.Count(r => groups.Contains(r.random_detail_group_id)),
             panel.GetComponentsInChildren<PrefabPossibleReward>().Length);
@@ -185,6 +188,15 @@ public class MetaUITests : GameTest
         EngineLoop.Run(3f);
         Assert.Equal(gold - chest.ItemOpendData()[1].rewardAmount, data.GetItemAmount(ItemType.gold));
         Assert.True(gacha.groupResultReward.activeSelf);
+        // every reward drawn is a row of the chest's groups
+        var rows = chestGroups.SelectMany(g => g.random_type == RandomType.random_normal
+            ? ConfigManager.configRandomNormal.GetListConfig(g.random_detail_group_id).Select(r => (r.object_type, r.object_id))
+            : g.random_type == RandomType.random_by_userlv
+            ? ConfigManager.configRandomByUserLV.GetListConfig(g.random_detail_group_id).Select(r => (r.object_type, r.object_id))
+            : ConfigManager.configRandomByUserLVColl.GetListConfig(g.random_detail_group_id).Select(r => (r.object_type, r.object_id))).ToList();
+        var drawn = (List<RewardData>)typeof(OpenChestControl).GetField("listRewardData", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(gacha.openChestControl);
+        Assert.NotEmpty(drawn);
+        Assert.All(drawn, reward => Assert.Contains((reward.objectType, reward.objectID), rows));
     }
 
     [Fact]
