@@ -186,7 +186,9 @@ public class MetaUITests : GameTest
 
         gacha.gachaViewPossibleRewardControl.OnClickOpenChest();
         EngineLoop.Run(3f);
-        Assert.Equal(gold - chest.ItemOpendData()[1].rewardAmount, data.GetItemAmount(ItemType.gold));
+        var drawn = (List<RewardData>)typeof(OpenChestControl).GetField("listRewardData", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(gacha.openChestControl);
+        int goldDrawn = drawn.Where(r => r.objectType == ObjectType.item && r.itemType == ItemType.gold).Sum(r => r.amountReward);
+        Assert.Equal(gold - chest.ItemOpendData()[1].rewardAmount + goldDrawn, data.GetItemAmount(ItemType.gold));
         Assert.True(gacha.groupResultReward.activeSelf);
         // every reward drawn is a row of the chest's groups
         var rows = chestGroups.SelectMany(g => g.random_type == RandomType.random_normal
@@ -194,7 +196,6 @@ public class MetaUITests : GameTest
             : g.random_type == RandomType.random_by_userlv
             ? ConfigManager.configRandomByUserLV.GetListConfig(g.random_detail_group_id).Select(r => (r.object_type, r.object_id))
             : ConfigManager.configRandomByUserLVColl.GetListConfig(g.random_detail_group_id).Select(r => (r.object_type, r.object_id))).ToList();
-        var drawn = (List<RewardData>)typeof(OpenChestControl).GetField("listRewardData", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(gacha.openChestControl);
         Assert.NotEmpty(drawn);
         Assert.All(drawn, reward => Assert.Contains((reward.objectType, reward.objectID), rows));
     }
