@@ -151,7 +151,8 @@ public class MetaUITests : GameTest
         Assert.Equal(SingletonMono<DataAPIManager>.instance.GetListMarketData().Count, market.Length);
         Assert.NotEmpty(market);
 
-        market[0].btnBuy.GetComponent<UnityEngine.UI.Button>().Press();
+        var offer = market.First(x => x.btnBuy.activeSelf && int.TryParse(x.txtPayNum.text, out _)); // paid in gold, not by an ad or in the store
+        offer.btnBuy.GetComponent<UnityEngine.UI.Button>().Press();
         EngineLoop.Run(0.5f);
         var left = OpenMarket().Select(x => x.txtNameItem.text + x.txtAmount.text).ToList();
         Assert.Equal(market.Length - 1, left.Count);
