@@ -79,7 +79,7 @@ public static class GamePlayer
 
     static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
 
-    /// <summary>What is on screen: the active objects under each active top-level Canvas, with their texts.</summary>
+    /// <summary>What is on screen: the active objects under each active top-level Canvas, with their texts and the widths of the bars (images) the code sizes.</summary>
     public static string Screen()
     {
         var sb = new StringBuilder();
@@ -96,6 +96,8 @@ public static class GamePlayer
         sb.Append(' ', depth * 2).Append(t.name);
         var text = t.GetComponent<Text>();
         if (text && text.enabled && text.text != "") sb.Append(": \"").Append(text.text.Replace("\n", " ")).Append('"');
+        if (t.GetComponent<Image>() && t is RectTransform rect && rect.sizeDelta != new Vector2(100, 100)) // an image sized by the code (a bar)
+            sb.Append(" [width ").Append(Mathf.RoundToInt(rect.sizeDelta.x)).Append(']');
         var button = t.GetComponent<Button>();
         if (button && button.enabled) sb.Append(button.IsInteractable() ? " [button]" : " [button, off]");
         var toggle = t.GetComponent<Toggle>();
