@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The enemy side of a battle: soldiers from the mission's waves, their hit boxes and deaths, the laser boss.</summary>
+/// <summary>The enemy side of a battle: soldiers from the mission's waves, their hit boxes and deaths.</summary>
 public class BattleEnemyTests : GameTest
 {
     // What the scene of battle 1 holds (way-points 0-5, a cover on point 1, the HUD, the player); the managers a mission
@@ -27,7 +27,6 @@ public class BattleEnemyTests : GameTest
 { ""name"": ""MissionManager"", ""components"": [ { ""type"": ""MissionCampaignManager"" } ] },
 { ""name"": ""SceneConfig"", ""components"": [ { ""type"": ""SceneConfig"", ""fields"": { ""misisonConfig"": ""SceneConfig/MissionConfig"" } } ],
   ""children"": [ { ""name"": ""MissionConfig"", ""components"": [ { ""type"": ""MissionConfig"", ""fields"": {
-        ""listPosThrowBarrel"": [ ""SceneConfig/MissionConfig/ThrowBarrel"" ],
         ""listPointPickUpsPath"": [ ""SceneConfig/MissionConfig/P0"", ""SceneConfig/MissionConfig/P1"", ""SceneConfig/MissionConfig/P2"",
                                    ""SceneConfig/MissionConfig/P3"", ""SceneConfig/MissionConfig/P4"", ""SceneConfig/MissionConfig/P5"" ] } } ],
       ""children"": [
@@ -40,25 +39,10 @@ public class BattleEnemyTests : GameTest
             ""listTransPosMoveArround"": [ ""SceneConfig/MissionConfig/P3/A"", ""SceneConfig/MissionConfig/P3/B"" ] } } ],
           ""children"": [ { ""name"": ""A"" }, { ""name"": ""B"" } ] },
         { ""name"": ""P4"", ""components"": [ { ""type"": ""PointPickup"", ""fields"": { ""id"": 4, ""transAction"": ""SceneConfig/MissionConfig/P4"" } } ] },
-        { ""name"": ""P5"", ""components"": [ { ""type"": ""PointPickup"", ""fields"": { ""id"": 5 } } ] },
-        { ""name"": ""ThrowBarrel"" } ] } ] }
+        { ""name"": ""P5"", ""components"": [ { ""type"": ""PointPickup"", ""fields"": { ""id"": 5 } } ] } ] } ] }
 ]";
 
-    // A battle with the laser boss holds it in the scene, and its MissionConfig points at it.
-    const string BossLaserScene = @"[
-{ ""name"": ""BossLaser"", ""components"": [ { ""type"": ""Animator"" }, { ""type"": ""BossLaserDataBinding"" },
-        { ""type"": ""BossLaserControl"", ""fields"": { ""EnemyType"": ""Boss"", ""weaponLaser"": ""BossLaser/Laser"",
-            ""barrelShield"": ""BossLaser/Barrel"", ""goBarrel"": ""BossLaser/Barrel"", ""parentPosition"": ""BossLaser"",
-            ""dataBinding"": ""BossLaser"", ""animator"": ""BossLaser"", ""transCanvas"": ""BossLaser/Canvas"",
-            ""aimIKRightHand"": ""BossLaser/AimIK"", ""prefabBarrel"": ""BossLaser/BarrelOnThrow"" } } ],
-      ""children"": [ { ""name"": ""Laser"", ""components"": [ { ""type"": ""BossLaserWeaponLaser"" } ] },
-                      { ""name"": ""Barrel"", ""components"": [ { ""type"": ""BossLaserBarrelBeforeThrow"" } ],
-                        ""children"": [ { ""name"": ""HitBox"", ""components"": [ { ""type"": ""BoxCollider"" }, { ""type"": ""EnemyShieldOnDamaged"" } ] } ] },
-                      { ""name"": ""BarrelOnThrow"", ""active"": false, ""components"": [ { ""type"": ""BossLaserBarrelOnThrow"" } ] },
-                      { ""name"": ""Canvas"" }, { ""name"": ""AimIK"", ""components"": [ { ""type"": ""AimIK"" } ] } ] }
-]";
-
-    MissionCampaignManager OpenBattle(bool withBossLaser = false)
+    MissionCampaignManager OpenBattle()
     {
         BootToHome();
         UnityEngine.SceneManagement.SceneManager.LoadScene("Battle_1");
@@ -68,11 +52,6 @@ public class BattleEnemyTests : GameTest
         string file = Path.Combine(dataDir, "Battle_1.json");
         File.WriteAllText(file, BattleScene);
         PrefabLoader.BuildScene(file);
-        if (withBossLaser)
-        {
-            File.WriteAllText(file, BossLaserScene);
-            SceneConfig.instance.misisonConfig.bossLaserControl = PrefabLoader.BuildScene(file)[0].GetComponent<BossLaserControl>();
-        }
         var player = PlayerControl.instance;
         player.anchorPosShootEnemy.position = new Vector3(0f, 1.7f, 0f);
         var points = SceneConfig.instance.misisonConfig.listPointPickUpsPath;
@@ -161,74 +140,5 @@ public class BattleEnemyTests : GameTest
         Assert.Equal(new[] { SoldierActionKey.SnapToCover, SoldierActionKey.AimInCover, SoldierActionKey.Fire, SoldierActionKey.AimOutCover,
             SoldierActionKey.AimInCover, SoldierActionKey.Grenade, SoldierActionKey.AimOutCover }, steps);
         Assert.True(soldier.isInCover);
-    }
-
-    // The mission sets the laser boss up (it has no prefab: it stands in the scene); its first pick is a coin toss that
-    // comes out as asked.
-    BossLaserControl SetUpBossLaser(bool shoot)
-    {
-        var boss = SceneConfig.instance.misisonConfig.bossLaserControl;
-        int seed = 0;
-        do { Random.InitState(++seed); } while (Random.value < 0.5f != shoot);
-        Random.InitState(seed);
-        boss.Setup(new ConfigBossAroundRecord { id = 3, boss_type = BossType.BossLaser },
-            new ConfigBossAroundLevelRecord { hp = 1000, damage = 10, damage_rpg = 200 }, ConfigManager.configMissionDetail.GetRecord(1), 1f);
-        return boss;
-    }
-
-    [Theory]
-    [InlineData(true)]
-    [InlineData(false)]
-    public void TheLaserBossGoesFromItsStartIntoItsShootOrThrowBranch(bool shoot)
-    {
-        var mission = OpenBattle(withBossLaser: true);
-        var boss = SetUpBossLaser(shoot);
-
-        Assert.Equal(1, mission.currentEnemyNumber);
-        if (shoot)
-        {
-            Assert.Same(boss.prepareShootState, boss.CurrentState);
-            EngineLoop.Run(4.2f);
-            Assert.Same(boss.shootState, boss.CurrentState);
-            Assert.True(boss.weaponLaser.isAttacking);
-        }
-        else
-        {
-            Assert.Same(boss.prepareThrowState, boss.CurrentState);
-            EngineLoop.Run(4.5f);
-            Assert.True(boss.goBarrel.activeSelf);
-        }
-    }
-
-    [Fact]
-    public void ShootingTheBarrelTheLaserBossHoldsHurtsTheBoss()
-    {
-        OpenBattle(withBossLaser: true);
-        var boss = SetUpBossLaser(shoot: false);
-        EngineLoop.Run(5f);
-        var barrel = boss.goBarrel.GetComponentInChildren<EnemyOnDamage>();
-
-        barrel.ApplyDamage(Vector3.forward, barrel.transform.position, 60, 2);
-        barrel.ApplyDamage(Vector3.forward, barrel.transform.position, 60, 2);
-
-        Assert.Equal(1000 - 200, boss.currentHP);
-        Assert.Same(boss.throwBeHitState, boss.CurrentState);
-    }
-
-    [Fact]
-    public void TheLaserBossOpensItsInfoDialogAfterItsFirstSecondsAndItHoldsTheGameTillClosed()
-    {
-        OpenBattle(withBossLaser: true);
-        SetUpBossLaser(shoot: true);
-        static bool Open() => Object.FindObjectOfType<BossLaserInfoDialog>()?.gameObject.activeSelf == true;
-
-        EngineLoop.Run(5f);
-        Assert.False(Open());
-        Assert.True(EngineLoop.RunUntil(() => Open() && Object.FindObjectOfType<BossLaserInfoDialog>().btnOffDialog.activeSelf, 5f));
-        Assert.Equal(0f, Time.timeScale);
-
-        Assert.True(GamePlayer.Click("BtnOffDialog"));
-        Assert.Equal(1f, Time.timeScale);
-        Assert.True(EngineLoop.RunUntil(() => !Open(), 2f));
     }
 }

@@ -29,17 +29,42 @@ public class BattleWaveTests : GameTest
     const string MoveAroundField = ", \"listTransPosMoveArround\": [\"SceneConfig/MissionConfig/P3/A\", \"SceneConfig/MissionConfig/P3/B\"]";
     const string MoveAroundChildren = """{"name": "A"}, {"name": "B"}""";
 
+    // The laser boss, as a battle's engine scene holds it (its wave sets it up): its hit box, the laser (which aims down
+    // from its head at the ground where it faces), the barrel it holds up (a hit box of its own), the barrel it throws;
+    // and a place it throws barrels to when it aims at no one.
+    const string BossLaser = """
+      {"name": "BossLaser", "components": [{"type": "Transform", "fields": {"localPosition": {"x": 0, "y": 0, "z": 30}}}, {"type": "Animator"}, {"type": "BossLaserDataBinding"},
+        {"type": "BossLaserControl", "fields": {"EnemyType": "Boss", "weaponLaser": "BossLaser/Laser", "barrelShield": "BossLaser/Barrel", "goBarrel": "BossLaser/Barrel",
+          "parentPosition": "BossLaser", "dataBinding": "BossLaser", "animator": "BossLaser", "transCanvas": "BossLaser/Canvas", "aimIKRightHand": "BossLaser/AimIK",
+          "prefabBarrel": "BossLaser/BarrelOnThrow"}}],
+       "children": [
+        {"name": "HitBox", "components": [{"type": "BoxCollider", "fields": {"center": {"x": 0, "y": 3, "z": 0}, "size": {"x": 3, "y": 6, "z": 3}}}, {"type": "EnemyOfflineOnDamaged"}]},
+        {"name": "Laser", "components": [{"type": "BossLaserWeaponLaser", "fields": {"transPosOrigin": "BossLaser/Laser/Origin", "transPosFoward": "BossLaser/Laser/Forward", "mask": 8192, "rateOfFire": 0.5}}],
+         "children": [{"name": "Origin", "components": [{"type": "Transform", "fields": {"localPosition": {"x": 0, "y": 4, "z": 0}}}]},
+                      {"name": "Forward", "components": [{"type": "Transform", "fields": {"localPosition": {"x": 0, "y": 3.87, "z": 1}}}]}]},
+        {"name": "Barrel", "components": [{"type": "BossLaserBarrelBeforeThrow"}],
+         "children": [{"name": "HitBox", "components": [{"type": "BoxCollider"}, {"type": "EnemyShieldOnDamaged"}]}]},
+        {"name": "BarrelOnThrow", "active": false, "components": [{"type": "BossLaserBarrelOnThrow"}]},
+        {"name": "Canvas"}, {"name": "AimIK", "components": [{"type": "AimIK"}]}]},
+      {"name": "ThrowBarrel", "components": [{"type": "Transform", "fields": {"localPosition": {"x": 10, "y": 0, "z": 20}}}]},
+    """;
+
     // The battle scene: the ground (layer 13), the player rig on its two covers, the HUD and the pools, and the
     // MissionConfig with the soldiers' points 0-6, the free-fight points, the transporter paths 1-3 and the boss paths 1-3.
-    internal static readonly string Scene = $$$"""
-    [ {"name": "Ground", "layer": 13, "components": [{"type": "BoxCollider", "fields": {"center": {"x": 0, "y": -0.1, "z": 0}, "size": {"x": 400, "y": 0.2, "z": 400} } }]},
+    internal static readonly string Scene = SceneWith("", "");
+
+    // Battle 3's scene also holds the laser boss, and its MissionConfig points at it and at its barrels' throw places.
+    static readonly string BossLaserScene = SceneWith(BossLaser, """, "bossLaserControl": "BossLaser", "listPosThrowBarrel": ["ThrowBarrel"]""");
+
+    static string SceneWith(string roots, string missionConfigFields) => $$$"""
+    [ {{{roots}}}{"name": "Ground", "layer": 13, "components": [{"type": "BoxCollider", "fields": {"center": {"x": 0, "y": -0.1, "z": 0}, "size": {"x": 400, "y": 0.2, "z": 400} } }]},
       {"name": "SceneConfig", "components": [{"type": "SceneConfig", "fields": {"transStart": "Start", "misisonConfig": "SceneConfig/MissionConfig",
           "listPlayerMovementData": [{"listPlayerMovement": ["Covers/Cover1", "Covers/Cover2"], "startCover": 1}]}}],
        "children": [{"name": "MissionConfig", "components": [{"type": "MissionConfig", "fields": {
           "listPointPickUpsPath": [{{{string.Join(", ", Enumerable.Range(0, 7).Select(i => $"\"SceneConfig/MissionConfig/P{i}\""))}}}],
           "listPointPickUpsFreeFight": ["SceneConfig/MissionConfig/F0", "SceneConfig/MissionConfig/F1"],
           "listPathTransporter": ["SceneConfig/MissionConfig/T1", "SceneConfig/MissionConfig/T2", "SceneConfig/MissionConfig/T3"],
-          "listPath": ["SceneConfig/MissionConfig/B1", "SceneConfig/MissionConfig/B2", "SceneConfig/MissionConfig/B3"]}}],
+          "listPath": ["SceneConfig/MissionConfig/B1", "SceneConfig/MissionConfig/B2", "SceneConfig/MissionConfig/B3"]{{{missionConfigFields}}}}}],
         "children": [{{{Point(0)}}}, {{{Point(1, CoverField, CoverChild)}}},
           {{{Point(2)}}}, {{{Point(3, MoveAroundField, MoveAroundChildren)}}},
           {{{Point(4, ", \"transAction\": \"SceneConfig/MissionConfig/P4\"")}}}, {{{Point(5)}}}, {{{Point(6)}}},
@@ -54,23 +79,29 @@ public class BattleWaveTests : GameTest
       {{{BattleScene.PlayerSide}}} ]
     """;
 
-    // Boots to the home screen and plays that mission of campaign 1 as its Play button does (with one of each of those
-    // support items bought and chosen); the engine opens the battle scene, and the game sets up the mission, walks the
-    // player to the first cover and starts the first wave.
-    MissionCampaignManager PlayMission(int idMission, params int[] supportItems)
+    // Boots to the home screen and plays that mission of that campaign as its Play button does (with one of each of those
+    // support items bought and chosen, and that campaign reached, as claiming the former one's chest makes it); the engine
+    // opens the battle scene, and the game sets up the mission, walks the player to the first cover and starts the first wave.
+    MissionCampaignManager PlayMission(int idCampaign, int idMission, params int[] supportItems)
     {
         BootToHome();
         var data = SingletonMono<DataAPIManager>.instance;
+        if (!data.GetDicCampaignData().ContainsKey(DataKeyUtilites.ToKey(idCampaign)))
+        {
+            data.UpdatePlayerCampaignData(DataKeyUtilites.ToKey(idCampaign), new CampaignData { id = idCampaign, dicMissionData = new Dictionary<string, MissionData>() });
+        }
         var support = supportItems.Select(id =>
         {
             data.ChangeObjectDataAmount(ObjectType.item_battle, id, 1, isOk => { });
             return data.GetPlayerItemBattleData()[DataKeyUtilites.ToKey(id)];
         }).ToList();
         Directory.CreateDirectory(dataDir);
-        string file = Path.Combine(dataDir, "BattleScene.json");
+        string file = Path.Combine(dataDir, "BattleScene.json"), bossLaserFile = Path.Combine(dataDir, "BossLaserScene.json");
         File.WriteAllText(file, Scene);
-        SceneManager.sceneLoaded += (scene, mode) => PrefabLoader.BuildScene(file);
-        SingletonMono<GameManager>.instance.PlayBattle(1, idMission, support);
+        File.WriteAllText(bossLaserFile, BossLaserScene);
+        SceneManager.sceneFiles["Battle_1"] = SceneManager.sceneFiles["Battle_2"] = file;
+        SceneManager.sceneFiles["Battle_3"] = bossLaserFile;
+        SingletonMono<GameManager>.instance.PlayBattle(idCampaign, idMission, support);
         Assert.True(EngineLoop.RunUntil(() => MissionManager.instance != null && MissionManager.instance.currentEnemyNumber > 0, 10f));
         return (MissionCampaignManager)MissionManager.instance;
     }
@@ -106,22 +137,22 @@ public class BattleWaveTests : GameTest
         LivingSoldiers().ForEach(s => Shoot(s));
     }
 
-    // A boss's info dialog opens after its first seconds and holds the game until the player closes it.
+    // A boss's info dialog opens after its first seconds and holds the game (the laser boss's once its text is written)
+    // until the player closes it.
     static void ReadBossInfo<T>() where T : BaseDialog
     {
-        Assert.True(EngineLoop.RunUntil(() => Object.FindObjectOfType<T>()?.gameObject.activeSelf == true, 10f));
-        Assert.Equal(0f, Time.timeScale);
+        Assert.True(EngineLoop.RunUntil(() => Object.FindObjectOfType<T>()?.gameObject.activeSelf == true && Time.timeScale == 0f, 10f));
         Assert.True(EngineLoop.RunUntil(() => GamePlayer.Click("BtnOffDialog"), 5f));
         Assert.Equal(1f, Time.timeScale);
     }
 
     // The boss fights: the player's health drops; then a deadly shot (once the boss takes damage) kills it, and after its
     // death it counts as the mission's kill of that boss.
-    static void FightAndKill(MissionCampaignManager mission, EnemyControl boss, int idBoss)
+    static void FightAndKill(MissionCampaignManager mission, EnemyControl boss, int idBoss, float fightSeconds = 40f)
     {
         var health = SingletonMono<PlayerControl>.instance.playerHealth;
         int hp = health.CurrentHealth, enemies = mission.currentEnemyNumber;
-        Assert.True(EngineLoop.RunUntil(() => health.CurrentHealth < hp, 40f));
+        Assert.True(EngineLoop.RunUntil(() => health.CurrentHealth < hp, fightSeconds));
         Assert.True(EngineLoop.RunUntil(() => { Shoot(boss); return !boss.isAlive; }, 30f));
         Assert.True(EngineLoop.RunUntil(() => mission.currentEnemyNumber == enemies - 1, 10f));
         var kill = mission.collectDataIngame.listQuestActionKillEnemyData.Last();
@@ -133,7 +164,7 @@ public class BattleWaveTests : GameTest
     [Fact]
     public void MissionOnesSecondWaveBringsTheHelicopterWhichDropsItsSoldiersAtItsDropNode()
     {
-        PlayMission(1);
+        PlayMission(1, 1);
         ClearFirstWave(3);
         var helicopter = Comes<TransporterHelicopterControl>();
         int errors = Debug.s_Exceptions.Count;
@@ -157,7 +188,7 @@ public class BattleWaveTests : GameTest
     [Fact]
     public void TheBossMachineOfMissionTwoWalksItsEntryPathThenFiresAtThePlayer()
     {
-        PlayMission(2);
+        PlayMission(1, 2);
         ClearFirstWave(3);
         var boss = Comes<BossMachineNormalControl>();
         int hitsByBoss = 0;
@@ -174,7 +205,7 @@ public class BattleWaveTests : GameTest
     [Fact]
     public void TheDroneOfMissionThreeComesAndIsShotDownForAKill()
     {
-        var mission = PlayMission(3);
+        var mission = PlayMission(1, 3);
         ClearFirstWave(2);
         var drone = Comes<DroneControl>();
         int enemies = mission.currentEnemyNumber;
@@ -196,7 +227,7 @@ public class BattleWaveTests : GameTest
     [Fact]
     public void WhenTheLastWavesEnemiesAllDieTheWinDialogRecordsTheWinAndPaysTheFirstWinRewards()
     {
-        PlayMission(1);
+        PlayMission(1, 1);
         var data = SingletonMono<DataAPIManager>.instance;
         int cash = data.GetItemAmount(ItemType.cash);
         ClearFirstWave(3);
@@ -214,7 +245,7 @@ public class BattleWaveTests : GameTest
     [Fact]
     public void MissionTwosLastWaveBringsTheHumveeAndTheShieldBossWhichFightsShowsItsInfoAndDiesForAKill()
     {
-        var mission = PlayMission(2);
+        var mission = PlayMission(1, 2);
         int errors = Debug.s_Exceptions.Count;
         ClearFirstWave(3);
         ClearBossWave<BossMachineNormalControl>(2);
@@ -237,7 +268,7 @@ public class BattleWaveTests : GameTest
     [Fact]
     public void MissionThreesLastWaveBringsTheSpiderBossWhichFightsShowsItsInfoAndDiesForAKill()
     {
-        var mission = PlayMission(3);
+        var mission = PlayMission(1, 3);
         int errors = Debug.s_Exceptions.Count;
         ClearFirstWave(2);
         ClearBossWave<DroneControl>(1);
@@ -248,11 +279,89 @@ public class BattleWaveTests : GameTest
         Assert.Equal(errors, Debug.s_Exceptions.Count);
     }
 
+    // Mission 6 of campaign 2 plays on battle 3: its first wave's one soldier, then at once its last wave, a soldier and,
+    // after its delay, the laser boss that stands in the scene; its info dialog opens after its first seconds.
+    BossLaserControl LaserBossComes()
+    {
+        PlayMission(2, 6);
+        var boss = SceneConfig.instance.misisonConfig.bossLaserControl;
+        Assert.True(EngineLoop.RunUntil(() => boss.CurrentState != null, 10f));
+        Assert.Null(Object.FindObjectOfType<BossLaserInfoDialog>());
+        ReadBossInfo<BossLaserInfoDialog>();
+        return boss;
+    }
+
+    // The laser boss picks its next move again, a coin toss that comes out as asked.
+    static void PickAgain(BossLaserControl boss, bool shoot)
+    {
+        int seed = 0;
+        do { UnityEngine.Random.InitState(++seed); } while (UnityEngine.Random.value < 0.5f != shoot);
+        UnityEngine.Random.InitState(seed);
+        boss.FindNewTarget();
+    }
+
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void TheLaserBossGoesIntoItsShootOrThrowBranch(bool shoot)
+    {
+        var boss = LaserBossComes();
+        PickAgain(boss, shoot);
+
+        if (shoot)
+        {
+            Assert.Same(boss.prepareShootState, boss.CurrentState);
+            EngineLoop.Run(4.2f);
+            Assert.Same(boss.shootState, boss.CurrentState);
+            Assert.True(boss.weaponLaser.isAttacking);
+        }
+        else
+        {
+            Assert.Same(boss.prepareThrowState, boss.CurrentState);
+            EngineLoop.Run(4.5f);
+            Assert.True(boss.goBarrel.activeSelf);
+        }
+    }
+
+    [Fact]
+    public void ShootingTheBarrelTheLaserBossHoldsHurtsTheBoss()
+    {
+        var boss = LaserBossComes();
+        PickAgain(boss, shoot: false);
+        EngineLoop.Run(5f);
+        var barrel = boss.goBarrel.GetComponentInChildren<EnemyOnDamage>();
+
+        barrel.ApplyDamage(Vector3.forward, barrel.transform.position, 60, 2);
+        barrel.ApplyDamage(Vector3.forward, barrel.transform.position, 60, 2);
+
+        Assert.Equal(boss.maxHP - ConfigManager.configBossAroundLevel.GetConfigLevel(5, 1).damage_rpg, boss.currentHP);
+        Assert.Same(boss.throwBeHitState, boss.CurrentState);
+    }
+
+    [Fact]
+    public void MissionSixOfCampaignTwoBringsTheLaserBossWhichFightsAndDiesForTheWin()
+    {
+        var boss = LaserBossComes();
+        var mission = (MissionCampaignManager)MissionManager.instance;
+        var data = SingletonMono<DataAPIManager>.instance;
+        int cash = data.GetItemAmount(ItemType.cash), errors = Debug.s_Exceptions.Count;
+
+        // both waves' soldiers go down; the boss, left alone, turns on the player (its coin tosses may take a while)
+        Assert.True(EngineLoop.RunUntil(() => LivingSoldiers().Count == 2, 10f));
+        LivingSoldiers().ForEach(s => Shoot(s));
+        FightAndKill(mission, boss, 5, fightSeconds: 300f);
+        Assert.True(EngineLoop.RunUntil(() => Object.FindObjectOfType<WinDialog>() != null, 30f));
+
+        Assert.True(data.GetDicCampaignData()[DataKeyUtilites.ToKey(2)].dicMissionData.ContainsKey(DataKeyUtilites.ToKey(6)));
+        Assert.Equal(cash + 2200, data.GetItemAmount(ItemType.cash)); // mission 6's rewardList: 2200 cash, ...
+        Assert.Equal(errors, Debug.s_Exceptions.Count);
+    }
+
     [Fact]
     public void ThePlayersDeathOpensLoseDialogWhichPaysTheHeadshotsDoubledAndChargesTheSupportItem()
     {
         // the player takes a Double Cash (item 4) into mission 2 (in mission 1 the tutorial keeps the player alive)
-        var mission = PlayMission(2, 4);
+        var mission = PlayMission(1, 2, 4);
         var data = SingletonMono<DataAPIManager>.instance;
         int cash = data.GetItemAmount(ItemType.cash);
         // a headshot kill with the pistol in hand (weapon 1)
@@ -273,7 +382,7 @@ public class BattleWaveTests : GameTest
     [Fact]
     public void ARifleSoldierThatEndsItsPathInFreeFightGoesOnToTheScenesFreeFightPoints()
     {
-        var mission = PlayMission(1);
+        var mission = PlayMission(1, 1);
         int errors = Debug.s_Exceptions.Count;
         var end = new GameObject("End").AddComponent<PointPickup>();
 
