@@ -30,7 +30,10 @@ public static class Program
             switch (cmd)
             {
                 case "quit": Application.Quit(); break;
-                case "wait": EngineLoop.Run(float.Parse(arg, CultureInfo.InvariantCulture)); break;
+                case "wait":
+                    if (float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out float waitSeconds)) EngineLoop.Run(waitSeconds);
+                    else Console.WriteLine("Usage: wait <seconds>");
+                    break;
                 case "screen": Console.Write(GamePlayer.Screen()); break;
                 case "click":
                     if (!GamePlayer.Click(arg)) Console.WriteLine($"No active button '{arg}' on screen");
