@@ -97,6 +97,8 @@ public class SoldierMachineActionFire : SoldierActionBase
         yield return new WaitForSeconds(2.9f);
         data.parent.weaponEnemy.EndReload();
         isReload = false;
+        StopCoroutine("OnActionFire");
+        data.parent.dataBiding.IsAim = false;
         if (callback != null)
         {
             callback(null);
