@@ -110,10 +110,7 @@ public class BootLoaderManager : SingletonMono<BootLoaderManager>
         SingletonMono<DataAPIManager>.instance.UpdatePlayerDailyLoginData(dailyLoginData,
                 isOk =>
                 {
-                    if (isOk)
-                    {
-                        SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
-                    }
+                    SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
                 });
 
         ConfigDailyLoginRecord configDailyRecord = ConfigManager.configDailyLogin.GetRecord(dailyLoginData.numberDayLogin);
