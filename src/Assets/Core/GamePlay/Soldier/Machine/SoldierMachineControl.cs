@@ -606,6 +606,8 @@ public class SoldierMachineControl : SoldierControl
                 {
                     if (i >= listIndexStepMove.Count - 1)
                     {
+                        StopCoroutine("WaitDoneSteplv2");
+                        isModeFreeFight = true;
                         DoStepBySteplv_1_FREEFIGHT();
                     }
                 }
