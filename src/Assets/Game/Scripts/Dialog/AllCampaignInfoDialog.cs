@@ -146,19 +146,27 @@ public class AllCampaignInfoDialog : BaseDialog
                     allCampaignInfoDialogParam.offlineView.CheckClaimRewardCampaign();
                 }
             }
+            else
+            {
+                SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
+            }
         });
     }
 
     private System.Collections.IEnumerator GetBigReward()
     {
         SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(true);
+        bool? collectResult = null;
         SingletonMono<DataAPIManager>.instance.CollectRewardObjectData(listRewardData, (isOk) =>
         {
-            if (isOk)
-            {
-                SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
-            }
+            SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
+            collectResult = isOk;
         });
+        yield return new WaitUntil(() => collectResult.HasValue);
+        if (collectResult == false)
+        {
+            yield break;
+        }
 
         for (int i = 0; i < listRewardData.Count; ++i)
         {
