@@ -18,7 +18,7 @@ namespace DG.Tweening
 
     public abstract class Tween
     {
-        internal object target;
+        internal object target, id;
         internal float duration, delay, delayElapsed, elapsed, timeScale = 1f;
         internal int loops = 1, completedLoops;
         internal LoopType loopType;
@@ -158,7 +158,7 @@ namespace DG.Tweening
         {
             int n = 0;
             foreach (var t in s_Tweens.ToArray())
-                if (t.active && ReferenceEquals(t.target, targetOrId)) { t.active = false; n++; }
+                if (t.active && (ReferenceEquals(t.target, targetOrId) || (t.id != null && t.id.Equals(targetOrId)))) { t.active = false; n++; }
             return n;
         }
 
@@ -182,6 +182,7 @@ namespace DG.Tweening
         public static T SetEase<T>(this T t, Ease ease) where T : Tween { if (t != null) t.ease = ease; return t; }
         public static T SetLoops<T>(this T t, int loops) where T : Tween { if (t != null) t.loops = loops < -1 ? -1 : loops == 0 ? 1 : loops; return t; }
         public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween { if (t != null) t.loopType = loopType; return t.SetLoops(loops); }
+        public static T SetId<T>(this T t, object id) where T : Tween { if (t != null) t.id = id; return t; }
         public static T SetDelay<T>(this T t, float delay) where T : Tween { if (t != null) t.delay = delay; return t; }
         public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { if (t != null) t.ignoreTimeScale = isIndependentUpdate; return t; }
         public static T OnStart<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onStart = action; return t; }

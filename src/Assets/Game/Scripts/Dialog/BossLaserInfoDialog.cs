@@ -38,21 +38,21 @@ public class BossLaserInfoDialog : BaseDialog
         tw = DOTween.To(() => tweenValue_lineRenderer, (x) => tweenValue_lineRenderer = x, 1f, 0.25f)
            .OnComplete(() =>
            {
-               DOTween.To(() => stringBossName, (x) => stringBossName = x, "BOSS LASER", 0.5f)
+               DOTween.To(() => stringBossName, (x) => stringBossName = x, "BOSS LASER", 0.5f).SetId(this)
                           .OnUpdate(() =>
                           {
                               txtBossName.text = stringBossName;
                           })
                           .SetUpdate(true);
 
-               DOTween.To(() => stringTip1, (x) => stringTip1 = x, "WEAK POINT: SHOOT", 0.5f)
+               DOTween.To(() => stringTip1, (x) => stringTip1 = x, "WEAK POINT: SHOOT", 0.5f).SetId(this)
                           .OnUpdate(() =>
                           {
                               txtTip_1.text = stringTip1;
                           })
                           .SetUpdate(true);
 
-               DOTween.To(() => stringInfo, (x) => stringInfo = x, ScriptLocalization.Get("KEY_4"), 1.25f)
+               DOTween.To(() => stringInfo, (x) => stringInfo = x, ScriptLocalization.Get("KEY_4"), 1.25f).SetId(this)
                           .OnUpdate(() =>
                           {
                               txtInfo.text = stringInfo;
@@ -75,6 +75,7 @@ public class BossLaserInfoDialog : BaseDialog
         {
             tw.Kill(false);
         }
+        DOTween.Kill(this);
 
         Time.timeScale = 1;
         goBackGround.transform.localScale = new Vector3(0, 1, 1);
