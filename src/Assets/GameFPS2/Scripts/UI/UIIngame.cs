@@ -215,6 +215,7 @@ public class UIIngame : SingletonMono<UIIngame>
 		int num = Mathf.Abs(ch_Effect - curHP);
 		ch_Effect = curHP;
 		float num2 = (float)curHP / (float)maxHP;
+		imgHealth.DOKill();
 		if (num > 20)
 		{
 			imgHealth.DOFillAmount(num2, (float)num * 0.05f);
