@@ -181,12 +181,18 @@ public class DroneControl : EnemyControl
 
 	public void CheckFinishPath()
 	{
+		lstBanPath.RemoveAll((int p) => p >= listPathMovement.Count);
 		if (lstBanPath.Count <= 0)
 		{
 			for (int j = 0; j < listPathMovement.Count; j++)
 			{
 				lstBanPath.Add(j);
 			}
+		}
+		if (lstBanPath.Count <= 0)
+		{
+			isStart = false;
+			return;
 		}
 		if (idPath == -1)
 		{
