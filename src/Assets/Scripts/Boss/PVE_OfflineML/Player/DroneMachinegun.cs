@@ -161,12 +161,16 @@ public class DroneWeapon : WeaponEnemy
 		isAttacking = true;
 		float timeCount = 0f;
 		int num = (isReload ? Mathf.FloorToInt((float)currentBulletAmount / (float)numberBulletsPerRound) : mangazineCapacity);
+		tween?.Kill();
 		tween = DOTween.To(() => timeCount, delegate(float x)
 		{
 			timeCount = x;
 		}, 0.5f, rateOfFire).SetLoops(num).OnStepComplete(delegate
 		{
-			audioSource.PlayOneShot(parent.droneAudioGaltingGun);
+			if (audioSource != null)
+			{
+				audioSource.PlayOneShot(parent.droneAudioGaltingGun);
+			}
 			StopCoroutine(ShootEffect());
 			StartCoroutine(ShootEffect());
 			for (int i = 0; i < numberBulletsPerRound; i++)
