@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 [Serializable]
@@ -38,7 +39,7 @@ public class ConfigTransportPathRecord
 			string[] array3 = data.Split(',');
 			listData.Add(new EnemyAttackData
 			{
-				timeDelay = float.Parse(array3[0]),
+				timeDelay = float.Parse(array3[0], CultureInfo.InvariantCulture),
 				attackType = (EnemyShootType)Enum.Parse(typeof(EnemyShootType), array3[1])
 			});
 		});
@@ -58,7 +59,7 @@ public class ConfigTransportPathRecord
 			string[] array3 = data.Split(',');
 			listData.Add(new EnemyAttackData
 			{
-				timeDelay = float.Parse(array3[0]),
+				timeDelay = float.Parse(array3[0], CultureInfo.InvariantCulture),
 				attackType = (EnemyShootType)Enum.Parse(typeof(EnemyShootType), array3[1])
 			});
 		});
