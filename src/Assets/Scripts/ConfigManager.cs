@@ -267,6 +267,11 @@ public class ConfigManager : SingletonMono<ConfigManager>
                         callBack();
                 });
             }
+            else
+            {
+                if (callBack != null)
+                    callBack();
+            }
         });
     }
 }
