@@ -8,6 +8,7 @@ public class BossMachineShieldFireRPGState : FSMState
     public BossMachineShieldControl parent;
     public bool isAttack = false;
     public Vector3 posToFire = Vector3.zero;
+    private Coroutine fireRoutine;
 
     public override void OnEnter()
     {
@@ -19,8 +20,11 @@ public class BossMachineShieldFireRPGState : FSMState
 
         isAttack = true;
         parent.aim.solver.IKPositionWeight = 0.0f;
-        parent.StopCoroutine(OnFireRPG());
-        parent.StartCoroutine(OnFireRPG());
+        if (fireRoutine != null)
+        {
+            parent.StopCoroutine(fireRoutine);
+        }
+        fireRoutine = parent.StartCoroutine(OnFireRPG());
     }
 
     IEnumerator OnFireRPG()
@@ -46,7 +50,11 @@ public class BossMachineShieldFireRPGState : FSMState
         parent.aim.solver.IKPositionWeight = 0.5f;
         parent.weaponEnemyRPG.StopShooting();
         parent.dataBinding.FireRPG = false;
-        parent.StopCoroutine(OnFireRPG());
+        if (fireRoutine != null)
+        {
+            parent.StopCoroutine(fireRoutine);
+            fireRoutine = null;
+        }
     }
 
     private void GetFireTarget()
