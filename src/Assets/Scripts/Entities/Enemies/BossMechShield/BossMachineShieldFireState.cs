@@ -8,6 +8,7 @@ public class BossMachineShieldFireState : FSMState
     public BossMachineShieldControl parent;
     public bool isAttack = false;
     public Vector3 posToFire = Vector3.zero;
+    private Coroutine fireRoutine;
 
 
     public override void OnEnter()
@@ -21,8 +22,8 @@ public class BossMachineShieldFireState : FSMState
         isAttack = true;
         parent.splineMovement.Pause(float.PositiveInfinity);
         parent.dataBinding.Move = 0;
-        parent.StopCoroutine(FireMiniGun());
-        parent.StartCoroutine(FireMiniGun());
+        if (fireRoutine != null) parent.StopCoroutine(fireRoutine);
+        fireRoutine = parent.StartCoroutine(FireMiniGun());
     }
 
     private IEnumerator FireMiniGun()
@@ -50,7 +51,7 @@ public class BossMachineShieldFireState : FSMState
         parent.aim.solver.IKPositionWeight = 0f;
         parent.weaponEnemyNormal.StopShooting();
         parent.dataBinding.FireMiniGun = false;
-        parent.StopCoroutine("FireMiniGun");
+        if (fireRoutine != null) { parent.StopCoroutine(fireRoutine); fireRoutine = null; }
     }
 
     public void GetFireTarget()
