@@ -6,6 +6,7 @@ public class BossMachineShieldThreatenState : FSMState
 {
     public BossMachineShieldControl parent;
     public bool threaten;
+    private Coroutine waitFinishThreatenRoutine;
 
     public override void OnEnter()
     {
@@ -15,8 +16,8 @@ public class BossMachineShieldThreatenState : FSMState
         parent.dataBinding.Move = 0;
         parent.dataBinding.Threaten = true;
         threaten = true;
-        parent.StopCoroutine(WaitFinishThreaten());
-        parent.StartCoroutine(WaitFinishThreaten());
+        if (waitFinishThreatenRoutine != null) parent.StopCoroutine(waitFinishThreatenRoutine);
+        waitFinishThreatenRoutine = parent.StartCoroutine(WaitFinishThreaten());
         if (parent.isFinishPath)
         {
             Vector3 _direction = (parent.target.position - parent.trans.position);
@@ -46,7 +47,8 @@ public class BossMachineShieldThreatenState : FSMState
     public override void OnExit()
     {
         parent.weaponEnemyNormal.StopShooting();
-        parent.StopCoroutine(WaitFinishThreaten());
+        if (waitFinishThreatenRoutine != null) parent.StopCoroutine(waitFinishThreatenRoutine);
+        waitFinishThreatenRoutine = null;
         parent.splineMovement.Pause(float.PositiveInfinity);
         threaten = false;
     }
