@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Firebase.Extensions;
 using Firebase.RemoteConfig;
 using Newtonsoft.Json;
 
@@ -17,7 +18,7 @@ namespace MyUtils
 
         public void FetchData(Action<bool> callback)
         {
-            FirebaseRemoteConfig.DefaultInstance.FetchAndActivateAsync().ContinueWith(task =>
+            FirebaseRemoteConfig.DefaultInstance.FetchAndActivateAsync().ContinueWithOnMainThread(task =>
             {
                 callback(task.IsCompleted && !task.IsFaulted);
             });

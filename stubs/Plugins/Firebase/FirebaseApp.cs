@@ -26,6 +26,14 @@ namespace Firebase
     }
 }
 
+namespace Firebase.Extensions
+{
+    public static class TaskExtension
+    {
+        public static Task ContinueWithOnMainThread<T>(this Task<T> task, Action<Task<T>> continuation) => task.ContinueWith(continuation, EngineLoop.Scheduler);
+    }
+}
+
 namespace Firebase.Unity.Editor
 {
     public static class FirebaseEditorExtensions
