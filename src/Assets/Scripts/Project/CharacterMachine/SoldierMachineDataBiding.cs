@@ -245,6 +245,7 @@ public class SoldierMachineDataBiding : MonoBehaviour
         key_IsFire = Animator.StringToHash("IsFire");
         key_IsReload = Animator.StringToHash("IsReload");
         key_IsGrenade = Animator.StringToHash("IsGrenade");
+        key_Is_Vault = Animator.StringToHash("Is_Vault");
         key_Is_Climb = Animator.StringToHash("Is_Climb");
         key_IsMelee = Animator.StringToHash("IsMelee");
         key_IsKick = Animator.StringToHash("IsKick");
@@ -278,7 +279,7 @@ public class SoldierMachineDataBiding : MonoBehaviour
 
     private IEnumerator FadeOutMuscleWeight()
     {
-        while (puppetMaster.muscleWeight > 0f)
+        while (puppetMaster.muscleWeight != deadMuscleWeight)
         {
             puppetMaster.muscleWeight =
                 Mathf.MoveTowards(puppetMaster.muscleWeight, deadMuscleWeight, Time.deltaTime * fadeOutMuscleWeightSpeed);
