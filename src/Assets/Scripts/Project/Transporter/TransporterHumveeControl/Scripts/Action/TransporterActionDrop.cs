@@ -28,7 +28,7 @@ public class TransporterActionDrop : TransporterActionBase
 
         data.parent.isDoneDropSoldier = false;
 
-        if (isDropped)
+        if (!isDropped)
         {
             if (data.isStop)
             {
