@@ -91,10 +91,7 @@ public class LevelUpDialog : BaseDialog
             SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(true);
             SingletonMono<DataAPIManager>.instance.CollectReward(rw, (isOk) =>
             {
-                if (isOk)
-                {
-                    SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
-                }
+                SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
             });
         }
 
