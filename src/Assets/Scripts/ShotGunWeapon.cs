@@ -229,7 +229,10 @@ public class ShotGunWeapon : WeaponAbstract
             WeaponAnimationComponent.CrossFade("ReloadOne", 0.15f, PlayMode.StopSameLayer);
             yield return new WaitForSeconds(timeRloadOne);
             countBulletCurent++;
-            totalBullet--;
+            if (!infiniteAmmo)
+            {
+                totalBullet--;
+            }
             UpdateAmmoText();
         }
         if (bulletObject != null)
