@@ -1385,6 +1385,11 @@ public class SoldierRifleControl : SoldierControl
         }
         else
         {
+            if (lsStepLoop.Count == 0)
+            {
+                return;
+            }
+            
             indexSteplv_1_Loop = 0;
             
             int totalStep = 0;
