@@ -8,6 +8,7 @@ public class BossMachineNormalFireRPGState : FSMState
     public BossMachineNormalControl parent;
     public bool isAttack = false;
     public Vector3 posToFire;
+    private Coroutine fireRoutine;
 
     public override void OnEnter()
     {
@@ -20,8 +21,8 @@ public class BossMachineNormalFireRPGState : FSMState
         isAttack = true;
         parent.splineMovement.Pause(Mathf.Infinity);
         parent.aim.solver.IKPositionWeight = 0f;
-        parent.StopCoroutine(FireRPG());
-        parent.StartCoroutine(FireRPG());
+        if (fireRoutine != null) parent.StopCoroutine(fireRoutine);
+        fireRoutine = parent.StartCoroutine(FireRPG());
     }
 
     IEnumerator FireRPG()
@@ -46,7 +47,7 @@ public class BossMachineNormalFireRPGState : FSMState
     {
         parent.aim.solver.IKPositionWeight = 0.5f;
         parent.weaponEnemyRPG.StopShooting();
-        parent.StopCoroutine(FireRPG());
+        if (fireRoutine != null) parent.StopCoroutine(fireRoutine);
         isAttack = false;
     }
 
