@@ -8,6 +8,7 @@ public class BossMachineNormalFireState : FSMState
     public BossMachineNormalControl parent;
     public bool isAttack = false;
     public Vector3 posToFire;
+    private Coroutine fireMiniGunRoutine;
 
     public override void OnEnter()
     {
@@ -21,8 +22,8 @@ public class BossMachineNormalFireState : FSMState
         parent.splineMovement.Pause(Mathf.Infinity);
 
         parent.dataBinding.Move = 0;
-        parent.StopCoroutine(FireMiniGun());
-        parent.StartCoroutine(FireMiniGun());
+        if (fireMiniGunRoutine != null) parent.StopCoroutine(fireMiniGunRoutine);
+        fireMiniGunRoutine = parent.StartCoroutine(FireMiniGun());
     }
 
     IEnumerator FireMiniGun()
@@ -43,7 +44,8 @@ public class BossMachineNormalFireState : FSMState
         isAttack = false;
         parent.aim.solver.IKPositionWeight = 0.5f;
         parent.weaponEnemyRPG.StopShooting();
-        parent.StopCoroutine(FireMiniGun());
+        if (fireMiniGunRoutine != null) parent.StopCoroutine(fireMiniGunRoutine);
+        fireMiniGunRoutine = null;
     }
 
     public void GetTargetFire()
