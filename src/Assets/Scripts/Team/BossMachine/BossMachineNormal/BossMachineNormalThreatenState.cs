@@ -7,6 +7,8 @@ public class BossMachineNormalThreatenState : FSMState
 {
     public BossMachineNormalControl parent;
 
+    private Coroutine threatenCoroutine;
+
     public override void OnEnter()
     {
         if (!parent.isAlive)
@@ -18,8 +20,11 @@ public class BossMachineNormalThreatenState : FSMState
         parent.splineMovement.Pause(Mathf.Infinity);
         parent.dataBinding.Move = 0;
         parent.dataBinding.Threaten = true;
-        parent.StopCoroutine(WaitFinishThreaten());
-        parent.StartCoroutine(WaitFinishThreaten());
+        if (threatenCoroutine != null)
+        {
+            parent.StopCoroutine(threatenCoroutine);
+        }
+        threatenCoroutine = parent.StartCoroutine(WaitFinishThreaten());
 
         if (parent.isFinishPath)
         {
