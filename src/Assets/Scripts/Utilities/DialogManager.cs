@@ -14,6 +14,8 @@ public class DialogManager : SingletonMono<DialogManager>
 
     private int numberDialogShow;
 
+    private List<BaseDialog> shownDialogs = new List<BaseDialog>();
+
     public int CurrentSortOder => numberDialogShow + sortOder;
 
     public BaseDialog CurrentHighestOrderDialog
@@ -75,6 +77,8 @@ public class DialogManager : SingletonMono<DialogManager>
     {
         numberDialogShow++;
         CurrentHighestOrderDialog = dicDialog[index];
+        shownDialogs.Remove(dicDialog[index]);
+        shownDialogs.Add(dicDialog[index]);
         dicDialog[index].Show(instance.CurrentSortOder, param, delegate
         {
             callBack?.Invoke();
@@ -84,6 +88,8 @@ public class DialogManager : SingletonMono<DialogManager>
     public void HideDialog(DialogIndex index, Action callBack = null)
     {
         numberDialogShow--;
+        shownDialogs.Remove(dicDialog[index]);
+        CurrentHighestOrderDialog = (shownDialogs.Count > 0) ? shownDialogs[shownDialogs.Count - 1] : null;
         dicDialog[index].Hide(delegate
         {
             callBack?.Invoke();
@@ -93,6 +99,8 @@ public class DialogManager : SingletonMono<DialogManager>
     public void HideAllDialog()
     {
         numberDialogShow = 0;
+        shownDialogs.Clear();
+        CurrentHighestOrderDialog = null;
         foreach (KeyValuePair<DialogIndex, BaseDialog> item in dicDialog)
         {
             if (item.Value.isActive)
