@@ -73,6 +73,8 @@ public class MainQuestUIObject : MonoBehaviour
 
     public void OnRewardQuest()
     {
+        if (!goRewardBtn.activeSelf) return;
+        goRewardBtn.SetActive(false);
         SingletonMono<SoundManager>.instance.ClaimRewardSFX();
         mainQuestTab.RewardQuest(this);
         StartCoroutine(nameof(GetReward));
