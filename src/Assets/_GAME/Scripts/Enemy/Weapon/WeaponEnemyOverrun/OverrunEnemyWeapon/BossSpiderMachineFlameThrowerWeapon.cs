@@ -52,6 +52,9 @@ public class BossSpiderMachineFlameThrowerWeapon : WeaponEnemy
         {
             float timeCount = 0;
 
+            if (tween != null)
+                tween.Kill();
+
             tween = DOTween.To(() => timeCount, x => timeCount = x, 0.5f, rateOfFire).SetLoops(-1)
             .OnStepComplete(() =>
             {
