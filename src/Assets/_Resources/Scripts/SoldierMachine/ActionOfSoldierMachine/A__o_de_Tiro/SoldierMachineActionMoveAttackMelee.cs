@@ -132,6 +132,7 @@ public class SoldierMachineActionMoveAttackMelee : SoldierActionBase
         else
         {
             base.StopCoroutine("OnAttackMelee");
+            base.StopCoroutine("LoopMove");
             base.StartCoroutine("LoopMove");
         }
     }
