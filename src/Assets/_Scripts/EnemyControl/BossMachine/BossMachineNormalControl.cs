@@ -274,14 +274,14 @@ public class BossMachineNormalControl : EnemyControl
 
 		if (!isAlive)
 		{
-			yield return null;
+			yield break;
 		}
 
 		for (; index < lstEnemyAttack.Count; index++)
 		{
 			if (!isAlive)
 			{
-				yield return null;
+				yield break;
 			}
 			yield return new WaitForSeconds(lstEnemyAttack[index].timeDelay);
 			EnemyShootType typeAttack = lstEnemyAttack[index].attackType;
