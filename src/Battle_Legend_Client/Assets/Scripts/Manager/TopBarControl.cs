@@ -4,6 +4,7 @@ using Newtonsoft.Json;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -143,7 +144,7 @@ public class TopBarControl : MonoBehaviour
 
 	private void UpdateGold(int targetGold)
 	{
-		int currentGold = int.Parse(txtCurrentGold.text.Replace(",",string.Empty));
+		int currentGold = int.Parse(txtCurrentGold.text.Replace(",",string.Empty), NumberStyles.Number, CultureInfo.CurrentCulture);
 		DOTween.To(() => currentGold, x => currentGold = x, targetGold, 0.5f).OnUpdate(() =>
 		{
 			txtCurrentGold.text = currentGold.ToString("N0");
@@ -156,7 +157,7 @@ public class TopBarControl : MonoBehaviour
 
 	private void UpdateCash(int targetCash)
 	{
-		int currentCash = int.Parse(txtCurrentCash.text.Replace(",", string.Empty));
+		int currentCash = int.Parse(txtCurrentCash.text.Replace(",", string.Empty), NumberStyles.Number, CultureInfo.CurrentCulture);
 		DOTween.To(() => currentCash, x => currentCash = x, targetCash, 0.5f).OnUpdate(() =>
 		{
 			txtCurrentCash.text = currentCash.ToString("N0");
