@@ -22,10 +22,7 @@ public abstract class QuestObject : MonoBehaviour
         SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(true);
         SingletonMono<DataAPIManager>.instance.UpdateStateQuest(questData, (bool isOk) =>
         {
-            if (isOk)
-            {
-                SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
-            }
+            SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
         });
     }
 
@@ -44,10 +41,7 @@ public abstract class QuestObject : MonoBehaviour
         SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(true);
         SingletonMono<DataAPIManager>.instance.UpdateStateQuest(questData, (bool isOk) =>
         {
-            if (isOk)
-            {
-                SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
-            }
+            SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
         });
         DestroyQuest();
     }
