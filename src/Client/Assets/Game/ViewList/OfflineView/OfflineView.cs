@@ -88,7 +88,7 @@ public class OfflineView : BaseView
                 campaignInfoController.Setup(item, this);
             }
         }
-        if (idCampaignCheckFinish > ConfigManager.configMapMission.records.Count) {
+        if (idCampaignCheckFinish > ConfigManager.configMapMission.records.Count && containerBtnDotCampaign.childCount <= ConfigManager.configMapMission.records.Count) {
             GameObject btnRecord = Instantiate(goBtnDotFinish, containerBtnDotCampaign);
         }
 
