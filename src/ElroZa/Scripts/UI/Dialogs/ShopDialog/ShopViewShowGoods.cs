@@ -343,9 +343,9 @@ public class ShopViewShowGoods : MonoBehaviour
         SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(true);
         SingletonMono<DataAPIManager>.instance.UpdateMarketData(data.id.ToKey(), data, isOk =>
         {
+            SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
             if (isOk)
             {
-                SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
                 itemMarketStartDetail.Setup(idItem, objectType_, objectID_, amount_, payNum_, pay_dolla_id_, this);
             }
         });
@@ -400,9 +400,9 @@ public class ShopViewShowGoods : MonoBehaviour
             SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(true);
             SingletonMono<DataAPIManager>.instance.UpdateTimeResetMarketData(nextTimeResetMarket.ToString(), isOk =>
             {
+                SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
                 if (isOk)
                 {
-                    SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
                     LoadItemMarket();
                 }
             });
@@ -442,10 +442,7 @@ public class ShopViewShowGoods : MonoBehaviour
             SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(true);
             SingletonMono<DataAPIManager>.instance.UpdateDicMarketData(resetMarketData, isOk =>
             {
-                if (isOk)
-                {
-                    SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
-                }
+                SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
             });
 
 
@@ -455,14 +452,14 @@ public class ShopViewShowGoods : MonoBehaviour
                 Destroy(item.gameObject);
             }
             //tinh thoi gian reset cho lan tiep theo
-            nextTimeResetMarket = SingletonMono<GameTimestampManager>.instance.GetCurrentTime() + TimeSpan.FromSeconds(ConfigManager.configDefault.timeResetMarket);
+            nextTimeResetMarket = SingletonMono<GameTimestampManager>.instance.GetCurrentTime() + TimeSpan.FromMinutes(ConfigManager.configDefault.timeResetMarket);
             //setup new time and load new items
             SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(true);
             SingletonMono<DataAPIManager>.instance.UpdateTimeResetMarketData(nextTimeResetMarket.ToString(), isOk =>
             {
+                SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
                 if (isOk)
                 {
-                    SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
                     LoadItemMarket();
                 }
             });
