@@ -201,7 +201,7 @@ public class OpenChestControl : MonoBehaviour
                     }
                     else
                     {
-                        per = listPercentCollect[current - 1];
+                        per = listPercentCollect[current];
                     }
                     if(UnityEngine.Random.value < ((float)per / 100f))
                     {
