@@ -59,6 +59,10 @@ public class ItemMarketSellDetail : MonoBehaviour
                 }
                 SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
             }
+            else
+            {
+                SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
+            }
         });
         
         SingletonMono<RewardController>.instance.SpawnPrefabReward(rewardData, gameObject.transform.position, 0.5f);
