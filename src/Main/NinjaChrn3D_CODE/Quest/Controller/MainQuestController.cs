@@ -63,10 +63,7 @@ public class MainQuestController : SingletonMono<MainQuestController> {
         SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(true);
         SingletonMono<DataAPIManager>.instance.UpdatePlayerMainQuestData(playerMainQuestData, (isOk) =>
         {
-            if(isOk)
-            {
-                SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
-            }
+            SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
         });
     }
 
