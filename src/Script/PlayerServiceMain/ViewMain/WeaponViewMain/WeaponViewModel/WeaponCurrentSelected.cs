@@ -141,10 +141,7 @@ public class WeaponCurrentSelected : MonoBehaviour
             SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(true);
             SingletonMono<DataAPIManager>.instance.UpdateWeaponAvailableData(DataKeyUtilites.ToKey(idWeapon), weaponView.weaponDetail.CurrentWeaponData, (bool isOk) =>
             {
-                if (isOk)
-                {
-                    SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
-                }
+                SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
             });
             SingletonMono<DataAPIManager>.instance.UpdateAllWeaponSlot(weaponView.weaponDetail.CurrentWeaponData);
         }
