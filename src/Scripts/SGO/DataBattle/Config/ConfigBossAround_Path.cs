@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using BansheeGz.BGDatabase;
 
 //-----BossAroundPath Config------
@@ -24,7 +25,7 @@ public class ConfigBossAroundPathRecord{
         Array.ForEach(listDataBuilder, data =>{
             var dataBuilder = data.Split(new char[]{','});
             var attackData = new EnemyAttackData() {
-                timeDelay = float.Parse(dataBuilder[0]),
+                timeDelay = float.Parse(dataBuilder[0], CultureInfo.InvariantCulture),
                 attackType = (EnemyShootType) Enum.Parse(typeof(EnemyShootType), dataBuilder[1]),
             };
 
@@ -45,7 +46,7 @@ public class ConfigBossAroundPathRecord{
         Array.ForEach(listDataBuilder, data =>{
             var dataBuilder = data.Split(new char[]{','});
             var attackData = new EnemyAttackData() {
-                timeDelay = float.Parse(dataBuilder[0]),
+                timeDelay = float.Parse(dataBuilder[0], CultureInfo.InvariantCulture),
                 attackType = (EnemyShootType) Enum.Parse(typeof(EnemyShootType), dataBuilder[1]),
             };
 
