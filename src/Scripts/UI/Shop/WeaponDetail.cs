@@ -514,9 +514,9 @@ public class WeaponDetail : MonoBehaviour
         }
         SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(true);
         SingletonMono<DataAPIManager>.instance.UpdateWeaponAvailableData(CurrentWeaponData.id.ToKey(), CurrentWeaponData, isOk => {
+            SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
             if (isOk)
             {
-                SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
                 SingletonMono<DataAPIManager>.instance.UpdateAllWeaponSlot(CurrentWeaponData);
                 ShowUpgradeSuccessDialog(groupTextContentUpgare, averageValueUpgrade, CurrentWeaponData.weaponPower - averageValueUpgrade);
                 InfoWeapon();
@@ -538,13 +538,10 @@ public class WeaponDetail : MonoBehaviour
     {
         if (SingletonMono<DataAPIManager>.instance.GetItemAmount(ItemType.cash) >= amountCashUpgrade && isDamageMaterial && isAccuracyMaterial && isCriticalMaterial)
         {
+            SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(true);
             SingletonMono<DataAPIManager>.instance.ChangeItemAmount(ItemType.cash, -amountCashUpgrade, isOk =>
             {
-                SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(true);
-                if (isOk)
-                {
-                    SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
-                }
+                SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
             });
 
             MaterialData matD = SingletonMono<DataAPIManager>.instance.GetPlayerMaterialData()[configMaterialDamage.id.ToKey()];
@@ -592,9 +589,9 @@ public class WeaponDetail : MonoBehaviour
             SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(true);
             SingletonMono<DataAPIManager>.instance.EquipWeapon(CurrentWeaponData.id, 0, isOk =>
             {
+                SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
                 if (isOk)
                 {
-                    SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
                     CheckEquippedStt();
                 }
             });
@@ -610,10 +607,7 @@ public class WeaponDetail : MonoBehaviour
             SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(true);
             SingletonMono<DataAPIManager>.instance.ChangeItemAmount(ItemType.gold, -configWeapon.costGoldBuy, isOk =>
             {
-                if (isOk)
-                {
-                    SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
-                }
+                SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
             });
             SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(true);
             SingletonMono<DataAPIManager>.instance.UnlockWeapon(configWeapon.id, isOk =>
@@ -647,10 +641,7 @@ public class WeaponDetail : MonoBehaviour
             SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(true);
             SingletonMono<DataAPIManager>.instance.ChangeItemAmount(ItemType.cash, -configWeapon.costCashBuy, isOk =>
             {
-                if (isOk)
-                {
-                    SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
-                }
+                SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
             });
             SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(true);
             SingletonMono<DataAPIManager>.instance.UnlockWeapon(configWeapon.id, isOk =>
