@@ -1018,10 +1018,20 @@ public class DataFireBaseControl : DataController
                     break; 
 
                 case ObjectType.material:
+                    if (!playerObjectData.playerMaterialData.dicMaterialData.ContainsKey(DataKeyUtilites.ToKey(rewardData.objectID)))
+                    {
+                        ConfigMaterialRecord configMaterial = ConfigManager.configMaterial.GetRecord(rewardData.objectID);
+                        playerObjectData.playerMaterialData.dicMaterialData[DataKeyUtilites.ToKey(rewardData.objectID)] = new MaterialData() { objectType = ObjectType.material, id = configMaterial.id, materialType = configMaterial.materialType, weaponType = configMaterial.weaponType, amount = 0 };
+                    }
                     playerObjectData.playerMaterialData.dicMaterialData[DataKeyUtilites.ToKey(rewardData.objectID)].amount += rewardData.amountReward;
                     break;
 
                 case ObjectType.skin:
+                    if (!playerObjectData.playerSkinData.dicSkinPartData.ContainsKey(DataKeyUtilites.ToKey(rewardData.objectID)))
+                    {
+                        ConfigSkinRecord configSkin = ConfigManager.configSkin.GetRecord(rewardData.objectID);
+                        playerObjectData.playerSkinData.dicSkinPartData[DataKeyUtilites.ToKey(rewardData.objectID)] = new SkinPartData() { objectType = ObjectType.skin, id = configSkin.id, amount = 0, isUnlocked = false };
+                    }
                     playerObjectData.playerSkinData.dicSkinPartData[DataKeyUtilites.ToKey(rewardData.objectID)].amount += rewardData.amountReward;
                     break;
                 case ObjectType.gun:
@@ -1143,8 +1153,10 @@ public class DataFireBaseControl : DataController
 
                     isDoneOneMainQuest = true;
                 }
-
-                isDoneOneMainQuest = false;
+                else
+                {
+                    isDoneOneMainQuest = false;
+                }
             }
         });
 
