@@ -97,8 +97,8 @@ public class BossMachineShieldControl : EnemyControl
     {
         base.Setup(listConfigBossAroundPathRecordBig, configBoss, configMissionDetail, configBossLevel, enemyHPFactor);
         GetAllPath(listConfigBossAroundPathRecordBig);
-        InGameManager.instance.explosionObjectMapEvent += OnPlayerGrenadeExplode;
-        InGameManager.instance.playerGrenadeExplodeEvent += OnPlayerExplosionObjectMap;
+        InGameManager.instance.explosionObjectMapEvent += OnPlayerExplosionObjectMap;
+        InGameManager.instance.playerGrenadeExplodeEvent += OnPlayerGrenadeExplode;
         MissionManager.instance.endMissionEvent += OnStopAction;
         MissionManager.instance.currentEnemyNumber++;
 
@@ -262,7 +262,7 @@ public class BossMachineShieldControl : EnemyControl
         {
             if (!isAlive)
             {
-                yield return null;
+                yield break;
             }
             yield return new WaitForSeconds(lstEnemyAttack[index].timeDelay);
             switch (lstEnemyAttack[index].attackType)
