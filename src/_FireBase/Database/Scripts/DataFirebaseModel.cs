@@ -137,6 +137,11 @@ public class DataFirebaseModel : MonoBehaviour
 
         mDatabaseRef.Child(RootUserDataPath).GetValueAsync().ContinueWith(task =>
         {
+            if (task.IsFaulted || task.IsCanceled)
+            {
+                callback(false);
+                return;
+            }
             if (task.IsCompleted)
             {
                 if (task.Result != null)
