@@ -380,6 +380,7 @@ public class MissionCampaignManager : MissionManager
             {
                 SingletonMono<UIIngame>.instance.OnMultipleKill(countKill, enemyDieParam.isHeadShot);
             }
+            countNumMultiKill++;
             updateKill = false;
         }
 
