@@ -33,20 +33,20 @@ public class MarketController : MonoBehaviour
                 configRandomByUserLV = null;
                 List<ConfigRandomByUserLVRecord> listByUserLvCheck = new List<ConfigRandomByUserLVRecord>();
                 foreach (var e in listByUserLv) {
-                    listByUserLvCheck.Add(e);
                     switch (e.check_type)
                     {
                         case CheckType.check_none:
                             break;
                         case CheckType.check_id:
                             if(SingletonMono<DataAPIManager>.instance.GetObjectAmount(e.object_type,e.object_id)>0)
-                                break;
+                                continue;
                             break;
                         case CheckType.check_full:
                             if (SingletonMono<DataAPIManager>.instance.GetObjectAmount(e.object_type, e.object_id) > e.check_value)
-                                break;
+                                continue;
                             break;
                     }
+                    listByUserLvCheck.Add(e);
                 }
                 int totalCheckValue = 0;
                 List<int> listPercentValueUserLevel = new List<int>();
@@ -72,20 +72,20 @@ public class MarketController : MonoBehaviour
                 List<ConfigRandomByUserLVCollRecord> listByUserLvCollectCheck = new List<ConfigRandomByUserLVCollRecord>();
                 foreach (var e in listByUserLvCollect)
                 {
-                    listByUserLvCollectCheck.Add(e);
                     switch (e.check_type)
                     {
                         case CheckType.check_none:
                             break;
                         case CheckType.check_id:
                             if (SingletonMono<DataAPIManager>.instance.GetObjectAmount(e.object_type, e.object_id) > 0)
-                                break;
+                                continue;
                             break;
                         case CheckType.check_full:
                             if (SingletonMono<DataAPIManager>.instance.GetObjectAmount(e.object_type, e.object_id) > e.check_value)
-                                break;
+                                continue;
                             break;
                     }
+                    listByUserLvCollectCheck.Add(e);
                 }
                 List<int> listPercentValueUserLevelCollect = new List<int>();
                 int totalCheckPercentValue = 0;
