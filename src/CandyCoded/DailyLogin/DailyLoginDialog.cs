@@ -193,10 +193,7 @@ public class DailyLoginDialog : BaseDialog
 		{
 			SingletonMono<DataAPIManager>.instance.CollectReward(listDailyLoginRewardData[i], isOk =>
 			{
-				if (isOk)
-				{
-					SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
-				}
+				SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
 			});
 		}
 

@@ -26,9 +26,9 @@ public class WeaponEquippedObject : MonoBehaviour
         SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(true);
         SingletonMono<DataAPIManager>.instance.EquipWeapon(equipGunDialog.weaponView.weaponSelect.idWeapon, idInListEquipped, isOk =>
         {
+            SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
             if (isOk)
             {
-                SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
                 var view = SingletonMono<ViewManager>.instance.CurrentView as WeaponView;
                 view.weaponDetail.CheckEquippedStt();
                 SingletonMono<DialogManager>.instance.HideDialog(DialogIndex.EquipGunDialog);

@@ -612,9 +612,9 @@ public class WeaponDetail : MonoBehaviour
             SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(true);
             SingletonMono<DataAPIManager>.instance.UnlockWeapon(configWeapon.id, isOk =>
             {
+                SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
                 if (isOk)
                 {
-                    SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
                     btnBuy.gameObject.SetActive(false);
                     lockGO.gameObject.SetActive(false);
                     CheckEquippedStt();
@@ -646,9 +646,9 @@ public class WeaponDetail : MonoBehaviour
             SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(true);
             SingletonMono<DataAPIManager>.instance.UnlockWeapon(configWeapon.id, isOk =>
             {
+                SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
                 if (isOk)
                 {
-                    SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
                     btnUnlock.gameObject.SetActive(false);
                     lockGO.gameObject.SetActive(false);
                     CheckEquippedStt();

@@ -73,10 +73,7 @@ public class BootLoaderManager : SingletonMono<BootLoaderManager>
             SingletonMono<DataAPIManager>.instance.UpdatePlayerDailyLoginData(dailyLoginData,
                 isOk =>
                 {
-                    if (isOk)
-                    {
-                        SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
-                    }
+                    SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
                 });
         }
         else if (days.TotalDays > 0)
@@ -92,9 +89,9 @@ public class BootLoaderManager : SingletonMono<BootLoaderManager>
             SingletonMono<DataAPIManager>.instance.UpdatePlayerDailyLoginData(dailyLoginData,
                 isOk =>
                 {
+                    SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
                     if (isOk)
                     {
-                        SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
                         FirebaseAnalytics.LogEvent("DAILY_LOGIN_NEW_REWEARD" , "day" , dailyLoginData.numberDayLogin);
                     }
                 });
@@ -130,10 +127,7 @@ public class BootLoaderManager : SingletonMono<BootLoaderManager>
                 SingletonMono<DataAPIManager>.instance.UpdatePlayerDailyLoginData(dailyLoginData,
                     isOk =>
                     {
-                        if (isOk)
-                        {
-                            SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
-                        }
+                        SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
                     });
             }
         }
@@ -141,10 +135,7 @@ public class BootLoaderManager : SingletonMono<BootLoaderManager>
         SingletonMono<DataAPIManager>.instance.UpdatePlayerDailyLoginData(dailyLoginData,
                         isOk =>
                         {
-                            if (isOk)
-                            {
-                                SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
-                            }
+                            SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
                         });
 
     }
@@ -194,10 +185,7 @@ public class BootLoaderManager : SingletonMono<BootLoaderManager>
             SingletonMono<DataAPIManager>.instance.UpdatePlayerDailyLoginData(dailyLoginData,
                     isOk =>
                     {
-                        if (isOk)
-                        {
-                            SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
-                        }
+                        SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
                     });
         }
 

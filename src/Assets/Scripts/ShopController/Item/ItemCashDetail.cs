@@ -67,10 +67,7 @@ public class ItemCashDetail : MonoBehaviour
                         SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(true);
                         SingletonMono<DataAPIManager>.instance.UpdatePlayerDailyLoginData(dailyLoginData, (isOk) =>
                         {
-                            if (isOk)
-                            {
-                                SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
-                            }
+                            SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
                         });
                         btnBuy.gameObject.SetActive(true);
                     }
@@ -161,9 +158,9 @@ public class ItemCashDetail : MonoBehaviour
                 SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(true);
                 SingletonMono<DataAPIManager>.instance.UpdatePlayerDailyLoginData(playerDailyLogin, (isOk) =>
                 {
+                    SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
                     if (isOk)
                     {
-                        SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
                         ShopPackDailyData shopPackDaily = new ShopPackDailyData()
                         {
                             idPack = configPurchaseRecord.id,

@@ -145,10 +145,7 @@ public class ItemComboPacketDetail : MonoBehaviour
                 SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(true);
                 SingletonMono<DataAPIManager>.instance.UpdatePacketData(DataKeyUtilites.ToKey(configPacketRecord.id), packetData, (isOk) =>
                 {
-                    if (isOk)
-                    {
-                        SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
-                    }
+                    SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
                 });
             }
             Debug.Log("BUy successlly");

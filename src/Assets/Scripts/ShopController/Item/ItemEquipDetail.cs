@@ -68,20 +68,14 @@ public class ItemEquipDetail : MonoBehaviour
             SingletonMono<DataAPIManager>.instance.ChangeObjectDataAmount(configPurchaseRecord.pay_object_type,
                 configPurchaseRecord.pay_object_id, -configPurchaseRecord.pay_num, (isOk) =>
                 {
-                    if (isOk)
-                    {
-                        SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
-                    }
+                    SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
                 });
 
             SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(true);
             SingletonMono<DataAPIManager>.instance.ChangeObjectDataAmount(configPurchaseRecord.buy_object_type, 
                 configPurchaseRecord.buy_object_id, configPurchaseRecord.buy_num_bonus, (isOk) =>
                 {
-                    if (isOk)
-                    {
-                        SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
-                    }
+                    SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
                 });
         }
         else if (configPurchaseRecord.pay_object_id == 2)

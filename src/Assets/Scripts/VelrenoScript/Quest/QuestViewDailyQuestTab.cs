@@ -161,10 +161,10 @@ public class QuestViewDailyQuestTab : MonoBehaviour
         SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(true);
         SingletonMono<DataAPIManager>.instance.DoneOneDailyQuest((isOk) =>
          {
+             SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
              if (isOk)
              {
                  questView.CheckStatusOfQuestView();
-                 SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
                  process = Mathf.Clamp(playerDailyQuestData.currentNumberDailyQuestDone, 0, amountDailyQuest);
                  if (playerDailyQuestData.currentNumberDailyQuestDone >= amountDailyQuest)
                  {
@@ -213,10 +213,7 @@ public class QuestViewDailyQuestTab : MonoBehaviour
         SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(true);
         SingletonMono<DataAPIManager>.instance.UpdatePlayerDailyQuestData(playerDailyQuestData, (isOk) =>
         {
-            if (isOk)
-            {
-                SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
-            }
+            SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
         });
         SingletonMono<SoundManager>.instance.ClaimRewardSFX();
         StartCoroutine(GetReward());

@@ -166,10 +166,7 @@ public class TutorialManager : SingletonMono<TutorialManager>
 			SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(true);
 			SingletonMono<DataAPIManager>.instance.UpdateTutorialData(playerTutorialData, (isOk) =>
 			{
-				if (isOk)
-				{
-					SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
-				}
+				SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
 			});
 			DoneTutorial();
 		}

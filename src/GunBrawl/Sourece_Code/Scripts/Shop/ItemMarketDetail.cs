@@ -247,10 +247,7 @@ public class ItemMarketDetail : MonoBehaviour
             SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(true);
             SingletonMono<DataAPIManager>.instance.ChangeObjectDataAmount(ObjectType.item, 2, -payNum, isOk =>
             {
-                if (isOk)
-                {
-                    SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
-                }
+                SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
             });
         
         
@@ -258,10 +255,7 @@ public class ItemMarketDetail : MonoBehaviour
             SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(true);
             SingletonMono<DataAPIManager>.instance.ChangeObjectDataAmount(objectType, objectID, amount, isOk =>
             {
-                if (isOk)
-                {
-                    SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
-                }
+                SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
             });
         
             var listItemMarketData = SingletonMono<DataAPIManager>.instance.GetListMarketData();
@@ -269,9 +263,9 @@ public class ItemMarketDetail : MonoBehaviour
             SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(true);
             SingletonMono<DataAPIManager>.instance.UpdateDicMarketData(listItemMarketData, isOk =>
             {
+                SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
                 if (isOk)
                 {
-                    SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
                     Destroy(gameObject);
                 }
             });
@@ -305,10 +299,7 @@ public class ItemMarketDetail : MonoBehaviour
                     SingletonMono<DataAPIManager>.instance.ChangeObjectDataAmount(objectType, objectID, amount, isOk =>
 
                     {
-                        if (isOk)
-                        {
-                            SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
-                        }
+                        SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
                     });
 
                     var listItemMarketData = SingletonMono<DataAPIManager>.instance.GetListMarketData();
@@ -316,9 +307,9 @@ public class ItemMarketDetail : MonoBehaviour
                     SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(true);
                     SingletonMono<DataAPIManager>.instance.UpdateDicMarketData(listItemMarketData, isOk =>
                     {
+                        SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
                         if (isOk)
                         {
-                            SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
                             Destroy(gameObject);
                         }
                     });
@@ -344,10 +335,7 @@ public class ItemMarketDetail : MonoBehaviour
             SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(true);
             SingletonMono<DataAPIManager>.instance.ChangeObjectDataAmount(objectType, objectID, amount, isOk =>
             {
-                if (isOk)
-                {
-                    SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
-                }
+                SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
             });
         
             var listItemMarketData = SingletonMono<DataAPIManager>.instance.GetListMarketData();
@@ -355,9 +343,9 @@ public class ItemMarketDetail : MonoBehaviour
             SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(true);
             SingletonMono<DataAPIManager>.instance.UpdateDicMarketData(listItemMarketData, isOk =>
             {
+                SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
                 if (isOk)
                 {
-                    SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
                     Destroy(gameObject);
                 }
             });

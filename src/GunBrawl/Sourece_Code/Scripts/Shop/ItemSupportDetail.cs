@@ -76,11 +76,7 @@ public class ItemSupportDetail : MonoBehaviour
                 configPurchaseRecord.pay_object_id, -configPurchaseRecord.pay_num, 
                 isOk =>
                 {
-                    if (isOk)
-                    {
-                        SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
-                    
-                    }
+                    SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
                 });
         
             SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(true);
@@ -88,10 +84,7 @@ public class ItemSupportDetail : MonoBehaviour
                 configPurchaseRecord.buy_object_id, configPurchaseRecord.buy_num_bonus,
                 isOk =>
                 {
-                    if (isOk)
-                    {
-                        SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
-                    }
+                    SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
                 });
         }
         else

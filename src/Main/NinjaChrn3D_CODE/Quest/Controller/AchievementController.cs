@@ -120,11 +120,7 @@ public class AchievementController : SingletonMono<AchievementController> {
 
         SingletonMono<DataAPIManager>.instance.UpdateStateQuest(newQuestData, (isOk) =>
         {
-            if(isOk)
-            {
-                SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
-
-            }
+            SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
         });
     }
 }

@@ -42,10 +42,7 @@ public class DailyQuestController : SingletonMono<DailyQuestController>
 			SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(true);
 			SingletonMono<DataAPIManager>.instance.UpdatePlayerDailyQuestData(playerDailyQuestData, (isOk) =>
 			{
-				if(isOk)
-				{
-					SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
-				}
+				SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
 			});
 		}
 		
@@ -79,10 +76,7 @@ public class DailyQuestController : SingletonMono<DailyQuestController>
 		SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(true);
 		SingletonMono<DataAPIManager>.instance.UpdatePlayerDailyQuestData(playerDailyQuestData, (isOk) =>
 		{
-			if(isOk)
-			{
-				SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
-			}
+			SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
 		});
 	}
 

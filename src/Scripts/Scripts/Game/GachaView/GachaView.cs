@@ -135,10 +135,7 @@ public class GachaView : BaseView
             SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(true);
             SingletonMono<DataAPIManager>.instance.ChangeObjectDataAmount(itemOpenData[0].rewardObjectType, itemOpenData[0].rewardObjectID, -1, (isOk) =>
             {
-                if (isOk)
-                {
-                    SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
-                }
+                SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
             });
             ManageOpenChest(configChest.id);
         }
@@ -152,10 +149,7 @@ public class GachaView : BaseView
                     SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(true);
                     SingletonMono<DataAPIManager>.instance.ChangeObjectDataAmount(itemOpenData[1].rewardObjectType, itemOpenData[1].rewardObjectID, -itemOpenData[1].rewardAmount, (isOk) =>
                     {
-                        if (isOk)
-                        {
-                            SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
-                        }
+                        SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
                     });
                     ManageOpenChest(configChest.id);
                 }
@@ -179,10 +173,7 @@ public class GachaView : BaseView
                 SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(true);
                 SingletonMono<DataAPIManager>.instance.ChangeObjectDataAmount(itemOpenData[0].rewardObjectType, itemOpenData[0].rewardObjectID, -1, (isOk) =>
                 {
-                    if (isOk)
-                    {
-                        SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
-                    }
+                    SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
                 });
                 ManageOpenChest(configChest.id);
             }

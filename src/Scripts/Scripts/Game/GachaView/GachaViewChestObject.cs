@@ -96,10 +96,7 @@ public class GachaViewChestObject : MonoBehaviour
                 SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(true);
                 SingletonMono<DataAPIManager>.instance.ChangeObjectDataAmount(itemOpenData[0].rewardObjectType, itemOpenData[0].rewardObjectID, 1, (isOk) =>
                 {
-                    if (isOk)
-                    {
-                        SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
-                    }
+                    SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
                 });
 
                 txtAmountChestData.text = "x" + SingletonMono<DataAPIManager>.instance.GetObjectAmount(itemOpenData[0].rewardObjectType, itemOpenData[0].rewardObjectID);
@@ -128,9 +125,9 @@ public class GachaViewChestObject : MonoBehaviour
                 SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(true);
                 SingletonMono<DataAPIManager>.instance.UpdateDateTimeChest(DataKeyUtilites.ToKey(configChest.id), chestFreeTimeData, (isOk) =>
                 {
+                    SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
                     if (isOk)
                     {
-                        SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
                         btnWatchAds.gameObject.SetActive(true);
                     }
                 });

@@ -161,10 +161,7 @@ public class GachaViewPossibleRewardControl : MonoBehaviour
                 SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(true);
                 SingletonMono<DataAPIManager>.instance.ChangeObjectDataAmount(itemOpenData[0].rewardObjectType, itemOpenData[0].rewardObjectID, 1, (isOk) =>
                 {
-                    if (isOk)
-                    {
-                        SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
-                    }
+                    SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
                 });
 
                 txtAmountChest.text = "x" + SingletonMono<DataAPIManager>.instance.GetObjectAmount(itemOpenData[0].rewardObjectType, itemOpenData[0].rewardObjectID);
@@ -193,9 +190,9 @@ public class GachaViewPossibleRewardControl : MonoBehaviour
                 SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(true);
                 SingletonMono<DataAPIManager>.instance.UpdateDateTimeChest(DataKeyUtilites.ToKey(configChest.id), chestFreeTimeData, (isOk) =>
                 {
+                    SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
                     if (isOk)
                     {
-                        SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
                         btnWatchAds.gameObject.SetActive(true);
                     }
                 });

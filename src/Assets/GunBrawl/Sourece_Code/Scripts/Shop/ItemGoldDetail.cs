@@ -84,10 +84,7 @@ public class ItemGoldDetail : MonoBehaviour
                         SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(true);
                         SingletonMono<DataAPIManager>.instance.UpdatePlayerDailyLoginData(playerDailyLoginData, ( isOk) =>
                         {
-                            if (isOk)
-                            {
-                                SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
-                            }
+                            SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
                         });
                         
                         btnBuy.gameObject.SetActive(true);
@@ -188,9 +185,9 @@ public class ItemGoldDetail : MonoBehaviour
                 SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(true);
                 SingletonMono<DataAPIManager>.instance.UpdatePlayerDailyLoginData(playerDailyLoginData, ( isOk) =>
                 {
+                    SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
                     if (isOk)
                     {
-                        SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
                         ShopPackDailyData shopPackDailyData = new ShopPackDailyData
                         {
                             idPack = configPurchaseRecord.id,

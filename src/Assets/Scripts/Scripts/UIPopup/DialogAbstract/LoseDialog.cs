@@ -38,10 +38,7 @@ public class LoseDialog : BaseDialog
         SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(true);
         SingletonMono<DataAPIManager>.instance.ChangeItemAmount(ItemType.cash, totalCashHeadShot, (isOk) =>
         {
-            if (isOk)
-            {
-                SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
-            }
+            SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
         });
 
         txtCashHeadShot.gameObject.SetActive(false);
@@ -60,10 +57,7 @@ public class LoseDialog : BaseDialog
             SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(true);
             SingletonMono<DataAPIManager>.instance.ChangeObjectDataAmount(ObjectType.item_battle, itemGrenadeData.id, -collectDataIngame.countUseItemGrenade, (isOk) =>
             {
-                if (isOk)
-                {
-                    SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
-                }
+                SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
             });
         }
 
@@ -74,10 +68,7 @@ public class LoseDialog : BaseDialog
             SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(true);
             SingletonMono<DataAPIManager>.instance.ChangeObjectDataAmount(ObjectType.item_battle, itemHPData.id, -collectDataIngame.countUseItemHealthKit, (isOk) =>
             {
-                if (isOk)
-                {
-                    SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
-                }
+                SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
             });
         }
 
@@ -86,10 +77,7 @@ public class LoseDialog : BaseDialog
             SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(true);
             SingletonMono<DataAPIManager>.instance.CollectReward(rw, (isOk) =>
             {
-                if (isOk)
-                {
-                    SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
-                }
+                SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
             });
         }
 
@@ -97,10 +85,7 @@ public class LoseDialog : BaseDialog
         {
             SingletonMono<DataAPIManager>.instance.ChangeObjectDataAmount(ObjectType.item_battle, item.id, -1, (isOk) =>
             {
-                if (isOk)
-                {
-                    SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
-                }
+                SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
             });
 
             SingletonMono<QuestController>.instance.LogQuest(new QuestActionUseItemData()

@@ -68,10 +68,7 @@ public class PauseDialog : BaseDialog
             SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(true);
             SingletonMono<DataAPIManager>.instance.ChangeObjectDataAmount(ObjectType.item_battle, itemGrenadeData.id, -collectDataIngame.countUseItemGrenade, (isOk) =>
             {
-                if (isOk)
-                {
-                    SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
-                }
+                SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
             });
         }
 
@@ -82,10 +79,7 @@ public class PauseDialog : BaseDialog
             SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(true);
             SingletonMono<DataAPIManager>.instance.ChangeObjectDataAmount(ObjectType.item_battle, itemHPData.id, -collectDataIngame.countUseItemHealthKit, (isOk) =>
             {
-                if (isOk)
-                {
-                    SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
-                }
+                SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
             });
         }
 
@@ -94,10 +88,7 @@ public class PauseDialog : BaseDialog
             SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(true);
             SingletonMono<DataAPIManager>.instance.CollectReward(rw, (isOk) =>
             {
-                if (isOk)
-                {
-                    SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
-                }
+                SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
             });
         }
 
@@ -105,10 +96,7 @@ public class PauseDialog : BaseDialog
         {
             SingletonMono<DataAPIManager>.instance.ChangeObjectDataAmount(ObjectType.item_battle, item.id, -1, (isOk) =>
             {
-                if (isOk)
-                {
-                    SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
-                }
+                SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
             });
 
             SingletonMono<QuestController>.instance.LogQuest(new QuestActionUseItemData()

@@ -41,10 +41,7 @@ public class WinDialog : BaseDialog
         SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(true);
         SingletonMono<DataAPIManager>.instance.ChangeItemAmount(ItemType.cash, totalCashHeadShot, (isOk) =>
         {
-            if (isOk)
-            {
-                SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
-            }
+            SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
         });
 
         txtCashHeadShot.gameObject.SetActive(false);
@@ -63,10 +60,7 @@ public class WinDialog : BaseDialog
             SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(true);
             SingletonMono<DataAPIManager>.instance.ChangeObjectDataAmount(ObjectType.item_battle, itemGrenadeData.id, -collectDataIngame.countUseItemGrenade, (isOk) =>
             {
-                if (isOk)
-                {
-                    SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
-                }
+                SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
             });
         }
 
@@ -77,10 +71,7 @@ public class WinDialog : BaseDialog
             SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(true);
             SingletonMono<DataAPIManager>.instance.ChangeObjectDataAmount(ObjectType.item_battle, itemHPData.id, -collectDataIngame.countUseItemHealthKit, (isOk) =>
             {
-                if (isOk)
-                {
-                    SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
-                }
+                SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
             });
         }
 
@@ -89,10 +80,7 @@ public class WinDialog : BaseDialog
             SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(true);
             SingletonMono<DataAPIManager>.instance.CollectReward(rw, (isOk) =>
             {
-                if (isOk)
-                {
-                    SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
-                }
+                SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
             });
         }
 
@@ -100,10 +88,7 @@ public class WinDialog : BaseDialog
         {
             SingletonMono<DataAPIManager>.instance.ChangeObjectDataAmount(ObjectType.item_battle, item.id, -1, (isOk) =>
             {
-                if (isOk)
-                {
-                    SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
-                }
+                SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
             });
 
             SingletonMono<QuestController>.instance.LogQuest(new QuestActionUseItemData()
@@ -156,10 +141,7 @@ public class WinDialog : BaseDialog
             SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(true);
             SingletonMono<DataAPIManager>.instance.CollectReward(rewardData, (isOk) =>
             {
-                if (isOk)
-                {
-                    SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
-                }
+                SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
             });
         }
 

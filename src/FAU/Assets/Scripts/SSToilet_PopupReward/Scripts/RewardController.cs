@@ -109,10 +109,7 @@ public class RewardController : SingletonMono<RewardController>
             SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(true);
             SingletonMono<DataAPIManager>.instance.CollectReward(rewardData,(isOk) =>
             {
-                if (isOk)
-                {
-                    SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
-                }
+                SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
             });
         }) ;
         canvasGroup.DOFade(0,timeFade+0.5f).OnComplete(()=>

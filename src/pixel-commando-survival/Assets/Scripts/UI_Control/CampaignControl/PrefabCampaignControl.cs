@@ -205,10 +205,7 @@ public class PrefabCampaignControl : MonoBehaviour
                 SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(true);
                 SingletonMono<DataAPIManager>.instance.UpdateDateTimeCampaign(DataKeyUtilites.ToKey(configMapMission.id), currentCampaignDateTimeData, (isOk) =>
                 {
-                    if (isOk)
-                    {
-                        SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
-                    }
+                    SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
                 });
             }
 
@@ -217,9 +214,9 @@ public class PrefabCampaignControl : MonoBehaviour
             SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(true);
             SingletonMono<DataAPIManager>.instance.UpdateIdCurrentCampaign(idCurrentCampaign, (isOk) =>
             {
+                SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
                 if (isOk)
                 {
-                    SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
 
                     CampaignData data = new CampaignData()
                     {

@@ -157,8 +157,8 @@ public class MissionInfoController : MonoBehaviour
     public void OnChangeWeapon() {
         SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(true);
         SingletonMono<DataAPIManager>.instance.SwitchWeapon((isOk) => {
+            SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
             if (isOk) {
-                SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
                 SetSpriteWeapon();
             }
         });
