@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 [Serializable]
 public class SoldierAttackActionData
@@ -40,7 +41,7 @@ public class ConfigPathRecord
         Array.ForEach(tempData, data =>
         {
             string[] atkData = data.Split(',');
-            _listAttackActionData.Add(new AttackActionData() { delayTime = float.Parse(atkData[0]), attackAction = (TypePointAttackAction)Enum.Parse(typeof(TypePointAttackAction), atkData[1]), isCover = !atkData[2].Equals("0") });
+            _listAttackActionData.Add(new AttackActionData() { delayTime = float.Parse(atkData[0], CultureInfo.InvariantCulture), attackAction = (TypePointAttackAction)Enum.Parse(typeof(TypePointAttackAction), atkData[1]), isCover = !atkData[2].Equals("0") });
         });
         return new SoldierAttackActionData() { idPoint = point_id, listAttackActionData = _listAttackActionData, isLoop = false, isStay = false };
     }
@@ -53,7 +54,7 @@ public class ConfigPathRecord
         Array.ForEach(tempData, data =>
         {
             string[] atkData = data.Split(',');
-            _listAttackActionData.Add(new AttackActionData() { delayTime = float.Parse(atkData[0]), attackAction = (TypePointAttackAction)Enum.Parse(typeof(TypePointAttackAction), atkData[1]), isCover = !atkData[2].Equals("0") });
+            _listAttackActionData.Add(new AttackActionData() { delayTime = float.Parse(atkData[0], CultureInfo.InvariantCulture), attackAction = (TypePointAttackAction)Enum.Parse(typeof(TypePointAttackAction), atkData[1]), isCover = !atkData[2].Equals("0") });
         });
         return new SoldierAttackActionData() { idPoint = point_id, listAttackActionData = _listAttackActionData, isStay = true };
     }

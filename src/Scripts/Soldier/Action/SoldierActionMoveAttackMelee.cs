@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -138,7 +139,7 @@ public class SoldierActionMoveAttackMelee : SoldierActionBase
             {
                 case 1:
                     float timeFire = 0;
-                    while (timeFire < float.Parse(ConfigManager.configDefault.GetTimeAttackRandom()) && isReload == false)
+                    while (timeFire < float.Parse(ConfigManager.configDefault.GetTimeAttackRandom(), CultureInfo.InvariantCulture) && isReload == false)
                     {
                         data.parent.dataBiding.IsFire = true;
                         yield return new WaitForSeconds(0.05f);
@@ -148,7 +149,7 @@ public class SoldierActionMoveAttackMelee : SoldierActionBase
 
                 case 2:
                     float timeFireShotGun = 0;
-                    while (timeFireShotGun <= float.Parse(ConfigManager.configDefault.GetTimeAttackRandom()))
+                    while (timeFireShotGun <= float.Parse(ConfigManager.configDefault.GetTimeAttackRandom(), CultureInfo.InvariantCulture))
                     {
                         yield return new WaitForSeconds(1);
                         data.parent.dataBiding.IsFire = true;

@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using System;
+using System.Globalization;
 
 public class SoldierActionFireData : SoldierActionData
 {
@@ -46,7 +47,7 @@ public class SoldierActionFire: SoldierActionBase
         {
             case 1:
                 float timeFire = 0;
-                while (timeFire < float.Parse(ConfigManager.configDefault.GetTimeAttackRandom()) && !isReload && data.parent.isShooting)
+                while (timeFire < float.Parse(ConfigManager.configDefault.GetTimeAttackRandom(), CultureInfo.InvariantCulture) && !isReload && data.parent.isShooting)
                 {
                     data.parent.dataBiding.IsFire = true;
                     yield return new WaitForSeconds(0.05f);
@@ -55,7 +56,7 @@ public class SoldierActionFire: SoldierActionBase
                 break;
             case 2:
                 float timeFireShotGun = 0;
-                while (timeFireShotGun <= float.Parse(ConfigManager.configDefault.GetTimeAttackRandom()) && data.parent.isShooting)
+                while (timeFireShotGun <= float.Parse(ConfigManager.configDefault.GetTimeAttackRandom(), CultureInfo.InvariantCulture) && data.parent.isShooting)
                 {
                     yield return new WaitForSeconds(1f);
                     data.parent.dataBiding.IsFire = true;
