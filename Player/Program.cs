@@ -41,14 +41,21 @@ public static class Program
                     break;
                 case "set":
                     int space = arg.LastIndexOf(' ');
-                    if (space < 0 || !GamePlayer.Set(arg.Substring(0, space), float.Parse(arg.Substring(space + 1), CultureInfo.InvariantCulture)))
+                    if (space < 0 || !float.TryParse(arg.Substring(space + 1), NumberStyles.Float, CultureInfo.InvariantCulture, out float value))
+                        Console.WriteLine("Usage: set <name or path> <value>");
+                    else if (!GamePlayer.Set(arg.Substring(0, space), value))
                         Console.WriteLine($"No active slider '{arg}' on screen");
                     EngineLoop.Run(AfterCommand);
                     break;
                 case "back": Input.PressBack(); EngineLoop.Run(AfterCommand); break;
                 case "pause":
+                    if (!double.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out double pauseSeconds))
+                    {
+                        Console.WriteLine("Usage: pause <seconds>");
+                        break;
+                    }
                     Application.SendPause(true);
-                    Thread.Sleep(TimeSpan.FromSeconds(double.Parse(arg, CultureInfo.InvariantCulture)));
+                    Thread.Sleep(TimeSpan.FromSeconds(pauseSeconds));
                     Application.SendPause(false);
                     EngineLoop.Run(AfterCommand);
                     break;
