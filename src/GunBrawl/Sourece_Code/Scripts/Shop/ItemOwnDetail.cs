@@ -1,5 +1,6 @@
 using DG.Tweening;
 using Newtonsoft.Json;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -25,7 +26,7 @@ public class ItemOwnDetail : MonoBehaviour
 
     void UpdateText(int amount)
     {
-        var currentAmount = int.Parse(txtNumber.text.Replace(",", string.Empty));
+        var currentAmount = int.Parse(txtNumber.text.Replace(",", string.Empty), NumberStyles.Number, CultureInfo.CurrentCulture);
         DOTween.To(() => currentAmount, x => currentAmount = x, amount, 0.5f).OnUpdate(() => { txtNumber.text = currentAmount.ToString("N0"); }).OnComplete(()=> { 
             txtNumber.text = amount.ToString("N0"); 
         });
