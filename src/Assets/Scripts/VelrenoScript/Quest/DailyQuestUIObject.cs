@@ -80,6 +80,8 @@ public class DailyQuestUIObject : MonoBehaviour
 
     public void OnRewardQuest()
     {
+        if (!goRewardBtn.activeSelf) return;
+        goRewardBtn.SetActive(false);
         SingletonMono<SoundManager>.instance.ClaimRewardSFX();
         dailyQuestTab.RewardQuest(this);
         StartCoroutine(nameof(GetReward));

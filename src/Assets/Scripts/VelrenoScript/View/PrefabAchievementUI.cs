@@ -94,6 +94,8 @@ public class PrefabAchievementUI : MonoBehaviour
 
     public void OnRewardQuest()
     {
+        if (!goRewardBtn.activeSelf) return;
+        goRewardBtn.SetActive(false);
         SingletonMono<SoundManager>.instance.ClaimRewardSFX();
         achievementTab.RewardQuest(this);
         StartCoroutine(nameof(GetReward));
