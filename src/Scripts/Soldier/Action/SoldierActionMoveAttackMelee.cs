@@ -124,6 +124,7 @@ public class SoldierActionMoveAttackMelee : SoldierActionBase
         else
         {
             StopCoroutine("OnAttackMelee");
+            StopCoroutine("LoopMove");
             StartCoroutine("LoopMove");
         }
     }
