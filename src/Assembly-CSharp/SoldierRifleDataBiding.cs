@@ -332,7 +332,7 @@ public class SoldierRifleDataBiding : MonoBehaviour
 
     IEnumerator FadeOutMuscleWeight()
     {
-        while (puppetMaster.muscleWeight > 0f)
+        while (puppetMaster.muscleWeight != deadMuscleWeight)
         {
             puppetMaster.muscleWeight = Mathf.MoveTowards(puppetMaster.muscleWeight, deadMuscleWeight, Time.deltaTime * fadeOutMuscleWeightSpeed);
             yield return null;
