@@ -1489,6 +1489,11 @@ public class SoldierRifleControl : SoldierControl
         }
         else
         {
+            if (lsStepFreeFight.Count == 0)
+            {
+                return;
+            }
+            
             indexSteplv_1_FreeFight = 0;
             
             int totalStep = 0;
