@@ -164,7 +164,10 @@ public class RevolverWeapon : WeaponAbstract
             WeaponAnimationComponent["ReloadOne"].speed = 1f;
             WeaponAnimationComponent.CrossFade("ReloadOne", 0.15f, PlayMode.StopSameLayer);
             yield return new WaitForSeconds(timeRloadOne);
-            totalBullet--;
+            if (!infiniteAmmo)
+            {
+                totalBullet--;
+            }
             countBulletCurent++;
             parentSells[k - 1].gameObject.SetActive(true);
             UpdateAmmoText();
