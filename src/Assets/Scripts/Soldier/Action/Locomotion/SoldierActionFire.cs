@@ -121,6 +121,8 @@ public class SoldierActionFire: SoldierActionBase
     {
         yield return new WaitForSeconds(2.2f);
         isReload = false;
+        StopCoroutine("OnActionFire");
+        data.parent.dataBiding.IsAim = false;
         data.parent.weaponEnemy.EndReload();
         if(callback!= null)
         {
