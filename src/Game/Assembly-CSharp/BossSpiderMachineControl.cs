@@ -513,9 +513,9 @@ public class BossSpiderMachineControl : EnemyControl
 
                 if (configAroundPath.attack_in_stay_list != string.Empty)
                 {
-                    StopCoroutine(ActionStayAttack(configAroundPath.GetListStayAttackData()));
+                    StopCoroutine("ActionStayAttack");
 
-                    StartCoroutine(ActionStayAttack(configAroundPath.GetListStayAttackData()));
+                    StartCoroutine("ActionStayAttack", configAroundPath.GetListStayAttackData());
                 }
             }
 

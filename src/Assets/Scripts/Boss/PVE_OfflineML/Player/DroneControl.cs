@@ -230,7 +230,7 @@ public class DroneControl : EnemyControl
 			{
 				if (isAlive)
 				{
-					StartCoroutine(DoActionAttack(item));
+					StartCoroutine("DoActionAttack", item);
 				}
 			}
 		}
