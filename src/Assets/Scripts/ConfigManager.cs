@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Firebase;
+using Firebase.Extensions;
 using UnityEngine;
 using MyUtils;
 
@@ -237,9 +238,9 @@ public class ConfigManager : SingletonMono<ConfigManager>
     }
 
     void FletchRemoteConfig(){
-        FirebaseApp.CheckAndFixDependenciesAsync().ContinueWith(task =>
+        FirebaseApp.CheckAndFixDependenciesAsync().ContinueWithOnMainThread(task =>
         {
-            var dependencyStatus = task.Result;
+            var dependencyStatus = task.IsFaulted ? DependencyStatus.UnavailableOther : task.Result;
             if (dependencyStatus == DependencyStatus.Available)
             {
                 Dictionary<string, object> config = new Dictionary<string, object>();

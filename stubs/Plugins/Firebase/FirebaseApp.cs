@@ -8,7 +8,7 @@ using UnityEngine;
 
 namespace Firebase
 {
-    public enum DependencyStatus { Available }
+    public enum DependencyStatus { Available, UnavailableOther }
 
     public sealed class FirebaseApp
     {
@@ -30,6 +30,7 @@ namespace Firebase.Extensions
 {
     public static class TaskExtension
     {
+        public static Task ContinueWithOnMainThread(this Task task, Action<Task> continuation) => task.ContinueWith(continuation, EngineLoop.Scheduler);
         public static Task ContinueWithOnMainThread<T>(this Task<T> task, Action<Task<T>> continuation) => task.ContinueWith(continuation, EngineLoop.Scheduler);
     }
 }

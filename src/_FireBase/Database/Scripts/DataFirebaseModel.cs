@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using Firebase;
 using Firebase.Auth;
 using Firebase.Database;
+using Firebase.Extensions;
 using Firebase.Unity.Editor;
 using Newtonsoft.Json;
 using UnityEngine;
@@ -105,7 +106,7 @@ public class DataFirebaseModel : MonoBehaviour
         }
 
 
-        mDatabaseRef.Child(RootUserDataPath).GetValueAsync().ContinueWith(task =>
+        mDatabaseRef.Child(RootUserDataPath).GetValueAsync().ContinueWithOnMainThread(task =>
         {
             if (task.IsCompleted)
             {
@@ -135,7 +136,7 @@ public class DataFirebaseModel : MonoBehaviour
             mDatabaseRef = FirebaseDatabase.DefaultInstance.GetReference("userData");
         }
 
-        mDatabaseRef.Child(RootUserDataPath).GetValueAsync().ContinueWith(task =>
+        mDatabaseRef.Child(RootUserDataPath).GetValueAsync().ContinueWithOnMainThread(task =>
         {
             if (task.IsFaulted || task.IsCanceled)
             {
@@ -175,7 +176,7 @@ public class DataFirebaseModel : MonoBehaviour
     {
         PlayerData newPlayerData = new PlayerData();
         string jsonValue = JsonConvert.SerializeObject(newPlayerData);
-        mDatabaseRef.Child(RootUserDataPath).SetRawJsonValueAsync(jsonValue).ContinueWith(task =>
+        mDatabaseRef.Child(RootUserDataPath).SetRawJsonValueAsync(jsonValue).ContinueWithOnMainThread(task =>
         {
             if (task.IsFaulted)
             {
@@ -231,7 +232,7 @@ public class DataFirebaseModel : MonoBehaviour
     {
         T convertData = (T) data;
         string jsonValue = JsonConvert.SerializeObject(convertData);
-        mDatabaseRef.Child(RootUserDataPath).Child(path).SetRawJsonValueAsync(jsonValue).ContinueWith(task =>
+        mDatabaseRef.Child(RootUserDataPath).Child(path).SetRawJsonValueAsync(jsonValue).ContinueWithOnMainThread(task =>
         {
             if (task.IsFaulted)
             {
@@ -249,7 +250,7 @@ public class DataFirebaseModel : MonoBehaviour
         T2 data_ = data;
         string jsonValue = JsonConvert.SerializeObject(data_);
         mDatabaseRef.Child(RootUserDataPath).Child(path).Child(key.ToString()).SetRawJsonValueAsync(jsonValue)
-            .ContinueWith(task =>
+            .ContinueWithOnMainThread(task =>
             {
                 if (task.IsFaulted)
                 {
@@ -267,7 +268,7 @@ public class DataFirebaseModel : MonoBehaviour
         T2 data_ = data;
         string jsonValue = JsonConvert.SerializeObject(data_);
         mDatabaseRef.Child(RootUserDataPath).Child(path).Child(DataKeyUtilites.ToKey(key)).SetRawJsonValueAsync(jsonValue)
-            .ContinueWith(task =>
+            .ContinueWithOnMainThread(task =>
             {
                 if (task.IsFaulted)
                 {

@@ -1,11 +1,12 @@
 using Firebase.Auth;
+using Firebase.Extensions;
 
 /// <summary>Online play: signs in to Firebase, then links the player's data in the cloud database to this user.</summary>
 public class GameServiceAuthentication : SingletonMono<GameServiceAuthentication>
 {
     public void Init()
     {
-        FirebaseAuth.DefaultInstance.SignInAnonymouslyAsync().ContinueWith(task =>
+        FirebaseAuth.DefaultInstance.SignInAnonymouslyAsync().ContinueWithOnMainThread(task =>
         {
             if (task.IsFaulted || task.IsCanceled)
             {
