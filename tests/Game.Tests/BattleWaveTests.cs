@@ -300,6 +300,20 @@ public class BattleWaveTests : GameTest
         boss.FindNewTarget();
     }
 
+    [Fact]
+    public void TheLaserBossInfoClosedByTheBackKeyWhileItsTextIsWrittenLeavesTheGameRunning()
+    {
+        PlayMission(2, 6);
+        Assert.True(EngineLoop.RunUntil(() => Object.FindObjectOfType<BossLaserInfoDialog>()?.gameObject.activeSelf == true, 20f));
+        EngineLoop.Run(0.4f);
+        Assert.Equal(1f, Time.timeScale);
+
+        Input.PressBack();
+        EngineLoop.Run(3f);
+
+        Assert.Equal(1f, Time.timeScale);
+    }
+
     [Theory]
     [InlineData(true)]
     [InlineData(false)]
@@ -377,6 +391,15 @@ public class BattleWaveTests : GameTest
         Assert.Equal(1, mission.GetNumHeadshot);
         Assert.Equal(cash + 2 * ConfigManager.configDefault.headShotReward, data.GetItemAmount(ItemType.cash));
         Assert.Equal(0, data.GetPlayerItemBattleData()[DataKeyUtilites.ToKey(4)].amount);
+    }
+
+    [Fact]
+    public void TwoSoldiersKilledAtOnceCountAsAMultiKill()
+    {
+        var mission = PlayMission(1, 2);
+        Assert.True(EngineLoop.RunUntil(() => LivingSoldiers().Count >= 2, 10f));
+        LivingSoldiers().Take(2).ToList().ForEach(s => Shoot(s));
+        Assert.True(EngineLoop.RunUntil(() => mission.GetNumMultiKill == 1, 5f));
     }
 
     [Fact]

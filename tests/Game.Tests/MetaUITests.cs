@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Linq;
@@ -160,6 +161,19 @@ public class MetaUITests : GameTest
         Purchaser.m_StoreController = null;
         BootToHome(); // a second start, before the reset time
         Assert.Equal(left, OpenMarket().Select(x => x.txtNameItem.text + x.txtAmount.text));
+    }
+
+    [Fact]
+    public void WhenTheMarketsResetTimeComesTheNextResetIsSetADayLater()
+    {
+        BootToHome();
+        OpenMarket();
+        GameTimestampManager.instance.hoursWantToReach = 25;
+        EngineLoop.Run(0.5f);
+
+        var nextReset = DateTime.Parse(SingletonMono<DataAPIManager>.instance.GetTimeResetMarketData());
+        var expected = GameTimestampManager.instance.GetCurrentTime().AddMinutes(ConfigManager.configDefault.timeResetMarket);
+        Assert.True(Math.Abs((nextReset - expected).TotalMinutes) < 1, $"next reset {nextReset}, expected {expected}");
     }
 
     [Fact]

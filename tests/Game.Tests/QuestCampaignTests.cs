@@ -9,8 +9,8 @@ public class QuestCampaignTests : GameTest
 
     static T[] Rows<T>() where T : Component => ViewManager.instance.CurrentView.GetComponentsInChildren<T>();
 
-    [Fact]
-    public void AClaimedMainQuestPaysOnceMovesItsSlotOnAndStaysClaimedAfterARestart()
+    // Boots, opens three chests (the open-chest main quest is done) and opens the quest view; the bronze chests owned.
+    int OpenQuestViewWithTheOpenChestQuestDone()
     {
         BootToHome();
         for (int i = 0; i < 3; i++)
@@ -18,6 +18,13 @@ public class QuestCampaignTests : GameTest
         int chests = Data.GetItemAmount(ItemType.bronze_chest);
         ViewManager.instance.SwitchView(ViewIndex.QuestView);
         EngineLoop.Run(0.5f);
+        return chests;
+    }
+
+    [Fact]
+    public void AClaimedMainQuestPaysOnceMovesItsSlotOnAndStaysClaimedAfterARestart()
+    {
+        int chests = OpenQuestViewWithTheOpenChestQuestDone();
 
         Rows<MainQuestUIObject>().Single(r => r.questData.questType == QuestType.QuestOpenChest).OnRewardQuest();
         EngineLoop.Run(2f);
@@ -31,6 +38,21 @@ public class QuestCampaignTests : GameTest
 
         var slot2 = Assert.Single(MainQuestController.instance.listQuestData, q => q.slotID == 2);
         Assert.Equal(QuestType.QuestUseItem, slot2.questType);
+        Assert.Equal(1, Data.GetPlayerMainQuestData().currentNumberQuestDone);
+        Assert.Equal(chests + 1, Data.GetItemAmount(ItemType.bronze_chest));
+    }
+
+    [Fact]
+    public void AMainQuestsRewardTappedTwiceIsClaimedOnce()
+    {
+        int chests = OpenQuestViewWithTheOpenChestQuestDone();
+
+        var row = Rows<MainQuestUIObject>().Single(r => r.questData.questType == QuestType.QuestOpenChest);
+        row.OnRewardQuest();
+        EngineLoop.Run(0.05f);
+        row.OnRewardQuest();
+        EngineLoop.Run(2f);
+
         Assert.Equal(1, Data.GetPlayerMainQuestData().currentNumberQuestDone);
         Assert.Equal(chests + 1, Data.GetItemAmount(ItemType.bronze_chest));
     }

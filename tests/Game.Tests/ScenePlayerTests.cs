@@ -38,6 +38,24 @@ public class ScenePlayerTests : GameTest
 
         Assert.True(DialogManager.instance.GetCurrentDialog(DialogIndex.QuitDialog, out _));
     }
+
+    [Fact]
+    public void WhenADialogOverAnotherIsHiddenTheBackKeyClosesTheOneBeneath()
+    {
+        BootToHome();
+        DialogManager.instance.HideAllDialog();
+        DialogManager.instance.ShowDialog(DialogIndex.SettingDialog);
+        DialogManager.instance.ShowDialog(DialogIndex.NotAvailableAdsDialog);
+        EngineLoop.Run(1f);
+        DialogManager.instance.HideDialog(DialogIndex.NotAvailableAdsDialog);
+        EngineLoop.Run(1f);
+
+        Input.PressBack();
+        EngineLoop.Run(1f);
+
+        Assert.False(DialogManager.instance.GetCurrentDialog(DialogIndex.SettingDialog, out _));
+        Assert.False(DialogManager.instance.GetCurrentDialog(DialogIndex.QuitDialog, out _));
+    }
 }
 
 /// <summary>A second battle after the first: retry after a loss, replay after a win.</summary>
