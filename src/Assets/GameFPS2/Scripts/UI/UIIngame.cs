@@ -179,50 +179,50 @@ public class UIIngame : SingletonMono<UIIngame>
 	{
 		if (!(oldPercenthealth < curHP))
 		{
-			float num = 0f;
+			float angle = 0f;
 			if (transEnemyShoot == null)
 			{
-				num = 0f;
+				angle = 0f;
 			}
 			else
 			{
-				Vector3 vector = new Vector3(transEnemyShoot.position.x, mainCam.transform.position.y, transEnemyShoot.position.z) - mainCam.transform.position;
-				float num2 = Vector3.Dot(vector.normalized, mainCam.transform.forward);
-				Vector3 vector2 = mainCam.WorldToScreenPoint(transEnemyShoot.position);
-				Vector2 from = new Vector2(vector2.x - (float)xCenterCamPixel, vector2.y - (float)ycenterCamPixel);
-				if (Mathf.Abs(from.x) < (float)xCenterCamPixel && Mathf.Abs(from.y) < (float)ycenterCamPixel)
+				Vector3 toEnemy = new Vector3(transEnemyShoot.position.x, mainCam.transform.position.y, transEnemyShoot.position.z) - mainCam.transform.position;
+				float facing = Vector3.Dot(toEnemy.normalized, mainCam.transform.forward);
+				Vector3 screenPos = mainCam.WorldToScreenPoint(transEnemyShoot.position);
+				Vector2 from = new Vector2(screenPos.x - xCenterCamPixel, screenPos.y - ycenterCamPixel);
+				if (Mathf.Abs(from.x) < xCenterCamPixel && Mathf.Abs(from.y) < ycenterCamPixel)
 				{
-					num = 0f;
+					angle = 0f;
 				}
-				else if (num2 < 0f)
+				else if (facing < 0f)
 				{
-					num = 0f;
+					angle = 0f;
 				}
 				else
 				{
 					from.Normalize();
-					num = Mathf.Atan2(from.y, from.x) * 57.29578f - 90f;
+					angle = Mathf.Atan2(from.y, from.x) * Mathf.Rad2Deg - 90f;
 				}
 			}
 			timeShowIndicator = 0.4f;
 			imgDamageIndicator.SetActive(value: true);
-			imgDamageIndicator.transform.localEulerAngles = new Vector3(0f, 0f, num);
+			imgDamageIndicator.transform.localEulerAngles = new Vector3(0f, 0f, angle);
 		}
 	}
 
 	public void UpdateHealthBar(int curHP, int maxHP)
 	{
-		int num = Mathf.Abs(ch_Effect - curHP);
+		int hpChange = Mathf.Abs(ch_Effect - curHP);
 		ch_Effect = curHP;
-		float num2 = (float)curHP / (float)maxHP;
+		float healthFill = (float)curHP / maxHP;
 		imgHealth.DOKill();
-		if (num > 20)
+		if (hpChange > 20)
 		{
-			imgHealth.DOFillAmount(num2, (float)num * 0.05f);
+			imgHealth.DOFillAmount(healthFill, hpChange * 0.05f);
 		}
 		else
 		{
-			imgHealth.fillAmount = num2;
+			imgHealth.fillAmount = healthFill;
 		}
 		string text = string.Empty;
 		if (curHP < 25)
