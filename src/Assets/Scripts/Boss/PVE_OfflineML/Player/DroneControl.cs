@@ -265,14 +265,13 @@ public class DroneControl : EnemyControl
 		{
 			dampRotate = 0f;
 		}
-		Vector3 vector = Vector3.zero;
-		vector = target.position - trans.position;
-		vector.Normalize();
-		float z = vector.x;
-		float x = vector.z;
+		Vector3 direction = target.position - trans.position;
+		direction.Normalize();
+		float z = direction.x;
+		float x = direction.z;
 		if (Mathf.Abs(z) > 0.3f || Mathf.Abs(x) > 0.3f)
 		{
-			float angle = Mathf.Atan2(z, x) * 57.29578f;
+			float angle = Mathf.Atan2(z, x) * Mathf.Rad2Deg;
 			rotateDirection = Quaternion.AngleAxis(angle, Vector3.up);
 		}
 		trans.rotation = Quaternion.RotateTowards(trans.rotation, rotateDirection, Time.deltaTime * 200f * dampRotate);

@@ -113,12 +113,12 @@ public class DroneWeapon : WeaponEnemy
 		isAttacking = true;
 		isShootPos = false;
 		float timeCount = 0f;
-		int num = (isReload ? Mathf.FloorToInt((float)currentBulletAmount / (float)numberBulletsPerRound) : mangazineCapacity);
+		int numberShoot = (isReload ? Mathf.FloorToInt((float)currentBulletAmount / numberBulletsPerRound) : mangazineCapacity);
 		tween?.Kill();
 		tween = DOTween.To(() => timeCount, delegate(float x)
 		{
 			timeCount = x;
-		}, 0.5f, rateOfFire).SetLoops(num).OnStepComplete(delegate
+		}, 0.5f, rateOfFire).SetLoops(numberShoot).OnStepComplete(delegate
 		{
 			if (audioSource != null)
 			{
@@ -160,12 +160,12 @@ public class DroneWeapon : WeaponEnemy
 		isShootPos = true;
 		isAttacking = true;
 		float timeCount = 0f;
-		int num = (isReload ? Mathf.FloorToInt((float)currentBulletAmount / (float)numberBulletsPerRound) : mangazineCapacity);
+		int numberShoot = (isReload ? Mathf.FloorToInt((float)currentBulletAmount / numberBulletsPerRound) : mangazineCapacity);
 		tween?.Kill();
 		tween = DOTween.To(() => timeCount, delegate(float x)
 		{
 			timeCount = x;
-		}, 0.5f, rateOfFire).SetLoops(num).OnStepComplete(delegate
+		}, 0.5f, rateOfFire).SetLoops(numberShoot).OnStepComplete(delegate
 		{
 			if (audioSource != null)
 			{
@@ -215,38 +215,38 @@ public class DroneWeapon : WeaponEnemy
 		{
 			currentBulletAmount--;
 		}
-		Transform transform = PoolManager.Pools["PoolBulletEnemy"].Spawn(projectilePrefab.name);
-		transform.SetParent(null);
-		Transform transform2 = transPosSpawnBulletArray[Random.Range(0, transPosSpawnBulletArray.Length)];
-		transform.transform.position = transform2.position;
-		transform.transform.rotation = transform2.rotation;
-		int num = 0;
+		Transform bullet = PoolManager.Pools["PoolBulletEnemy"].Spawn(projectilePrefab.name);
+		bullet.SetParent(null);
+		Transform spawnPoint = transPosSpawnBulletArray[Random.Range(0, transPosSpawnBulletArray.Length)];
+		bullet.position = spawnPoint.position;
+		bullet.rotation = spawnPoint.rotation;
+		int rateHit = 0;
 		switch (SingletonMono<PlayerControl>.instance.characterMotor.movementState)
 		{
 		case CharacterMovementState.Aim:
-			num = rateHitPlayer;
+			rateHit = rateHitPlayer;
 			break;
 		case CharacterMovementState.Hiding:
-			num = rateHitPlayerCover;
+			rateHit = rateHitPlayerCover;
 			break;
 		case CharacterMovementState.Moving_Walk:
-			num = rateHitPlayerMoving;
+			rateHit = rateHitPlayerMoving;
 			break;
 		}
 		bool activeExtraDamage;
 		if (isShootPos)
 		{
-			activeExtraDamage = Random.value < (float)num / 100f && Vector3.Distance(playerCurrentCoverPos, TargetPosition) <= 3f;
+			activeExtraDamage = Random.value < rateHit / 100f && Vector3.Distance(playerCurrentCoverPos, TargetPosition) <= 3f;
 		}
 		else
 		{
-			activeExtraDamage = Random.value < (float)num / 100f;
+			activeExtraDamage = Random.value < rateHit / 100f;
 		}
 		if (activeExtraDamage)
 		{
 			SingletonMono<PlayerControl>.instance.OnTakeDamage(realDamage, base.transform, false, null);
 		}
-		transform.GetComponent<BulletEnemyNormal>().Setup(realDamage, direction, activeExtraDamage, WeaponEnemyType.Riffile);
+		bullet.GetComponent<BulletEnemyNormal>().Setup(realDamage, direction, activeExtraDamage, WeaponEnemyType.Riffile);
 	}
 
 	public override void EndReload()
