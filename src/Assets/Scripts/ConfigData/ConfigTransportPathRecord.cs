@@ -33,14 +33,14 @@ public class ConfigTransportPathRecord
 			return null;
 		}
 		List<EnemyAttackData> listData = new List<EnemyAttackData>();
-		string[] array = attack_in_move_list.Split(';');
-		Array.ForEach(array, delegate (string data)
+		string[] listDataBuilder = attack_in_move_list.Split(';');
+		Array.ForEach(listDataBuilder, delegate (string data)
 		{
-			string[] array3 = data.Split(',');
+			string[] dataBuilder = data.Split(',');
 			listData.Add(new EnemyAttackData
 			{
-				timeDelay = float.Parse(array3[0], CultureInfo.InvariantCulture),
-				attackType = (EnemyShootType)Enum.Parse(typeof(EnemyShootType), array3[1])
+				timeDelay = float.Parse(dataBuilder[0], CultureInfo.InvariantCulture),
+				attackType = (EnemyShootType)Enum.Parse(typeof(EnemyShootType), dataBuilder[1])
 			});
 		});
 		return listData;
@@ -53,14 +53,14 @@ public class ConfigTransportPathRecord
 			return null;
 		}
 		List<EnemyAttackData> listData = new List<EnemyAttackData>();
-		string[] array = attack_in_stay_list.Split(';');
-		Array.ForEach(array, delegate (string data)
+		string[] listDataBuilder = attack_in_stay_list.Split(';');
+		Array.ForEach(listDataBuilder, delegate (string data)
 		{
-			string[] array3 = data.Split(',');
+			string[] dataBuilder = data.Split(',');
 			listData.Add(new EnemyAttackData
 			{
-				timeDelay = float.Parse(array3[0], CultureInfo.InvariantCulture),
-				attackType = (EnemyShootType)Enum.Parse(typeof(EnemyShootType), array3[1])
+				timeDelay = float.Parse(dataBuilder[0], CultureInfo.InvariantCulture),
+				attackType = (EnemyShootType)Enum.Parse(typeof(EnemyShootType), dataBuilder[1])
 			});
 		});
 		return listData;
