@@ -234,10 +234,10 @@ public class ConfigManager : SingletonMono<ConfigManager>
         yield return new WaitUntil(()=>configOneTimeDealSchedule!=null);
 
         yield return null;
-        Invoke(nameof(FletchRemoteConfig),0.1f);
+        Invoke(nameof(FetchRemoteConfig),0.1f);
     }
 
-    void FletchRemoteConfig(){
+    void FetchRemoteConfig(){
         FirebaseApp.CheckAndFixDependenciesAsync().ContinueWithOnMainThread(task =>
         {
             var dependencyStatus = task.IsFaulted ? DependencyStatus.UnavailableOther : task.Result;

@@ -199,9 +199,9 @@ public class TransporterControl : EnemyControl
 
                         foreach (var point in listWithOption)
                         {
-                            TypeSoldierMove hehe = point.typeMove;
+                            TypeSoldierMove typeMove = point.typeMove;
                             point.typeMove = TypeSoldierMove.WALK;
-                            point.listPointOption[0].typeMove = hehe;
+                            point.listPointOption[0].typeMove = typeMove;
                             int index = listPointPickup.IndexOf(point);
                             listPointPickup.InsertRange(index, point.listPointOption);
                         }
