@@ -128,9 +128,9 @@ public class AllCampaignInfoDialog : BaseDialog
         SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(true);
         SingletonMono<DataAPIManager>.instance.UpdateDateTimeCampaign(DataKeyUtilites.ToKey(CampaignType.CampaignInfoDialog), campaignDateTimeData, (isOk) =>
         {
+            SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
             if (isOk)
             {
-                SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
                 CampaignDateTimeData cd = null;
                 if (SingletonMono<DataAPIManager>.instance.GetDateTimeCampaign().ContainsKey(DataKeyUtilites.ToKey(CampaignType.CampaignInfoDialog)))
                 {
@@ -145,10 +145,6 @@ public class AllCampaignInfoDialog : BaseDialog
                 {
                     allCampaignInfoDialogParam.offlineView.CheckClaimRewardCampaign();
                 }
-            }
-            else
-            {
-                SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
             }
         });
     }

@@ -41,6 +41,7 @@ public class ItemMarketSellDetail : MonoBehaviour
         SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(true);
         SingletonMono<DataAPIManager>.instance.ChangeObjectDataAmount(ObjectType.material, idMaterial, -1, isOk =>
         {
+            SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
             if (isOk)
             {
                 amount--;
@@ -57,11 +58,6 @@ public class ItemMarketSellDetail : MonoBehaviour
                     shopViewShowGoods.lsItemMarketSellTemp.Remove(this);
                     gameObject.SetActive(false);
                 }
-                SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
-            }
-            else
-            {
-                SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
             }
         });
         
