@@ -5,6 +5,6 @@ public class ConfigReward : BNDataTable<ConfigRewardRecord>
 {
 	public List<ConfigRewardRecord> GetListConfig(int rewardID)
 	{
-		return this.records;
+		return this.records.FindAll((ConfigRewardRecord config) => config.id == rewardID);
 	}
 }
