@@ -17,6 +17,23 @@ public class QuestPlayCoopWithFriend : QuestObject
 
         configQuestPlayCoopWithFriend = ConfigManager.configQuestPlayCoopWithFriend.GetRecord(questData.questDetailID);
 
+        if (questData.progress < 0)
+        {
+            questData.progress = 0;
+        }
+        questData.questCondition = configQuestPlayCoopWithFriend.num_play_friend;
+        questData.questDescription = configQuestPlayCoopWithFriend.description;
+        questData.questName = configQuestPlayCoopWithFriend.quest_name;
+
+        if (questData.progress >= configQuestPlayCoopWithFriend.num_play_friend)
+        {
+            questData.questState = QuestState.Done;
+        }
+        else
+        {
+            questData.questState = QuestState.InProgress;
+        }
+
         callbackAfterCreateQuest?.Invoke(questData);
     }
 
@@ -38,10 +55,16 @@ public class QuestPlayCoopWithFriend : QuestObject
 
     void UpdateProgress()
     {
-        currentQuestData.process += 1;
-        if (currentQuestData.process >= configQuestPlayCoopWithFriend.num_play_friend)
+        questData.progress += 1;
+        SingletonMono<DataAPIManager>.instance.UpdateStateQuest(questData, (bool isOk) =>
         {
-            DoneQuest();
-        }
+            if (isOk)
+            {
+                if (questData.progress >= configQuestPlayCoopWithFriend.num_play_friend)
+                {
+                    DoneQuest();
+                }
+            }
+        });
     }
 }

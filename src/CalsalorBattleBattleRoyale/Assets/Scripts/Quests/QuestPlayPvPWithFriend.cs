@@ -16,6 +16,23 @@ public class QuestPlayPvPWithFriend : QuestObject
 
         configQuestPlayPvPWithFriend = ConfigManager.configQuestPlayPvPWithFriend.GetRecord(questData.questDetailID);
 
+        if (questData.progress < 0)
+        {
+            questData.progress = 0;
+        }
+        questData.questCondition = configQuestPlayPvPWithFriend.num_play_friend;
+        questData.questDescription = configQuestPlayPvPWithFriend.description;
+        questData.questName = configQuestPlayPvPWithFriend.quest_name;
+
+        if (questData.progress >= configQuestPlayPvPWithFriend.num_play_friend)
+        {
+            questData.questState = QuestState.Done;
+        }
+        else
+        {
+            questData.questState = QuestState.InProgress;
+        }
+
         callbackAfterCreateQuest?.Invoke(questData);
     }
 
@@ -37,10 +54,16 @@ public class QuestPlayPvPWithFriend : QuestObject
 
     void UpdateProgress()
     {
-        currentQuestData.process += 1;
-        if (currentQuestData.process >= configQuestPlayPvPWithFriend.num_play_friend)
+        questData.progress += 1;
+        SingletonMono<DataAPIManager>.instance.UpdateStateQuest(questData, (bool isOk) =>
         {
-            DoneQuest();
-        }
+            if (isOk)
+            {
+                if (questData.progress >= configQuestPlayPvPWithFriend.num_play_friend)
+                {
+                    DoneQuest();
+                }
+            }
+        });
     }
 }
