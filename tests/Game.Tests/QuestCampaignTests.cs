@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -153,6 +154,18 @@ public class QuestCampaignTests : GameTest
         Assert.False(page2.btnClaim.interactable);
         view.OnClickPrevious();
         Assert.False(page1.btnClaim.interactable);
+
+        // The next campaign's chest, a day later, restarts each stored campaign's time under its own key.
+        GameTimestampManager.instance.hoursWantToReach = 25;
+        Data.WinMission(2, 4, 3);
+        Data.WinMission(2, 5, 3);
+        Data.WinMission(2, 6, 3);
+        view.SetCampaign(2);
+        page2.btnClaim.Press();
+        EngineLoop.Run(2f);
+        var times = Data.GetDateTimeCampaign();
+        Assert.Equal(new[] { 1, 2 }, new[] { times[DataKeyUtilites.ToKey(1)].idMapMission, times[DataKeyUtilites.ToKey(2)].idMapMission });
+        Assert.True(DateTime.Parse(times[DataKeyUtilites.ToKey(1)].timeLeftToOpenChest) > GameTimestampManager.instance.GetCurrentTime().AddHours(-1));
     }
 
     [Fact]

@@ -247,7 +247,7 @@ public class PrefabCampaignControl : MonoBehaviour
                 idMapMission = item.Value.idMapMission,
                 timeLeftToOpenChest = SingletonMono<GameTimestampManager>.instance.GetCurrentTime().ToString()
             };
-            SingletonMono<DataAPIManager>.instance.UpdateDateTimeCampaign(DataKeyUtilites.ToKey(configMapMission.id), data, null);
+            SingletonMono<DataAPIManager>.instance.UpdateDateTimeCampaign(DataKeyUtilites.ToKey(item.Value.idMapMission), data, null);
         }
     }
 
