@@ -228,10 +228,7 @@ public class PrefabCampaignControl : MonoBehaviour
                     SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(true);
                     SingletonMono<DataAPIManager>.instance.UpdatePlayerCampaignData(DataKeyUtilites.ToKey(idCurrentCampaign), data, (isOk2) =>
                     {
-                        if (isOk2)
-                        {
-                            SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
-                        }
+                        SingletonMono<SystemUIControl>.instance.ToggleLoadingImage(false);
                     });
                 }
             });
